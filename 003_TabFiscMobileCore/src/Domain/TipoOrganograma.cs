@@ -1,0 +1,18 @@
+using SQLite;
+using TELMETRO.Mobile.Core.Domain;
+
+namespace TabFisc.Mobile.Core.Domain
+{
+	/// <summary>
+	/// Lookup of organogram types.
+	/// </summary>
+	public class TipoOrganograma : IDominio
+    {
+        [PrimaryKey]
+        public int Id { get; set; }
+
+		[MaxLength(50), Indexed]
+        public string Descricao { get; set; }
+       
+    }
+}

@@ -1,0 +1,79 @@
+using SQLite;
+using System;
+using TELMETRO.Mobile.Core.Extensions;
+
+namespace TabFisc.Mobile.Core.Domain
+{
+	public class Titulo
+    {
+        /// <summary>
+        /// Stored as integers, so existing values must keep their numbers.
+        /// </summary>
+        public enum enModalidade
+        {
+            Civil = 1,
+            [EnumDescription("Elétrica")]
+            Eletrica = 2, 
+            [EnumDescription("Mecânica")]
+            Mecanica = 3,
+            [EnumDescription("Química")]
+            Quimica = 4,
+            [EnumDescription("Geologia e Eng. Minas")]
+            GeologiaMinas = 5,
+            Agrimensura = 6,
+            Arquitetura = 7,
+            Agronomia = 8,
+            [EnumDescription("Eng. de Segurança do Trabalho")]
+            SegurancaTrabalho = 9,
+            CodigoSemDescricaoIndustrial = 20
+        }
+
+        public enum enNivel
+        {
+            Superior = 1,
+            Tecn髄ogo = 2,
+            T閏nico = 3,
+            [EnumDescription("Extensão Universitária")]
+            ExtensãoUniversitária = 4,
+            [EnumDescription("Extensão Nível Médio")]
+            ExtensãoNívelMédio = 5
+        }
+
+        [PrimaryKey]
+        public int Id { get; set; }
+        public virtual enModalidade? Modalidade { get; set; }
+        public virtual enNivel Nivel { get; set; }
+        public virtual string Descricao { get; set; }
+        public virtual DateTime DataReconhecimento { get; set; }
+        public virtual bool Ativo { get; set; }
+
+        /// <summary>
+        /// Maps the modality to a chamber code. Civil and Agrimensura share 2010, Quimica and
+        /// GeologiaMinas share 2100. Arquitetura, CodigoSemDescricaoIndustrial or an empty modality
+        /// give null.
+        /// </summary>
+        public virtual int? RetornaCamara()
+        {
+            switch (Modalidade)
+            {
+                case Domain.Titulo.enModalidade.Civil:
+                case Domain.Titulo.enModalidade.Agrimensura:
+                    return 2010;
+                case Domain.Titulo.enModalidade.Quimica:
+                case Domain.Titulo.enModalidade.GeologiaMinas:
+                    return 2100;
+                case Domain.Titulo.enModalidade.Eletrica:
+                    return 2020;
+                case Domain.Titulo.enModalidade.Mecanica:
+                    return 2060;
+                case Domain.Titulo.enModalidade.Agronomia:
+                    return 2040;
+                case Domain.Titulo.enModalidade.SegurancaTrabalho:
+                    return 2080;
+                default:
+                    return null;
+            }
+        }
+
+    }
+}
