@@ -6,8 +6,6 @@ using TabFisc.Mobile.Core.Infra;
 using TabFisc.Mobile.Core.Interfaces;
 using TELMETRO.Mobile.Core.Extensions;
 using TabFisc.Mobile.Core.Domain;
-using TabFisc.Mobile.Core.Domain.Combos;
-using Cidade = TabFisc.Mobile.Core.Domain.Cidade;
 
 namespace TabFisc.Mobile.Core.QueryObjects
 {

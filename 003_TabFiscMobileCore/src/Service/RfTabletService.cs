@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Linq;
 using TELMETRO.Mobile.Core.Extensions;
 using TabFisc.Mobile.Core.Domain;
-using TabFisc.Mobile.Core.Domain.Combos;
 using TabFisc.Mobile.Core.Infra;
 using TabFisc.Mobile.Core.Interfaces;
 using TabFisc.Mobile.Core.QueryObjects;
@@ -30,7 +29,7 @@ namespace TabFisc.Mobile.Core.Service
                 var rf = new RfTablet
                 {
                     Funcionario = matriculaFiscal,
-                    TipoProprietario = (art.CGC_CPF != null && art.CGC_CPF.SomenteNumeros().Length > 11 ? Rf.enTipoProprietario.Juridico : Rf.enTipoProprietario.Fisico),
+                    TipoProprietario = (art.CGC_CPF != null && art.CGC_CPF.SomenteNumeros().Length > 11 ? Rf.enTipoProprietario.Juridica : Rf.enTipoProprietario.Fisica),
                     Proprietario = art.PROPRIETARIO,
                     Telefone = art.PROPRIETARIO_FONE,
                     CnpjCpfProprietario = art.CGC_CPF != null ? art.CGC_CPF.SomenteNumeros() : null,
