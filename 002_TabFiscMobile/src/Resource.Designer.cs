@@ -204,51 +204,13 @@ namespace TabFisc.Mobile {
 			LegacyBar.Library.Resource.Styleable.actionbar_theme = global::TabFisc.Mobile.Resource.Styleable.actionbar_theme;
 			LegacyBar.Library.Resource.Styleable.actionbar_title = global::TabFisc.Mobile.Resource.Styleable.actionbar_title;
 			LegacyBar.Library.Resource.Styleable.actionbar_title_color = global::TabFisc.Mobile.Resource.Styleable.actionbar_title_color;
-			SQLite.Resource.String.ApplicationName = global::TabFisc.Mobile.Resource.String.ApplicationName;
-			SQLite.Resource.String.Hello = global::TabFisc.Mobile.Resource.String.Hello;
-			TabFisc.Mobile.Core.Resource.Animation.fade_in = global::TabFisc.Mobile.Resource.Animation.fade_in;
-			TabFisc.Mobile.Core.Resource.Animation.fade_out = global::TabFisc.Mobile.Resource.Animation.fade_out;
-			TabFisc.Mobile.Core.Resource.Animation.hyperspace_in = global::TabFisc.Mobile.Resource.Animation.hyperspace_in;
-			TabFisc.Mobile.Core.Resource.Animation.hyperspace_out = global::TabFisc.Mobile.Resource.Animation.hyperspace_out;
-			TabFisc.Mobile.Core.Resource.Animation.push_bottom_in = global::TabFisc.Mobile.Resource.Animation.push_bottom_in;
-			TabFisc.Mobile.Core.Resource.Animation.push_bottom_out = global::TabFisc.Mobile.Resource.Animation.push_bottom_out;
-			TabFisc.Mobile.Core.Resource.Animation.push_left_in = global::TabFisc.Mobile.Resource.Animation.push_left_in;
-			TabFisc.Mobile.Core.Resource.Animation.push_left_out = global::TabFisc.Mobile.Resource.Animation.push_left_out;
-			TabFisc.Mobile.Core.Resource.Animation.push_right_in = global::TabFisc.Mobile.Resource.Animation.push_right_in;
-			TabFisc.Mobile.Core.Resource.Animation.push_right_out = global::TabFisc.Mobile.Resource.Animation.push_right_out;
-			TabFisc.Mobile.Core.Resource.Animation.push_top_in = global::TabFisc.Mobile.Resource.Animation.push_top_in;
-			TabFisc.Mobile.Core.Resource.Animation.push_top_out = global::TabFisc.Mobile.Resource.Animation.push_top_out;
-			TabFisc.Mobile.Core.Resource.Animation.scale_from_corner_in = global::TabFisc.Mobile.Resource.Animation.scale_from_corner_in;
-			TabFisc.Mobile.Core.Resource.Animation.scale_from_corner_out = global::TabFisc.Mobile.Resource.Animation.scale_from_corner_out;
-			TabFisc.Mobile.Core.Resource.Color.black = global::TabFisc.Mobile.Resource.Color.black;
-			TabFisc.Mobile.Core.Resource.Color.blue = global::TabFisc.Mobile.Resource.Color.blue;
-			TabFisc.Mobile.Core.Resource.Color.dark_blue = global::TabFisc.Mobile.Resource.Color.dark_blue;
-			TabFisc.Mobile.Core.Resource.Color.dark_gray = global::TabFisc.Mobile.Resource.Color.dark_gray;
-			TabFisc.Mobile.Core.Resource.Color.dark_green = global::TabFisc.Mobile.Resource.Color.dark_green;
-			TabFisc.Mobile.Core.Resource.Color.dark_red = global::TabFisc.Mobile.Resource.Color.dark_red;
-			TabFisc.Mobile.Core.Resource.Color.dark_yellow = global::TabFisc.Mobile.Resource.Color.dark_yellow;
-			TabFisc.Mobile.Core.Resource.Color.gold = global::TabFisc.Mobile.Resource.Color.gold;
-			TabFisc.Mobile.Core.Resource.Color.gray = global::TabFisc.Mobile.Resource.Color.gray;
-			TabFisc.Mobile.Core.Resource.Color.green = global::TabFisc.Mobile.Resource.Color.green;
-			TabFisc.Mobile.Core.Resource.Color.lime_green = global::TabFisc.Mobile.Resource.Color.lime_green;
-			TabFisc.Mobile.Core.Resource.Color.red = global::TabFisc.Mobile.Resource.Color.red;
-			TabFisc.Mobile.Core.Resource.Color.transparent = global::TabFisc.Mobile.Resource.Color.transparent;
-			TabFisc.Mobile.Core.Resource.Color.white = global::TabFisc.Mobile.Resource.Color.white;
-			TabFisc.Mobile.Core.Resource.Color.yellow = global::TabFisc.Mobile.Resource.Color.yellow;
-			TabFisc.Mobile.Core.Resource.Drawable.img_obtelio_icon = global::TabFisc.Mobile.Resource.Drawable.img_obtelio_icon;
-			TabFisc.Mobile.Core.Resource.Drawable.img_exclamation = global::TabFisc.Mobile.Resource.Drawable.img_exclamation;
-			TabFisc.Mobile.Core.Resource.Drawable.img_info = global::TabFisc.Mobile.Resource.Drawable.img_info;
-			TabFisc.Mobile.Core.Resource.Drawable.shape_toaster = global::TabFisc.Mobile.Resource.Drawable.shape_toaster;
-			TabFisc.Mobile.Core.Resource.Id.imgExclamation = global::TabFisc.Mobile.Resource.Id.imgExclamation;
-			TabFisc.Mobile.Core.Resource.Id.imgInfo = global::TabFisc.Mobile.Resource.Id.imgInfo;
-			TabFisc.Mobile.Core.Resource.Id.layoutMsg = global::TabFisc.Mobile.Resource.Id.layoutMsg;
-			TabFisc.Mobile.Core.Resource.Id.layoutToaster = global::TabFisc.Mobile.Resource.Id.layoutToaster;
-			TabFisc.Mobile.Core.Resource.Id.txtMsg = global::TabFisc.Mobile.Resource.Id.txtMsg;
-			TabFisc.Mobile.Core.Resource.Layout.view_new_toaster = global::TabFisc.Mobile.Resource.Layout.view_new_toaster;
-			TabFisc.Mobile.Core.Resource.Layout.view_toaster = global::TabFisc.Mobile.Resource.Layout.view_toaster;
 		}
 		
 		public class Animation {
+			
+			public const int BtnIn = 2130968590;
+			
+			public const int BtnOut = 2130968591;
 			
 			public const int fade_in = 2130968576;
 			
@@ -257,6 +219,10 @@ namespace TabFisc.Mobile {
 			public const int hyperspace_in = 2130968578;
 			
 			public const int hyperspace_out = 2130968579;
+			
+			public const int modal_sliding_down = 2130968592;
+			
+			public const int modal_sliding_up = 2130968593;
 			
 			public const int push_bottom_in = 2130968580;
 			
@@ -278,6 +244,18 @@ namespace TabFisc.Mobile {
 			
 			public const int scale_from_corner_out = 2130968589;
 			
+			public const int slide_in_up = 2130968594;
+			
+			public const int slide_out_down = 2130968595;
+			
+			public const int SlideInTop = 2130968596;
+			
+			public const int SlideOutTop = 2130968597;
+			
+			public const int zoom_in_activity = 2130968598;
+			
+			public const int zoom_out_activity = 2130968599;
+			
 			static Animation() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -287,6 +265,12 @@ namespace TabFisc.Mobile {
 		}
 		
 		public class Array {
+			
+			public const int RfTipoArrolado = 2131361801;
+			
+			public const int camposChecklist = 2131361802;
+			
+			public const int datas = 2131361803;
 			
 			public const int etapas_rf = 2131361799;
 			
@@ -356,6 +340,12 @@ namespace TabFisc.Mobile {
 			
 			public const int Red = 2131165258;
 			
+			public const int RowErro = 2131165280;
+			
+			public const int RowOutros = 2131165281;
+			
+			public const int RowSucesso = 2131165282;
+			
 			public const int actionbar_accentcolor_black = 2131165236;
 			
 			public const int actionbar_accentcolor_blue = 2131165244;
@@ -419,6 +409,8 @@ namespace TabFisc.Mobile {
 			public const int actionbar_title_darkgray = 2131165230;
 			
 			public const int actionbar_title_lightgray = 2131165222;
+			
+			public const int aviso = 2131165283;
 			
 			public const int black = 2131165252;
 			
@@ -496,6 +488,10 @@ namespace TabFisc.Mobile {
 			
 			public const int common_plus_signin_btn_text_light_pressed = 2131165189;
 			
+			public const int corVerde = 2131165284;
+			
+			public const int corVermelho = 2131165285;
+			
 			public const int dark_blue = 2131165263;
 			
 			public const int dark_gray = 2131165267;
@@ -536,11 +532,15 @@ namespace TabFisc.Mobile {
 			
 			public const int red = 2131165254;
 			
+			public const int sucesso = 2131165286;
+			
 			public const int transparent = 2131165259;
 			
 			public const int txtBgColor = 2131165271;
 			
 			public const int txtColor = 2131165270;
+			
+			public const int verdeRemoanaTexto = 2131165287;
 			
 			public const int white = 2131165251;
 			
@@ -662,6 +662,14 @@ namespace TabFisc.Mobile {
 			
 			public const int actionbar_btn_pressed_alt = 2130837521;
 			
+			public const int atualizar = 2130837691;
+			
+			public const int back = 2130837692;
+			
+			public const int back_white = 2130837693;
+			
+			public const int baseline_done_white_24dp = 2130837694;
+			
 			public const int bg_obtelio = 2130837522;
 			
 			public const int bg_obtelio_logo = 2130837523;
@@ -691,6 +699,8 @@ namespace TabFisc.Mobile {
 			public const int bottomactionbar_btn_normal = 2130837535;
 			
 			public const int bottomactionbar_btn_pressed = 2130837536;
+			
+			public const int btn_back = 2130837695;
 			
 			public const int btnArts = 2130837537;
 			
@@ -804,6 +814,10 @@ namespace TabFisc.Mobile {
 			
 			public const int common_plus_signin_btn_text_light_pressed = 2130837592;
 			
+			public const int configuracoes = 2130837696;
+			
+			public const int done = 2130837697;
+			
 			public const int dropdown_btn_holo_dark = 2130837593;
 			
 			public const int dropdown_btn_holo_light = 2130837594;
@@ -830,9 +844,35 @@ namespace TabFisc.Mobile {
 			
 			public const int fundo_actionbar = 2130837605;
 			
+			public const int ic_action_back = 2130837698;
+			
+			public const int ic_action_edit = 2130837699;
+			
+			public const int ic_action_information = 2130837700;
+			
 			public const int ic_action_overflow = 2130837606;
 			
 			public const int ic_action_overflow_dark = 2130837607;
+			
+			public const int ic_add = 2130837701;
+			
+			public const int ic_home = 2130837702;
+			
+			public const int ic_refresh_white_24dp = 2130837703;
+			
+			public const int ico_home = 2130837704;
+			
+			public const int icon_atualizacao_icon = 2130837705;
+			
+			public const int icon_documentos = 2130837706;
+			
+			public const int icon_rf_topo = 2130837707;
+			
+			public const int icone_arrow_back = 2130837708;
+			
+			public const int IconeBarraSuperiorSeta = 2130837709;
+			
+			public const int IconePlusCircle = 2130837710;
 			
 			public const int img_add = 2130837608;
 			
@@ -972,7 +1012,17 @@ namespace TabFisc.Mobile {
 			
 			public const int img_upload_mov2 = 2130837676;
 			
+			public const int Logo = 2130837711;
+			
+			public const int mais = 2130837712;
+			
 			public const int novo = 2130837677;
+			
+			public const int save = 2130837713;
+			
+			public const int seta_para_baixo_32x32 = 2130837714;
+			
+			public const int seta_para_cima_32x32 = 2130837715;
 			
 			public const int shape_toaster = 2130837678;
 			
@@ -998,6 +1048,10 @@ namespace TabFisc.Mobile {
 			
 			public const int state_txt_com_shape = 2130837689;
 			
+			public const int toaster = 2130837716;
+			
+			public const int transparenttransp = 2130837717;
+			
 			public const int voltar = 2130837690;
 			
 			static Drawable() {
@@ -1010,6 +1064,14 @@ namespace TabFisc.Mobile {
 		
 		public class Id {
 			
+			public const int ART_Import_LegacyBar = 2131493387;
+			
+			public const int LabelStatus = 2131493388;
+			
+			public const int LegacyBar = 2131493389;
+			
+			public const int LegacyBarMovimento = 2131493390;
+			
 			public const int LinearLayoutAtualizacao = 2131492944;
 			
 			public const int LinearLayoutInclusao = 2131492942;
@@ -1018,7 +1080,27 @@ namespace TabFisc.Mobile {
 			
 			public const int ProgressCircle = 2131493319;
 			
+			public const int RfRiv_btnPesquisar = 2131493391;
+			
+			public const int RfRiv_lstRivs = 2131493392;
+			
+			public const int RfRiv_tbIncluidas = 2131493393;
+			
+			public const int RfRiv_tbPlacas = 2131493394;
+			
+			public const int RfRiv_tbRIVs = 2131493395;
+			
+			public const int RfRiv_tbRiv = 2131493396;
+			
+			public const int RfRiv_txtART = 2131493397;
+			
+			public const int RfRiv_txtPlacaLetras = 2131493398;
+			
+			public const int RfRiv_txtPlacaNumeros = 2131493399;
+			
 			public const int Text = 2131493331;
+			
+			public const int actionBar = 2131493400;
 			
 			public const int actionbar = 2131493077;
 			
@@ -1050,9 +1132,17 @@ namespace TabFisc.Mobile {
 			
 			public const int auto = 2131492870;
 			
+			public const int barPadrao = 2131493401;
+			
+			public const int btObracaopesquisaCidade = 2131493402;
+			
+			public const int btPropPesquisaCidade = 2131493403;
+			
 			public const int btnAnoMais = 2131492951;
 			
 			public const int btnAnoMenos = 2131492957;
+			
+			public const int btnCancelar = 2131493404;
 			
 			public const int btnConcluir = 2131493213;
 			
@@ -1070,15 +1160,23 @@ namespace TabFisc.Mobile {
 			
 			public const int btnMesMenos = 2131492956;
 			
+			public const int btnPesquisarART = 2131493405;
+			
 			public const int btnPesquisarARTs = 2131493102;
 			
+			public const int cabecalho = 2131493406;
+			
 			public const int calendario1 = 2131492947;
+			
+			public const int calendarioLayout = 2131493407;
 			
 			public const int chkARTSec = 2131493355;
 			
 			public const int chkARTs = 2131493090;
 			
 			public const int chkAprovacaoMun = 2131493192;
+			
+			public const int chkArtSecundaria = 2131493408;
 			
 			public const int chkAtuacaoAgronomia = 2131493198;
 			
@@ -1124,6 +1222,8 @@ namespace TabFisc.Mobile {
 			
 			public const int chkPlacaObra = 2131493196;
 			
+			public const int chkProf = 2131493409;
+			
 			public const int chkProfissionais = 2131492974;
 			
 			public const int chkProjetoNaObra = 2131493160;
@@ -1134,9 +1234,21 @@ namespace TabFisc.Mobile {
 			
 			public const int chkRIVs = 2131493089;
 			
+			public const int chkRf = 2131493410;
+			
 			public const int chkServico = 2131493370;
 			
 			public const int chkTipoObraServ = 2131492976;
+			
+			public const int chxCampo1 = 2131493411;
+			
+			public const int chxCampo2 = 2131493412;
+			
+			public const int chxCampo3 = 2131493413;
+			
+			public const int chxCampo4 = 2131493414;
+			
+			public const int chxCampoChecked = 2131493415;
 			
 			public const int cmdAtualizar = 2131492945;
 			
@@ -1154,7 +1266,11 @@ namespace TabFisc.Mobile {
 			
 			public const int cmdConsultaProf = 2131493080;
 			
+			public const int cmdDLGs = 2131493416;
+			
 			public const int cmdDiligencias = 2131493085;
+			
+			public const int cmdDlgAddMov = 2131493417;
 			
 			public const int cmdDlgMov = 2131493040;
 			
@@ -1167,6 +1283,8 @@ namespace TabFisc.Mobile {
 			public const int cmdImportar = 2131493070;
 			
 			public const int cmdIncluir = 2131492943;
+			
+			public const int cmdLimpDB = 2131493418;
 			
 			public const int cmdLimpar = 2131493099;
 			
@@ -1190,7 +1308,11 @@ namespace TabFisc.Mobile {
 			
 			public const int cmdSobre = 2131493086;
 			
+			public const int cmdSync = 2131493419;
+			
 			public const int cmdVerificaVersao = 2131492996;
+			
+			public const int content_box = 2131493420;
 			
 			public const int custom = 2131492873;
 			
@@ -1226,6 +1348,10 @@ namespace TabFisc.Mobile {
 			
 			public const int ddlUf = 2131493155;
 			
+			public const int enviaRFs_listViewErro = 2131493421;
+			
+			public const int enviaRFs_listViewRF = 2131493422;
+			
 			public const int grdFotos = 2131493067;
 			
 			public const int hScrollARTsData = 2131492924;
@@ -1238,7 +1364,11 @@ namespace TabFisc.Mobile {
 			
 			public const int holo_light = 2131492877;
 			
+			public const int horizontalScrollView = 2131493423;
+			
 			public const int icon_only = 2131492867;
+			
+			public const int imageView = 2131493424;
 			
 			public const int imgAprovacaoData = 2131493194;
 			
@@ -1294,6 +1424,10 @@ namespace TabFisc.Mobile {
 			
 			public const int imgTipoArrolado = 2131493381;
 			
+			public const int ivIntegridadeRFTablet = 2131493425;
+			
+			public const int layoutARTPrinc = 2131493426;
+			
 			public const int layoutARTsSecundarias = 2131492899;
 			
 			public const int layoutArtPrinc = 2131492892;
@@ -1304,7 +1438,11 @@ namespace TabFisc.Mobile {
 			
 			public const int layoutSecundario = 2131492898;
 			
+			public const int layoutTableARTsSecundarias = 2131493427;
+			
 			public const int layoutToaster = 2131493321;
+			
+			public const int lb_consulta = 2131493428;
 			
 			public const int lblAtividades = 2131492940;
 			
@@ -1360,6 +1498,10 @@ namespace TabFisc.Mobile {
 			
 			public const int lblInfo = 2131493002;
 			
+			public const int lblInfoFotos = 2131493429;
+			
+			public const int lblLagFoto = 2131493430;
+			
 			public const int lblLenObsRF = 2131493313;
 			
 			public const int lblLogradouro = 2131493328;
@@ -1368,13 +1510,19 @@ namespace TabFisc.Mobile {
 			
 			public const int lblNomeProf = 2131492914;
 			
+			public const int lblNumDLG = 2131493431;
+			
 			public const int lblNumDlg = 2131493008;
+			
+			public const int lblNumObra = 2131493432;
 			
 			public const int lblNumRF = 2131493217;
 			
 			public const int lblNumeroART = 2131493356;
 			
 			public const int lblNumeroObra = 2131492935;
+			
+			public const int lblObracaoStatus = 2131493433;
 			
 			public const int lblObservacoes = 2131493365;
 			
@@ -1393,6 +1541,8 @@ namespace TabFisc.Mobile {
 			public const int lblSenha = 2131492966;
 			
 			public const int lblServicos = 2131493364;
+			
+			public const int lblSituacao = 2131493434;
 			
 			public const int lblSituacaoEmp = 2131492917;
 			
@@ -1416,7 +1566,15 @@ namespace TabFisc.Mobile {
 			
 			public const int lblVersao = 2131493320;
 			
+			public const int lblWarningGps = 2131493435;
+			
 			public const int lblmsg = 2131493005;
+			
+			public const int legacyBar = 2131493436;
+			
+			public const int legacyBar1 = 2131493437;
+			
+			public const int legacyBarLayoutHeaderFrameLayoutBarLayout = 2131493438;
 			
 			public const int light = 2131492872;
 			
@@ -1425,6 +1583,10 @@ namespace TabFisc.Mobile {
 			public const int linearLayout2 = 2131492961;
 			
 			public const int linearLayout3 = 2131493078;
+			
+			public const int llDialog = 2131493439;
+			
+			public const int lsArtResult = 2131493440;
 			
 			public const int lstARTs = 2131492922;
 			
@@ -1444,11 +1606,17 @@ namespace TabFisc.Mobile {
 			
 			public const int lstResultado = 2131493003;
 			
+			public const int lstServicos = 2131493506;
+			
 			public const int mainLayout = 2131492920;
 			
 			public const int menu_sort_art_asc = 2131493385;
 			
 			public const int menu_sort_art_desc = 2131493386;
+			
+			public const int mnuAtivaSetaParaBaixo = 2131493441;
+			
+			public const int mnuAtivaSetaParaCima = 2131493442;
 			
 			public const int none = 2131492866;
 			
@@ -1505,6 +1673,20 @@ namespace TabFisc.Mobile {
 			public const int overflow_spinner = 2131493088;
 			
 			public const int pager = 2131493004;
+			
+			public const int root = 2131493443;
+			
+			public const int rowconstatacao = 2131493444;
+			
+			public const int rowinfringencia = 2131493445;
+			
+			public const int rowinfringencia2 = 2131493446;
+			
+			public const int rowinfringencia3 = 2131493447;
+			
+			public const int rowinfringencia4 = 2131493448;
+			
+			public const int rowinfringencia5 = 2131493449;
 			
 			public const int screen = 2131492878;
 			
@@ -1598,6 +1780,8 @@ namespace TabFisc.Mobile {
 			
 			public const int tableVeicular = 2131493210;
 			
+			public const int tabs_pager_RF = 2131493450;
+			
 			public const int tbIncluidas = 2131493288;
 			
 			public const int tbPlacas = 2131493289;
@@ -1672,6 +1856,30 @@ namespace TabFisc.Mobile {
 			
 			public const int toolbar = 2131492890;
 			
+			public const int tvGps = 2131493451;
+			
+			public const int tvIndicacaoFiscal = 2131493452;
+			
+			public const int tvLugarRFTablet = 2131493453;
+			
+			public const int tvNumeroProcesso = 2131493454;
+			
+			public const int tvProprietario = 2131493455;
+			
+			public const int tvQtdInfracoesARTRFTablet = 2131493456;
+			
+			public const int tvQtdeAnexos = 2131493457;
+			
+			public const int tvRIVDate = 2131493458;
+			
+			public const int tvRIVPlaca = 2131493459;
+			
+			public const int tvRIVTalonario = 2131493460;
+			
+			public const int tvRivArt = 2131493461;
+			
+			public const int tvRivCarteira = 2131493462;
+			
 			public const int txtART = 2131493103;
 			
 			public const int txtARTBeneficiamento = 2131493118;
@@ -1681,6 +1889,8 @@ namespace TabFisc.Mobile {
 			public const int txtARTClassificacao = 2131493124;
 			
 			public const int txtARTClassificacaoStatus = 2131493125;
+			
+			public const int txtARTExist = 2131493463;
 			
 			public const int txtARTOrganico = 2131493130;
 			
@@ -1734,6 +1944,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtCNPJ = 2131493338;
 			
+			public const int txtCPF = 2131493464;
+			
 			public const int txtCaldeira = 2131493134;
 			
 			public const int txtCapacidadeArmazem = 2131493108;
@@ -1753,6 +1965,10 @@ namespace TabFisc.Mobile {
 			public const int txtCidadeObra = 2131493253;
 			
 			public const int txtCidadeProp = 2131493049;
+			
+			public const int txtCnpj = 2131493465;
+			
+			public const int txtCodigo = 2131493466;
 			
 			public const int txtComplementoObra = 2131493256;
 			
@@ -1816,6 +2032,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtEdificacaoPav = 2131493177;
 			
+			public const int txtEmpreendedorReg = 2131493467;
+			
 			public const int txtEndereco = 2131493340;
 			
 			public const int txtEnderecoObra = 2131492908;
@@ -1824,9 +2042,19 @@ namespace TabFisc.Mobile {
 			
 			public const int txtExecutanteObra = 2131493246;
 			
+			public const int txtFuncao = 2131493468;
+			
 			public const int txtId = 2131493332;
 			
 			public const int txtIdentificador = 2131493064;
+			
+			public const int txtInfo1 = 2131493469;
+			
+			public const int txtInfo2 = 2131493470;
+			
+			public const int txtInfo3 = 2131493471;
+			
+			public const int txtInfoExtra = 2131493472;
 			
 			public const int txtInformante = 2131493236;
 			
@@ -1854,6 +2082,14 @@ namespace TabFisc.Mobile {
 			
 			public const int txtLegenda = 2131493352;
 			
+			public const int txtLetra = 2131493473;
+			
+			public const int txtListareferenciaitem = 2131493474;
+			
+			public const int txtLog = 2131493475;
+			
+			public const int txtLogradouro = 2131493476;
+			
 			public const int txtLongitude = 2131493013;
 			
 			public const int txtMeioFisico = 2131493063;
@@ -1865,6 +2101,10 @@ namespace TabFisc.Mobile {
 			public const int txtNF = 2131493168;
 			
 			public const int txtNFData = 2131493169;
+			
+			public const int txtNatureza = 2131493477;
+			
+			public const int txtNf = 2131493478;
 			
 			public const int txtNome = 2131493346;
 			
@@ -1880,6 +2120,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtNumFotos = 2131493376;
 			
+			public const int txtNumSequencia = 2131493479;
+			
 			public const int txtNumeroART = 2131492906;
 			
 			public const int txtNumeroCarteira = 2131492913;
@@ -1889,6 +2131,24 @@ namespace TabFisc.Mobile {
 			public const int txtNumeroObra = 2131492909;
 			
 			public const int txtNumeroProp = 2131493056;
+			
+			public const int txtNumeroSequencia = 2131493480;
+			
+			public const int txtObracaoBairro = 2131493481;
+			
+			public const int txtObracaoCEP = 2131493482;
+			
+			public const int txtObracaoCidade = 2131493483;
+			
+			public const int txtObracaoCompl = 2131493484;
+			
+			public const int txtObracaoNome = 2131493485;
+			
+			public const int txtObracaoNro = 2131493486;
+			
+			public const int txtObracaoReg = 2131493487;
+			
+			public const int txtObracaoRua = 2131493488;
 			
 			public const int txtObs = 2131493059;
 			
@@ -1901,6 +2161,8 @@ namespace TabFisc.Mobile {
 			public const int txtOutrosDoctosDataFim = 2131493175;
 			
 			public const int txtOutrosDoctosDataInicio = 2131493174;
+			
+			public const int txtPesquisarCarteira = 2131493489;
 			
 			public const int txtPlaca = 2131493374;
 			
@@ -1916,11 +2178,29 @@ namespace TabFisc.Mobile {
 			
 			public const int txtProfissional = 2131493105;
 			
+			public const int txtPropBairro = 2131493490;
+			
+			public const int txtPropCep = 2131493491;
+			
+			public const int txtPropCidade = 2131493492;
+			
+			public const int txtPropCompl = 2131493493;
+			
+			public const int txtPropFoneCel = 2131493494;
+			
+			public const int txtPropNro = 2131493495;
+			
+			public const int txtPropRua = 2131493496;
+			
 			public const int txtProprietario = 2131492894;
+			
+			public const int txtProprietarioCpfOuCnpj = 2131493497;
 			
 			public const int txtProtocolo = 2131493025;
 			
 			public const int txtQualificacao = 2131493237;
+			
+			public const int txtRF = 2131493498;
 			
 			public const int txtRIV = 2131493380;
 			
@@ -1966,6 +2246,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtRel_NmeExe_5 = 2131493285;
 			
+			public const int txtRelatorioTecnico = 2131493499;
+			
 			public const int txtResponsavelBeneficiamento = 2131493120;
 			
 			public const int txtResponsavelClassificacao = 2131493126;
@@ -2000,6 +2282,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtResumo = 2131493373;
 			
+			public const int txtRs = 2131493500;
+			
 			public const int txtRuaObra = 2131493255;
 			
 			public const int txtRuaProp = 2131493051;
@@ -2014,6 +2298,8 @@ namespace TabFisc.Mobile {
 			
 			public const int txtSobre = 2131493315;
 			
+			public const int txtStatus = 2131493501;
+			
 			public const int txtTelefone = 2131493233;
 			
 			public const int txtTelefones = 2131493348;
@@ -2022,17 +2308,23 @@ namespace TabFisc.Mobile {
 			
 			public const int txtTipoServico = 2131493151;
 			
+			public const int txtTituloFinalizar = 2131493502;
+			
 			public const int txtTitulos = 2131493350;
 			
 			public const int txtTransformador = 2131493136;
 			
 			public const int txtTrdp = 2131493026;
 			
+			public const int txtVersoesConfig = 2131493503;
+			
 			public const int txtView1 = 2131493010;
 			
 			public const int txtmArtOrganicoStatus = 2131493131;
 			
 			public const int txvEstados = 2131493216;
+			
+			public const int uilcbartsecundarias = 2131493504;
 			
 			public const int view1 = 2131492963;
 			
@@ -2051,6 +2343,8 @@ namespace TabFisc.Mobile {
 			public const int viewARTsSelecionadas = 2131492896;
 			
 			public const int viewGridSeparadorProcesso = 2131493361;
+			
+			public const int webViewer = 2131493505;
 			
 			public const int web_view = 2131493384;
 			
@@ -2082,7 +2376,11 @@ namespace TabFisc.Mobile {
 			
 			public const int actionbar_item = 2130903041;
 			
+			public const int AnexosRFRow = 2130903103;
+			
 			public const int ARTImport = 2130903042;
+			
+			public const int ARTImportLinha = 2130903104;
 			
 			public const int ARTPesquisa = 2130903043;
 			
@@ -2092,17 +2390,31 @@ namespace TabFisc.Mobile {
 			
 			public const int ARTSincronizacao = 2130903046;
 			
+			public const int Backup = 2130903105;
+			
 			public const int blankspinner = 2130903047;
 			
 			public const int Calendario = 2130903048;
 			
+			public const int Calendario2 = 2130903106;
+			
 			public const int Configuracoes = 2130903049;
 			
+			public const int consulta_cep = 2130903107;
+			
+			public const int ConsultaCidadesRow = 2130903108;
+			
+			public const int ConsultaEmpresasRow = 2130903109;
+			
 			public const int ConsultaGenerica = 2130903050;
+			
+			public const int ConsultaProfissionaisRow = 2130903110;
 			
 			public const int DLG = 2130903051;
 			
 			public const int DLG_Main = 2130903052;
+			
+			public const int dlgFotos = 2130903111;
 			
 			public const int DlgMov = 2130903053;
 			
@@ -2110,15 +2422,29 @@ namespace TabFisc.Mobile {
 			
 			public const int DLGObra = 2130903055;
 			
+			public const int EnviaRFs = 2130903112;
+			
 			public const int FotosDlg = 2130903056;
 			
+			public const int frmDlgObra = 2130903113;
+			
 			public const int ImportaCEP = 2130903057;
+			
+			public const int layCrud_generico = 2130903114;
+			
+			public const int ListaArtRFRow = 2130903115;
 			
 			public const int ListaDLGs = 2130903058;
 			
 			public const int ListaEnviaRFs = 2130903059;
 			
+			public const int ListaEnviarRFsRow = 2130903116;
+			
+			public const int ListaLogEnviarRFsRow = 2130903117;
+			
 			public const int ListaRFs = 2130903060;
+			
+			public const int ListaServicosRow = 2130903118;
 			
 			public const int Main = 2130903061;
 			
@@ -2128,9 +2454,15 @@ namespace TabFisc.Mobile {
 			
 			public const int RF = 2130903064;
 			
+			public const int Rf1Aba1 = 2130903119;
+			
+			public const int rf_documento = 2130903120;
+			
 			public const int RFArt = 2130903065;
 			
 			public const int RFComplementar = 2130903066;
+			
+			public const int rfcomplementar_graos = 2130903121;
 			
 			public const int RFDocumento = 2130903067;
 			
@@ -2144,17 +2476,43 @@ namespace TabFisc.Mobile {
 			
 			public const int RFIrregularidade = 2130903072;
 			
+			public const int RfIrregularidade = 2130903122;
+			
 			public const int RFObra = 2130903073;
 			
 			public const int RfObraAux = 2130903074;
 			
 			public const int RFRIV = 2130903075;
 			
+			public const int rfriv = 2130903123;
+			
+			public const int RFServico = 2130903124;
+			
 			public const int RFServicos = 2130903076;
+			
+			public const int rfTablet_item = 2130903125;
+			
+			public const int riv_list = 2130903126;
+			
+			public const int riv_placas_list = 2130903127;
 			
 			public const int Sobre = 2130903077;
 			
 			public const int spinneritem = 2130903078;
+			
+			public const int TabIndicator = 2130903128;
+			
+			public const int tabitem = 2130903129;
+			
+			public const int tabs_rf = 2130903130;
+			
+			public const int Tela_Grid_One_Row = 2130903131;
+			
+			public const int Tela_Grid_One_Row_Checkbox = 2130903132;
+			
+			public const int Tela_GridComItensConsulta = 2130903133;
+			
+			public const int Tela_ListaARTs = 2130903134;
 			
 			public const int TelaDeAberturaAplicacao = 2130903079;
 			
@@ -2216,6 +2574,8 @@ namespace TabFisc.Mobile {
 			
 			public const int menu_art = 2131427328;
 			
+			public const int ordernar = 2131427329;
+			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -2224,11 +2584,25 @@ namespace TabFisc.Mobile {
 			}
 		}
 		
+		public class Mipmap {
+			
+			public const int ic_launcher = 2131558400;
+			
+			static Mipmap() {
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Mipmap() {
+			}
+		}
+		
 		public class String {
 			
 			public const int ApplicationName = 2131034144;
 			
 			public const int Hello = 2131034143;
+			
+			public const int SobreDetalhe = 2131034150;
 			
 			public const int StatusDB = 2131034146;
 			
@@ -2300,7 +2674,11 @@ namespace TabFisc.Mobile {
 			
 			public const int common_signin_button_text_long = 2131034142;
 			
+			public const int msgConfigVersoesBanco = 2131034151;
+			
 			public const int profResumo = 2131034147;
+			
+			public const int sdtNomeProf = 2131034152;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -2311,6 +2689,12 @@ namespace TabFisc.Mobile {
 		}
 		
 		public class Style {
+			
+			public const int AlertDialogTema = 2131296300;
+			
+			public const int CalendarDayContainerInactive = 2131296301;
+			
+			public const int FragmentDialogFullScreenStyle = 2131296302;
 			
 			public const int LinearLayoutComMargem = 2131296265;
 			

@@ -1,29 +1,113 @@
 // Stand-in for the Android platform (Mono.Android): Android.App.
 using System;
 using Android.Content;
+using Android.OS;
+using Android.Runtime;
 using Android.Views;
 using Android.Widget;
 
 namespace Android.App
 {
+    [AttributeUsage(AttributeTargets.Class)]
+    public sealed class ActivityAttribute : Attribute
+    {
+        public bool MainLauncher { get; set; }
+        public string Label { get; set; }
+        public string Icon { get; set; }
+        public string Theme { get; set; }
+        public bool NoHistory { get; set; }
+        public Content.PM.ScreenOrientation ScreenOrientation { get; set; }
+        public Content.PM.ConfigChanges ConfigurationChanges { get; set; }
+        public SoftInput WindowSoftInputMode { get; set; }
+    }
+
+    public enum Result
+    {
+        Canceled = 0,
+        FirstUser = 1,
+        Ok = -1
+    }
+
     public class Activity : ContextWrapper
     {
-        private View _conteudo;
+        private Window _janela;
 
         public Activity()
         {
         }
 
+        /// <summary>The intent that started the activity; the same object for its whole life.</summary>
+        public virtual Intent Intent { get; set; }
+
+        /// <summary>What SetResult gave, handed to the caller's OnActivityResult when this activity finishes.</summary>
+        public Result ResultCode { get; private set; }
+        public Intent ResultData { get; private set; }
+        public bool IsFinishing { get; private set; }
+
         public LayoutInflater LayoutInflater { get { return new LayoutInflater(this); } }
 
-        public Window Window { get { return new Window(_conteudo); } }
+        public MenuInflater MenuInflater { get { return new MenuInflater(this); } }
+
+        public Window Window { get { return _janela ?? (_janela = new Window(this)); } }
 
         public View CurrentFocus
         {
-            get { return _conteudo == null ? null : System.Linq.Enumerable.FirstOrDefault(_conteudo.Descendants(), v => v.IsFocused); }
+            get { return System.Linq.Enumerable.FirstOrDefault(Window.DecorView.Descendants(), v => v.IsFocused); }
         }
 
         public Content.PM.ScreenOrientation RequestedOrientation { get; set; }
+
+        protected virtual void OnCreate(Bundle savedInstanceState)
+        {
+        }
+
+        protected virtual void OnStart()
+        {
+        }
+
+        protected virtual void OnResume()
+        {
+        }
+
+        protected virtual void OnPause()
+        {
+        }
+
+        protected virtual void OnDestroy()
+        {
+        }
+
+        public virtual void OnBackPressed()
+        {
+            Finish();
+        }
+
+        protected virtual void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
+        {
+        }
+
+        public virtual bool OnCreateOptionsMenu(IMenu menu)
+        {
+            return true;
+        }
+
+        public virtual bool OnPrepareOptionsMenu(IMenu menu)
+        {
+            return true;
+        }
+
+        public virtual bool OnOptionsItemSelected(IMenuItem item)
+        {
+            return false;
+        }
+
+        /// <summary>Builds the options menu and shows it on the device.</summary>
+        public virtual void OpenOptionsMenu()
+        {
+            var menu = new OptionsMenu();
+            if (OnCreateOptionsMenu(menu) && OnPrepareOptionsMenu(menu))
+                Runtime.Device.Show("menu", menu.ToString());
+        }
 
         public virtual void SetContentView(int layoutResID)
         {
@@ -32,12 +116,14 @@ namespace Android.App
 
         public virtual void SetContentView(View view)
         {
-            _conteudo = view;
+            var decor = (ViewGroup)Window.DecorView;
+            decor.RemoveAllViews();
+            decor.AddView(view);
         }
 
         public virtual T FindViewById<T>(int id) where T : View
         {
-            return _conteudo == null ? null : _conteudo.FindViewById<T>(id);
+            return Window.DecorView.FindViewById<T>(id);
         }
 
         public void OverridePendingTransition(int enterAnim, int exitAnim)
@@ -53,12 +139,58 @@ namespace Android.App
         {
             Runtime.Device.StartActivity(this, intent, requestCode);
         }
+
+        public void SetResult(Result resultCode, Intent data)
+        {
+            ResultCode = resultCode;
+            ResultData = data;
+        }
+
+        public virtual void Finish()
+        {
+            IsFinishing = true;
+            Runtime.Device.FinishActivity(this, false);
+        }
+
+        /// <summary>Closes this activity and every one below it in the task.</summary>
+        public virtual void FinishAffinity()
+        {
+            IsFinishing = true;
+            Runtime.Device.FinishActivity(this, true);
+        }
+
+        public bool MoveTaskToBack(bool nonRoot)
+        {
+            Runtime.Device.InBackground = true;
+            return true;
+        }
+
+        /// <summary>Runs at once when called on the UI thread; otherwise queued to it.</summary>
+        public void RunOnUiThread(Action action)
+        {
+            if (Runtime.Device.OnUiThread)
+                action();
+            else
+                Runtime.Device.Post(action, 0);
+        }
+
+        /// <summary>The media store: a content or file uri answers one row whose data column is the file's path.</summary>
+        public Database.ICursor ManagedQuery(Net.Uri uri, string[] projection, string selection, string[] selectionArgs, string sortOrder)
+        {
+            var cursor = new Database.MatrixCursor(new[] { Provider.MediaStore.Images.Media.InterfaceConsts.Data });
+            cursor.AddRow(new object[] { uri.Path });
+            return cursor;
+        }
     }
 
     public class Dialog : Java.Lang.Object
     {
+        private Window _janela;
+
         public Context Context { get; protected set; }
         public bool IsShowing { get; protected set; }
+
+        public Window Window { get { return _janela ?? (_janela = new Window(Context)); } }
 
         public virtual void Show()
         {
@@ -113,30 +245,115 @@ namespace Android.App
                 _botoes[qual](this, new DialogClickEventArgs(qual == 0 ? -1 : qual == 1 ? -2 : -3));
         }
 
+        /// <summary>Single-choice rows; a click runs the handler with the dialog as sender and leaves it open.</summary>
+        public string[] Items { get; private set; }
+        public int CheckedItem { get; private set; } = -1;
+        private EventHandler<DialogClickEventArgs> _itens;
+
+        public void ClickItem(int which)
+        {
+            CheckedItem = which;
+            if (_itens != null)
+                _itens(this, new DialogClickEventArgs(which));
+        }
+
         public class Builder : Java.Lang.Object
         {
             private readonly Context _context;
+            private string _titulo;
+            private int _icone;
+            private string[] _itens;
+            private int _marcado = -1;
+            private EventHandler<DialogClickEventArgs> _aoEscolher;
 
             public Builder(Context context)
             {
                 _context = context;
             }
 
+            public Builder SetTitle(string title)
+            {
+                _titulo = title;
+                return this;
+            }
+
+            public Builder SetIcon(int iconId)
+            {
+                _icone = iconId;
+                return this;
+            }
+
+            public Builder SetSingleChoiceItems(string[] items, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                _itens = items;
+                _marcado = checkedItem;
+                _aoEscolher = handler;
+                return this;
+            }
+
+            public Builder SetSingleChoiceItems(IListAdapter adapter, int checkedItem, EventHandler<DialogClickEventArgs> handler)
+            {
+                var itens = new string[adapter.Count];
+                for (int i = 0; i < itens.Length; i++)
+                    itens[i] = Convert.ToString(adapter.GetItem(i));
+                return SetSingleChoiceItems(itens, checkedItem, handler);
+            }
+
             public AlertDialog Create()
             {
-                return new AlertDialog(_context);
+                var dialogo = new AlertDialog(_context);
+                dialogo.Title = _titulo;
+                dialogo.IconId = _icone;
+                dialogo.Items = _itens;
+                dialogo.CheckedItem = _marcado;
+                dialogo._itens = _aoEscolher;
+                return dialogo;
+            }
+
+            public AlertDialog Show()
+            {
+                var dialogo = Create();
+                dialogo.Show();
+                return dialogo;
             }
         }
     }
 
-    public class DialogClickEventArgs : EventArgs
+    /// <summary>The framework's dialog fragment: only its style constants are named (the app's fragments are Support ones).</summary>
+    public class DialogFragment : Java.Lang.Object
     {
-        public DialogClickEventArgs(int which)
+        public const int StyleNormal = 0;
+        public const int StyleNoTitle = 1;
+    }
+
+    public enum ProgressDialogStyle
+    {
+        Spinner = 0,
+        Horizontal = 1
+    }
+
+    public class ProgressDialog : AlertDialog
+    {
+        public ProgressDialog(Context context) : base(context)
         {
-            Which = which;
         }
 
-        public int Which { get; private set; }
+        public ProgressDialogStyle ProgressStyle { get; private set; }
+        public bool Indeterminate { get; set; }
+
+        public void SetProgressStyle(ProgressDialogStyle style)
+        {
+            ProgressStyle = style;
+        }
+
+        public static ProgressDialog Show(Context context, string title, string message, bool indeterminate)
+        {
+            var dialogo = new ProgressDialog(context) { Indeterminate = indeterminate };
+            dialogo.SetTitle(title);
+            dialogo.SetMessage(message);
+            dialogo.Show();
+            return dialogo;
+        }
     }
 
     public class DatePickerDialog : AlertDialog

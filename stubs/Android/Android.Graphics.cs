@@ -19,6 +19,21 @@ namespace Android.Graphics
         public byte B { get { return (byte)_argb; } }
 
         public static Color Transparent { get { return new Color(0); } }
+        public static Color Black { get { return De(System.Drawing.Color.Black); } }
+        public static Color Blue { get { return De(System.Drawing.Color.Blue); } }
+        public static Color DarkGray { get { return De(System.Drawing.Color.DarkGray); } }
+        public static Color DarkGreen { get { return De(System.Drawing.Color.DarkGreen); } }
+        public static Color DarkRed { get { return De(System.Drawing.Color.DarkRed); } }
+        public static Color Gray { get { return De(System.Drawing.Color.Gray); } }
+        public static Color LightGray { get { return De(System.Drawing.Color.LightGray); } }
+        public static Color LimeGreen { get { return De(System.Drawing.Color.LimeGreen); } }
+        public static Color Red { get { return De(System.Drawing.Color.Red); } }
+        public static Color Wheat { get { return De(System.Drawing.Color.Wheat); } }
+
+        private static Color De(System.Drawing.Color cor)
+        {
+            return new Color(cor.ToArgb());
+        }
 
         public static Color Argb(int alpha, int red, int green, int blue)
         {
@@ -134,6 +149,31 @@ namespace Android.Graphics
 
         public int Width { get { return Imagem.Width; } }
         public int Height { get { return Imagem.Height; } }
+
+        public sealed class CompressFormat : Java.Lang.Object
+        {
+            internal readonly System.Drawing.Imaging.ImageFormat Formato;
+
+            private CompressFormat(System.Drawing.Imaging.ImageFormat formato)
+            {
+                Formato = formato;
+            }
+
+            public static readonly CompressFormat Jpeg = new CompressFormat(System.Drawing.Imaging.ImageFormat.Jpeg);
+            public static readonly CompressFormat Png = new CompressFormat(System.Drawing.Imaging.ImageFormat.Png);
+        }
+
+        /// <summary>Writes the image to the stream in the format; quality (0-100) counts for JPEG.</summary>
+        public bool Compress(CompressFormat format, int quality, System.IO.Stream stream)
+        {
+            var codec = Array.Find(System.Drawing.Imaging.ImageCodecInfo.GetImageEncoders(), c => c.FormatID == format.Formato.Guid);
+            using (var parametros = new System.Drawing.Imaging.EncoderParameters(1))
+            {
+                parametros.Param[0] = new System.Drawing.Imaging.EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
+                Imagem.Save(stream, codec, parametros);
+            }
+            return true;
+        }
 
         public static Bitmap CreateBitmap(Bitmap source, int x, int y, int width, int height, Matrix m, bool filter)
         {

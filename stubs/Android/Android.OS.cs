@@ -23,11 +23,36 @@ namespace Android.OS
         }
     }
 
+    public interface IParcelable
+    {
+    }
+
+    public interface IBinder
+    {
+    }
+
+    public class Binder : Java.Lang.Object, IBinder
+    {
+    }
+
+    public static class Build
+    {
+        public static string Model { get { return "Tablet"; } }
+    }
+
     public static class Environment
     {
+        public const string DirectoryDcim = "DCIM";
+        public const string DirectoryPictures = "Pictures";
+
         public static Java.IO.File ExternalStorageDirectory
         {
             get { return new Java.IO.File(Runtime.Device.StorageRoot); }
+        }
+
+        public static Java.IO.File GetExternalStoragePublicDirectory(string type)
+        {
+            return new Java.IO.File(ExternalStorageDirectory, type);
         }
     }
 }

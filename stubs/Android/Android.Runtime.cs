@@ -10,10 +10,39 @@ namespace Android.Runtime
     {
     }
 
+    /// <summary>
+    /// Called by every generated Resource class: once, runs the app's Resource.UpdateIdValues(), which copies the
+    /// app's ids into the libraries' Resource classes. The app's class is the loaded Resource type that has it.
+    /// </summary>
     public static class ResourceIdManager
     {
+        private static bool _atualizado;
+
         public static void UpdateIdValues()
         {
+            lock (typeof(ResourceIdManager))
+            {
+                if (_atualizado)
+                    return;
+                foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+                {
+                    if (asm.IsDynamic || asm.GlobalAssemblyCache)
+                        continue;
+                    Type[] tipos;
+                    try { tipos = asm.GetTypes(); }
+                    catch (System.Reflection.ReflectionTypeLoadException) { continue; }
+                    foreach (var t in tipos)
+                    {
+                        var metodo = t.Name == "Resource" && !t.IsNested ? t.GetMethod("UpdateIdValues", Type.EmptyTypes) : null;
+                        if (metodo != null && metodo.IsStatic)
+                        {
+                            _atualizado = true;
+                            metodo.Invoke(null, null);
+                            return;
+                        }
+                    }
+                }
+            }
         }
     }
 
@@ -33,6 +62,10 @@ namespace Android.Runtime
         private static long _relogio;
 
         public static string StorageRoot = "/sdcard";
+
+        /// <summary>The app's package, as its manifest names it.</summary>
+        public static string PackageName = "TabFisc.Mobile";
+        public static string VersionName = "1.0";
 
         /// <summary>The thread that plays the UI thread; the first thread to touch the device.</summary>
         public static Thread UiThread { get; set; } = Thread.CurrentThread;
@@ -86,6 +119,26 @@ namespace Android.Runtime
             return Inflater(context, layout);
         }
 
+        /// <summary>The value (string, string[] or ARGB int) of a values resource of the app.</summary>
+        public static Func<int, object> ValueLoader;
+
+        public static object GetValue(int id)
+        {
+            if (ValueLoader == null)
+                throw new InvalidOperationException("No resource values are loaded on this device");
+            return ValueLoader(id);
+        }
+
+        /// <summary>Fills an options menu from a menu resource of the app.</summary>
+        public static Action<int, Views.IMenu> MenuLoader;
+
+        public static void InflateMenu(int menuRes, Views.IMenu menu)
+        {
+            if (MenuLoader == null)
+                throw new InvalidOperationException("No menus are loaded on this device");
+            MenuLoader(menuRes, menu);
+        }
+
         /// <summary>Starts the activity an intent names; the device's activity manager plugs in here.</summary>
         public static Action<App.Activity, Content.Intent, int?> ActivityStarter;
 
@@ -95,6 +148,18 @@ namespace Android.Runtime
                 throw new InvalidOperationException("No activity manager on this device");
             ActivityStarter(from, intent, requestCode);
         }
+
+        /// <summary>Closes an activity (true: with every activity of its task); the activity manager plugs in here.</summary>
+        public static Action<App.Activity, bool> ActivityFinisher;
+
+        public static void FinishActivity(App.Activity activity, bool affinity)
+        {
+            if (ActivityFinisher != null)
+                ActivityFinisher(activity, affinity);
+        }
+
+        /// <summary>The app's task went to the background (Activity.MoveTaskToBack).</summary>
+        public static bool InBackground;
 
         public static void Post(Action action, long delayMillis)
         {

@@ -37,13 +37,41 @@ namespace Android.Views
         AdjustPan = 32
     }
 
+    public enum WindowFeatures
+    {
+        NoTitle = 1
+    }
+
+    public enum MotionEventActions
+    {
+        Down = 0,
+        Up = 1,
+        Move = 2,
+        Cancel = 3
+    }
+
+    public class MotionEvent : Java.Lang.Object
+    {
+        public MotionEvent(MotionEventActions action)
+        {
+            Action = action;
+        }
+
+        public MotionEventActions Action { get; private set; }
+    }
+
     public class View : Java.Lang.Object
     {
         private bool _focused;
+        private IOnClickListener _ouvinteClique;
 
         public View(Context context)
         {
             Context = context;
+        }
+
+        public View(Context context, Android.Util.IAttributeSet attrs) : this(context)
+        {
         }
 
         public Context Context { get; private set; }
@@ -52,9 +80,21 @@ namespace Android.Views
         public bool Enabled { get; set; } = true;
         public Java.Lang.Object Tag { get; set; }
         public ViewGroup Parent { get; internal set; }
-        public Animations.Animation Animation { get; set; }
+        private Animations.Animation _animacao;
+
+        /// <summary>Set on a view, an animation starts (at the next frame, as on a device) and so ends.</summary>
+        public Animations.Animation Animation
+        {
+            get { return _animacao; }
+            set
+            {
+                _animacao = value;
+                if (value != null)
+                    value.Start();
+            }
+        }
         public int BackgroundColor { get; private set; }
-        public IBinder WindowToken { get; } = new IBinder();
+        public Android.OS.IBinder WindowToken { get; } = new Android.OS.Binder();
 
         public View RootView
         {
@@ -68,9 +108,40 @@ namespace Android.Views
         }
 
         public bool IsFocused { get { return _focused; } }
+        public bool Clickable { get; set; }
+        public ViewGroup.LayoutParams LayoutParameters { get; set; }
+        public Content.Res.Resources Resources { get { return Context.Resources; } }
 
         public event EventHandler Click;
+        public event EventHandler<LongClickEventArgs> LongClick;
         public event EventHandler<FocusChangeEventArgs> FocusChange;
+
+        public interface IOnClickListener
+        {
+            void OnClick(View v);
+        }
+
+        public class LongClickEventArgs : EventArgs
+        {
+            public LongClickEventArgs(bool handled)
+            {
+                Handled = handled;
+            }
+
+            public bool Handled { get; set; }
+        }
+
+        public class TouchEventArgs : EventArgs
+        {
+            public TouchEventArgs(bool handled, MotionEvent e)
+            {
+                Handled = handled;
+                Event = e;
+            }
+
+            public bool Handled { get; set; }
+            public MotionEvent Event { get; private set; }
+        }
 
         public class FocusChangeEventArgs : EventArgs
         {
@@ -84,10 +155,52 @@ namespace Android.Views
 
         public virtual bool PerformClick()
         {
-            if (!Enabled || Click == null)
+            if (!Enabled || (Click == null && _ouvinteClique == null))
                 return false;
-            Click(this, EventArgs.Empty);
+            if (_ouvinteClique != null)
+                _ouvinteClique.OnClick(this);
+            if (Click != null)
+                Click(this, EventArgs.Empty);
             return true;
+        }
+
+        public virtual bool PerformLongClick()
+        {
+            if (!Enabled || LongClick == null)
+                return false;
+            var e = new LongClickEventArgs(true);
+            LongClick(this, e);
+            return e.Handled;
+        }
+
+        public void SetOnClickListener(IOnClickListener l)
+        {
+            _ouvinteClique = l;
+        }
+
+        public int ScrollX { get; private set; }
+        public int ScrollY { get; private set; }
+
+        public void ScrollTo(int x, int y)
+        {
+            int antesX = ScrollX, antesY = ScrollY;
+            if (x == antesX && y == antesY)
+                return;
+            ScrollX = x;
+            ScrollY = y;
+            OnScrollChanged(x, y, antesX, antesY);
+        }
+
+        protected virtual void OnScrollChanged(int l, int t, int oldl, int oldt)
+        {
+        }
+
+        public void SetPadding(int left, int top, int right, int bottom)
+        {
+        }
+
+        public void SetMinimumHeight(int minHeight)
+        {
         }
 
         public bool RequestFocus()
@@ -118,6 +231,11 @@ namespace Android.Views
             return Descendants().FirstOrDefault(x => x.Id == id) as T;
         }
 
+        public View FindViewById(int id)
+        {
+            return FindViewById<View>(id);
+        }
+
         /// <summary>This view and everything under it, in layout order.</summary>
         public virtual IEnumerable<View> Descendants()
         {
@@ -132,7 +250,6 @@ namespace Android.Views
         public void StartAnimation(Animations.Animation animation)
         {
             Animation = animation;
-            animation.Start();
         }
 
         public bool Post(Java.Lang.IRunnable action)
@@ -142,15 +259,15 @@ namespace Android.Views
         }
     }
 
-    public class IBinder : Java.Lang.Object
-    {
-    }
-
     public class ViewGroup : View
     {
         private readonly List<View> _filhos = new List<View>();
 
         public ViewGroup(Context context) : base(context)
+        {
+        }
+
+        public ViewGroup(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
         {
         }
 
@@ -195,6 +312,81 @@ namespace Android.Views
             public const int FillParent = -1;
             public const int MatchParent = -1;
             public const int WrapContent = -2;
+
+            public LayoutParams(int width, int height)
+            {
+                Width = width;
+                Height = height;
+            }
+
+            public int Width { get; set; }
+            public int Height { get; set; }
+        }
+    }
+
+    public class WindowManagerLayoutParams : ViewGroup.LayoutParams
+    {
+        public WindowManagerLayoutParams() : base(MatchParent, MatchParent)
+        {
+        }
+    }
+
+    public interface IMenuItem
+    {
+        int ItemId { get; }
+        Java.Lang.ICharSequence TitleFormatted { get; }
+    }
+
+    public interface IMenu
+    {
+        IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title);
+        IMenuItem GetItem(int index);
+        int Size();
+    }
+
+    /// <summary>The options menu an activity builds; the device lists its items.</summary>
+    public class OptionsMenu : Java.Lang.Object, IMenu
+    {
+        private class Item : Java.Lang.Object, IMenuItem
+        {
+            public int ItemId { get; set; }
+            public Java.Lang.ICharSequence TitleFormatted { get; set; }
+        }
+
+        private readonly List<IMenuItem> _itens = new List<IMenuItem>();
+
+        public IMenuItem Add(int groupId, int itemId, int order, Java.Lang.ICharSequence title)
+        {
+            var item = new Item { ItemId = itemId, TitleFormatted = title };
+            _itens.Add(item);
+            return item;
+        }
+
+        public IMenuItem GetItem(int index)
+        {
+            return _itens[index];
+        }
+
+        public int Size()
+        {
+            return _itens.Count;
+        }
+
+        public override string ToString()
+        {
+            return string.Join(" | ", _itens.Select(i => i.ItemId + " " + i.TitleFormatted));
+        }
+    }
+
+    public class MenuInflater : Java.Lang.Object
+    {
+        public MenuInflater(Context context)
+        {
+        }
+
+        public void Inflate(int menuRes, IMenu menu)
+        {
+            Runtime.Device.InflateMenu(menuRes, menu);
         }
     }
 
@@ -225,14 +417,28 @@ namespace Android.Views
         }
     }
 
+    /// <summary>An activity's or dialog's window: its decor view holds the content.</summary>
     public class Window : Java.Lang.Object
     {
-        public Window(View decorView)
+        public Window(Context context)
         {
-            DecorView = decorView;
+            DecorView = new ViewGroup(context);
         }
 
         public View DecorView { get; private set; }
+        public int Width { get; private set; } = ViewGroup.LayoutParams.MatchParent;
+        public int Height { get; private set; } = ViewGroup.LayoutParams.MatchParent;
+
+        public void SetLayout(int width, int height)
+        {
+            Width = width;
+            Height = height;
+        }
+
+        public bool RequestFeature(WindowFeatures featureId)
+        {
+            return true;
+        }
     }
 }
 
@@ -276,9 +482,24 @@ namespace Android.Views.Animations
 
 namespace Android.Views.InputMethods
 {
+    [Flags]
+    public enum HideSoftInputFlags
+    {
+        None = 0,
+        ImplicitOnly = 1,
+        NotAlways = 2
+    }
+
+    public enum ImeAction
+    {
+        Unspecified = 0,
+        Search = 3,
+        Done = 6
+    }
+
     public class InputMethodManager : Java.Lang.Object
     {
-        public bool HideSoftInputFromWindow(IBinder windowToken, int flags)
+        public bool HideSoftInputFromWindow(Android.OS.IBinder windowToken, HideSoftInputFlags flags)
         {
             return true;
         }

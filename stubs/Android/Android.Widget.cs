@@ -27,15 +27,87 @@ namespace Android.Widget
             }
         }
 
+        public Java.Lang.ICharSequence TextFormatted
+        {
+            get { return new Android.Text.SpannedString(Text); }
+            set { Text = value == null ? null : value.ToString(); }
+        }
+
         public Android.Text.Method.IKeyListener KeyListener { get; set; }
         public int SelectionStart { get; private set; }
         public int SelectionEnd { get; private set; }
+        public string Hint { get; set; }
+        /// <summary>The validation message shown on the field; null when cleared.</summary>
+        public string Error { get; set; }
+        public float TextSize { get; set; } = 14;
+        public int CurrentTextColor { get; private set; } = Graphics.Color.Black.ToArgb();
+        public Android.Content.Res.ColorStateList TextColors { get { return new Android.Content.Res.ColorStateList(CurrentTextColor); } }
 
         public event EventHandler<Android.Text.TextChangedEventArgs> TextChanged;
+        public event EventHandler<EditorActionEventArgs> EditorAction;
+
+        public enum BufferType
+        {
+            Normal = 0,
+            Spannable = 1,
+            Editable = 2
+        }
+
+        public class EditorActionEventArgs : EventArgs
+        {
+            public EditorActionEventArgs(bool handled, Android.Views.InputMethods.ImeAction actionId)
+            {
+                Handled = handled;
+                ActionId = actionId;
+            }
+
+            public bool Handled { get; set; }
+            public Android.Views.InputMethods.ImeAction ActionId { get; private set; }
+        }
+
+        /// <summary>The keyboard's action key (e.g. Search) pressed in this field.</summary>
+        public void OnEditorAction(Android.Views.InputMethods.ImeAction actionCode)
+        {
+            if (EditorAction != null)
+                EditorAction(this, new EditorActionEventArgs(true, actionCode));
+        }
 
         public void SetText(string text)
         {
             Text = text;
+        }
+
+        public void SetText(Java.Lang.ICharSequence text, BufferType type)
+        {
+            TextFormatted = text;
+        }
+
+        public int Length()
+        {
+            return _text.Length;
+        }
+
+        public void SetTextColor(Graphics.Color color)
+        {
+            CurrentTextColor = color.ToArgb();
+        }
+
+        public void SetTextColor(Android.Content.Res.ColorStateList colors)
+        {
+            CurrentTextColor = colors.DefaultColor;
+        }
+
+        public void SetTextSize(Android.Util.ComplexUnitType unit, float size)
+        {
+            TextSize = size;
+        }
+
+        public void SetMinWidth(int minPixels)
+        {
+        }
+
+        public void SetMinHeight(int minPixels)
+        {
         }
 
         public void SelectAll()
@@ -57,10 +129,154 @@ namespace Android.Widget
         }
     }
 
+    public class AutoCompleteTextView : EditText
+    {
+        public AutoCompleteTextView(Context context) : base(context)
+        {
+        }
+
+        public IListAdapter Adapter { get; set; }
+    }
+
+    public class Button : TextView
+    {
+        public Button(Context context) : base(context)
+        {
+        }
+    }
+
+    /// <summary>A click toggles the checked state; a change raises CheckedChange.</summary>
+    public abstract class CompoundButton : Button
+    {
+        private bool _checked;
+
+        protected CompoundButton(Context context) : base(context)
+        {
+        }
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(bool isChecked)
+            {
+                IsChecked = isChecked;
+            }
+
+            public bool IsChecked { get; private set; }
+        }
+
+        public virtual bool Checked
+        {
+            get { return _checked; }
+            set
+            {
+                if (_checked == value)
+                    return;
+                _checked = value;
+                if (CheckedChange != null)
+                    CheckedChange(this, new CheckedChangeEventArgs(value));
+            }
+        }
+
+        public virtual void Toggle()
+        {
+            Checked = !Checked;
+        }
+
+        public override bool PerformClick()
+        {
+            if (!Enabled)
+                return false;
+            Toggle();
+            base.PerformClick();
+            return true;
+        }
+    }
+
+    public class CheckBox : CompoundButton
+    {
+        public CheckBox(Context context) : base(context)
+        {
+        }
+    }
+
+    public class ToggleButton : CompoundButton
+    {
+        public ToggleButton(Context context) : base(context)
+        {
+        }
+    }
+
+    /// <summary>Once checked it stays checked on click; checking it unchecks the others of its RadioGroup.</summary>
+    public class RadioButton : CompoundButton
+    {
+        public RadioButton(Context context) : base(context)
+        {
+        }
+
+        public override bool Checked
+        {
+            get { return base.Checked; }
+            set
+            {
+                base.Checked = value;
+                var grupo = Parent as RadioGroup;
+                if (value && grupo != null)
+                    grupo.Check(Id);
+            }
+        }
+
+        public override void Toggle()
+        {
+            if (!Checked)
+                Checked = true;
+        }
+    }
+
     public class ImageView : View
     {
         public ImageView(Context context) : base(context)
         {
+        }
+
+        public ImageView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+
+        public Graphics.Bitmap Bitmap { get; private set; }
+
+        public sealed class ScaleType : Java.Lang.Object
+        {
+            private readonly string _nome;
+
+            private ScaleType(string nome)
+            {
+                _nome = nome;
+            }
+
+            public static readonly ScaleType CenterCrop = new ScaleType("CENTER_CROP");
+
+            public override string ToString()
+            {
+                return _nome;
+            }
+        }
+
+        public void SetScaleType(ScaleType scaleType)
+        {
+        }
+
+        public int ImageResource { get; private set; }
+
+        public void SetImageBitmap(Graphics.Bitmap bm)
+        {
+            Bitmap = bm;
+        }
+
+        public void SetImageResource(int resId)
+        {
+            ImageResource = resId;
         }
     }
 
@@ -78,6 +294,147 @@ namespace Android.Widget
         }
     }
 
+    public class FrameLayout : ViewGroup
+    {
+        public FrameLayout(Context context) : base(context)
+        {
+        }
+
+        public FrameLayout(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public class HorizontalScrollView : FrameLayout
+    {
+        public HorizontalScrollView(Context context) : base(context)
+        {
+        }
+
+        public HorizontalScrollView(Context context, Android.Util.IAttributeSet attrs) : base(context, attrs)
+        {
+        }
+    }
+
+    public class TableLayout : LinearLayout
+    {
+        public TableLayout(Context context) : base(context)
+        {
+        }
+    }
+
+    public class TableRow : LinearLayout
+    {
+        public TableRow(Context context) : base(context)
+        {
+        }
+    }
+
+    public class RadioGroup : LinearLayout
+    {
+        public RadioGroup(Context context) : base(context)
+        {
+        }
+
+        public int CheckedRadioButtonId { get; private set; } = -1;
+
+        public event EventHandler<CheckedChangeEventArgs> CheckedChange;
+
+        public class CheckedChangeEventArgs : EventArgs
+        {
+            public CheckedChangeEventArgs(int checkedId)
+            {
+                CheckedId = checkedId;
+            }
+
+            public int CheckedId { get; private set; }
+        }
+
+        public void Check(int id)
+        {
+            if (id == CheckedRadioButtonId)
+                return;
+            CheckedRadioButtonId = id;
+            foreach (var r in Descendants().OfType<RadioButton>().Where(r => r.Id != id))
+                r.Checked = false;
+            var escolhido = FindViewById<RadioButton>(id);
+            if (escolhido != null)
+                escolhido.Checked = true;
+            if (CheckedChange != null)
+                CheckedChange(this, new CheckedChangeEventArgs(id));
+        }
+    }
+
+    /// <summary>Tabs by tag; changing the current tab tells the listener the new tag.</summary>
+    public class TabHost : FrameLayout
+    {
+        private readonly List<TabSpec> _abas = new List<TabSpec>();
+        private IOnTabChangeListener _ouvinte;
+        private int _atual = -1;
+
+        public TabHost(Context context) : base(context)
+        {
+        }
+
+        public interface IOnTabChangeListener
+        {
+            void OnTabChanged(string tabId);
+        }
+
+        public class TabSpec : Java.Lang.Object
+        {
+            internal TabSpec(string tag)
+            {
+                Tag = tag;
+            }
+
+            public string Tag { get; private set; }
+            public View Indicator { get; private set; }
+
+            public TabSpec SetIndicator(View view)
+            {
+                Indicator = view;
+                return this;
+            }
+        }
+
+        public void Setup()
+        {
+        }
+
+        public TabSpec NewTabSpec(string tag)
+        {
+            return new TabSpec(tag);
+        }
+
+        public void AddTab(TabSpec tabSpec)
+        {
+            _abas.Add(tabSpec);
+            if (_atual < 0)
+                _atual = 0;
+        }
+
+        public string CurrentTabTag { get { return _atual < 0 ? null : _abas[_atual].Tag; } }
+
+        public int CurrentTab
+        {
+            get { return _atual; }
+            set
+            {
+                if (value == _atual || value < 0 || value >= _abas.Count)
+                    return;
+                _atual = value;
+                if (_ouvinte != null)
+                    _ouvinte.OnTabChanged(CurrentTabTag);
+            }
+        }
+
+        public void SetOnTabChangedListener(IOnTabChangeListener l)
+        {
+            _ouvinte = l;
+        }
+    }
+
     public interface IAdapter
     {
         int Count { get; }
@@ -91,7 +448,11 @@ namespace Android.Widget
         View GetDropDownView(int position, View convertView, ViewGroup parent);
     }
 
-    public abstract class BaseAdapter : Java.Lang.Object, ISpinnerAdapter
+    public interface IListAdapter : IAdapter
+    {
+    }
+
+    public abstract class BaseAdapter : Java.Lang.Object, IListAdapter, ISpinnerAdapter
     {
         public event EventHandler DataSetChanged;
 
@@ -185,7 +546,46 @@ namespace Android.Widget
             public long Id { get; private set; }
         }
 
+        public class ItemClickEventArgs : EventArgs
+        {
+            public ItemClickEventArgs(AdapterView parent, View view, int position, long id)
+            {
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public AdapterView Parent { get; private set; }
+            public View View { get; private set; }
+            public int Position { get; private set; }
+            public long Id { get; private set; }
+        }
+
+        public class ItemLongClickEventArgs : EventArgs
+        {
+            public ItemLongClickEventArgs(bool handled, AdapterView parent, View view, int position, long id)
+            {
+                Handled = handled;
+                Parent = parent;
+                View = view;
+                Position = position;
+                Id = id;
+            }
+
+            public bool Handled { get; set; }
+            public AdapterView Parent { get; private set; }
+            public View View { get; private set; }
+            public int Position { get; private set; }
+            public long Id { get; private set; }
+        }
+
         public event EventHandler<ItemSelectedEventArgs> ItemSelected;
+        public event EventHandler<ItemClickEventArgs> ItemClick;
+        public event EventHandler<ItemLongClickEventArgs> ItemLongClick;
+
+        /// <summary>Spinners select their first row when an adapter is bound; lists do not.</summary>
+        protected virtual bool SelectsFirstRow { get { return true; } }
 
         public IAdapter RawAdapter
         {
@@ -194,9 +594,27 @@ namespace Android.Widget
             {
                 _adapter = value;
                 _posicao = -1;
-                if (_adapter != null && _adapter.Count > 0)
+                if (SelectsFirstRow && _adapter != null && _adapter.Count > 0)
                     SetSelection(0);
             }
+        }
+
+        public bool PerformItemClick(View view, int position, long id)
+        {
+            if (ItemClick == null)
+                return false;
+            ItemClick(this, new ItemClickEventArgs(this, view, position, id));
+            return true;
+        }
+
+        /// <summary>A long press on a row, as the device's finger does it.</summary>
+        public bool PerformItemLongClick(View view, int position, long id)
+        {
+            if (ItemLongClick == null)
+                return false;
+            var e = new ItemLongClickEventArgs(true, this, view, position, id);
+            ItemLongClick(this, e);
+            return e.Handled;
         }
 
         public int Count { get { return _adapter == null ? 0 : _adapter.Count; } }
@@ -220,6 +638,35 @@ namespace Android.Widget
                 if (ItemSelected != null && _posicao == position)
                     ItemSelected(this, new ItemSelectedEventArgs(this, null, position, _adapter.GetItemId(position)));
             }, 0);
+        }
+    }
+
+    public abstract class AbsListView : AdapterView
+    {
+        protected AbsListView(Context context) : base(context)
+        {
+        }
+
+        protected override bool SelectsFirstRow { get { return false; } }
+
+        public IListAdapter Adapter
+        {
+            get { return (IListAdapter)RawAdapter; }
+            set { RawAdapter = value; }
+        }
+    }
+
+    public class ListView : AbsListView
+    {
+        public ListView(Context context) : base(context)
+        {
+        }
+    }
+
+    public class GridView : AbsListView
+    {
+        public GridView(Context context) : base(context)
+        {
         }
     }
 
@@ -252,8 +699,15 @@ namespace Android.Widget
     /// <summary>A toast is printed by the device.</summary>
     public class Toast : Java.Lang.Object
     {
+        private string _texto;
+
         public Toast(Context context)
         {
+        }
+
+        public static Toast MakeText(Context context, string text, ToastLength duration)
+        {
+            return new Toast(context) { _texto = text, Duration = duration };
         }
 
         public ToastLength Duration { get; set; }
@@ -265,7 +719,7 @@ namespace Android.Widget
 
         public void Show()
         {
-            var texto = View == null ? "" : string.Join(" ", View.Descendants().OfType<TextView>().Select(t => t.Text.Trim()));
+            var texto = View == null ? _texto ?? "" : string.Join(" ", View.Descendants().OfType<TextView>().Select(t => t.Text.Trim()));
             Runtime.Device.Show("toast", texto);
         }
     }

@@ -8,12 +8,26 @@ namespace Java.Lang
         void Run();
     }
 
+    public interface ICharSequence
+    {
+    }
+
     public class Object : IDisposable
     {
         public IntPtr Handle { get; protected set; }
 
         public virtual void Dispose()
         {
+        }
+
+        public static implicit operator Object(int value)
+        {
+            return new ObjectHolder(value);
+        }
+
+        public static explicit operator int(Object value)
+        {
+            return Convert.ToInt32(((ObjectHolder)value).Instance);
         }
     }
 
@@ -52,6 +66,22 @@ namespace Java.Lang
             _action();
         }
     }
+
+    /// <summary>A Java class handle for a .NET type.</summary>
+    public class Class : Object
+    {
+        private Class(Type type)
+        {
+            Type = type;
+        }
+
+        public Type Type { get; private set; }
+
+        public static Class FromType(Type type)
+        {
+            return new Class(type);
+        }
+    }
 }
 
 namespace Java.IO
@@ -83,9 +113,57 @@ namespace Java.IO
             return System.IO.File.Exists(_path) || System.IO.Directory.Exists(_path);
         }
 
+        public bool Mkdirs()
+        {
+            if (Exists())
+                return false;
+            System.IO.Directory.CreateDirectory(_path);
+            return true;
+        }
+
+        public bool Delete()
+        {
+            if (System.IO.File.Exists(_path))
+                System.IO.File.Delete(_path);
+            else if (System.IO.Directory.Exists(_path) && System.IO.Directory.GetFileSystemEntries(_path).Length == 0)
+                System.IO.Directory.Delete(_path);
+            else
+                return false;
+            return true;
+        }
+
+        /// <summary>The entries of the directory, or null when it is missing.</summary>
+        public File[] ListFiles()
+        {
+            if (!System.IO.Directory.Exists(_path))
+                return null;
+            return Array.ConvertAll(System.IO.Directory.GetFileSystemEntries(_path), x => new File(x));
+        }
+
+        /// <summary>Size in bytes; 0 when missing.</summary>
+        public long Length()
+        {
+            return System.IO.File.Exists(_path) ? new System.IO.FileInfo(_path).Length : 0;
+        }
+
         public override string ToString()
         {
             return _path;
         }
+    }
+
+    public class FileWriter : Java.Lang.Object
+    {
+    }
+
+    public class StringReader : Java.Lang.Object
+    {
+    }
+}
+
+namespace Java.Util
+{
+    public class Locale : Java.Lang.Object
+    {
     }
 }

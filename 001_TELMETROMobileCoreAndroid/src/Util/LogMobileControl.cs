@@ -50,7 +50,7 @@ namespace TELMETRO.Mobile.Core.Android.Util
         /// Same as above, but the file name includes the caller's name, and the report adds the
         /// exception's Source.
         /// </summary>
-        public static string GerarLog(Exception ex, string nomeArquivo, string infoAuxiliar = "")
+        public static string GerarLog(this Exception ex, string nomeArquivo, string infoAuxiliar = "")
         {
             string pastaLog = Path.Combine(global::Android.OS.Environment.ExternalStorageDirectory.AbsolutePath, "Logs");
             // The name is used as given, so it must be a valid file name.

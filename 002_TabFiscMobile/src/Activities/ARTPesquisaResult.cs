@@ -378,8 +378,8 @@ namespace TabFisc.Mobile.Activities
                     rftTemp.DataDigitacao = DateTime.Now;
                     rftTemp.DataFiscalizacao = DateTime.Now;
 
-                    rftTemp.TipoProprietario = Rf.enTipoProprietario.PessoaFisica;
-                    rftTemp.TipoObra = Rf.enTipoObra.Empreiteiro;
+                    rftTemp.TipoProprietario = Rf.enTipoProprietario.Fisica;
+                    rftTemp.TipoObra = Rf.enTipoObra.Fisica;
 
                     rftTemp.Proprietario = listARTsSec[posList].PROPRIETARIO;
                     // Punctuation is removed from the document number, so its length decides the
@@ -391,9 +391,9 @@ namespace TabFisc.Mobile.Activities
                     rftTemp.CnpjCpfProprietario = cgc_cpf;
 
                     if (cgc_cpf.Length == 14)
-                        rftTemp.TipoProprietario = Rf.enTipoProprietario.PessoaJuridica;
+                        rftTemp.TipoProprietario = Rf.enTipoProprietario.Juridica;
                     else
-                        rftTemp.TipoProprietario = Rf.enTipoProprietario.PessoaFisica;
+                        rftTemp.TipoProprietario = Rf.enTipoProprietario.Fisica;
 
                     rftTemp.LogradouroProprietario = listARTsSec[posList].ENDERECOOBRA;
                     rftTemp.BairroProprietario = listARTsSec[posList].BAIRROOBRA;
@@ -435,7 +435,7 @@ namespace TabFisc.Mobile.Activities
                         rftTemp.Executante = lstProf[0].Nome;
                         rftTemp.QuadraObra = lstProf[0].Carteira;
                         rftTemp.CnpjCpfObra = lstProf[0].CPF;
-                        rftTemp.TipoObra = Rf.enTipoObra.Empreiteiro;
+                        rftTemp.TipoObra = Rf.enTipoObra.Fisica;
                     }
                     else
                     {
@@ -447,7 +447,7 @@ namespace TabFisc.Mobile.Activities
                             rftTemp.Executante = lstEmp[0].RazaoSocial;
                             rftTemp.QuadraObra = Convert.ToString(lstEmp[0].NumRegistroVisto);
                             rftTemp.CnpjCpfObra = lstEmp[0].CNPJ;
-                            rftTemp.TipoObra = Rf.enTipoObra.PessoaJuridica;
+                            rftTemp.TipoObra = Rf.enTipoObra.Juridica;
                         }
                     }
 
@@ -786,7 +786,7 @@ namespace TabFisc.Mobile.Activities
                                 nInspetoria = 0;
                             }
 
-                            this.MensagemComDuasOpcoes("Atenção", "ART " + nArt + " selecionada, você deseja:", "Atualizar ART", () => atualizaART(nArt, nInspetoria), "Baixar em PDF", () => AbreNavegador(artsAdapter.ARTsSecuncadarias().First().ART, artsAdapter.ARTsSecuncadarias().First().PROFISSIONAL_CARTEIRA));
+                            this.MensagemComDuasOpcoes("Atenção", "ART " + nArt + " selecionada, você deseja:", "Atualizar ART", () => atualizaART(nArt, nInspetoria), "Baixar em PDF", () => AbreNavegador(artsAdapter.ARTsSecuncadarias().First().ART, artsAdapter.ARTsSecuncadarias().First().CARTEIRA_PROFISSIONAL));
 
                         }
                         else

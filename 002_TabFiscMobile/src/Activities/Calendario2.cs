@@ -1,15 +1,7 @@
 using System;
 using Android.App;
-using TELMETRO.Mobile.Adapter;
 using TELMETRO.Mobile.Core.Android.Extensions;
-using TELMETRO.Mobile.Core.Android.Service;
-using TELMETRO.Mobile.Core.Android.Service.Processes;
 using TELMETRO.Mobile.Core.Extensions;
-using TELMETRO.Mobile.Core.Extensions.Misc;
-using TELMETRO.Mobile.Core.Infra;
-using TELMETRO.Mobile.Core.Service;
-using TELMETRO.Mobile.Core.Service.Attributes;
-using TELMETRO.Mobile.Core.Service.Processes;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Text;
@@ -23,8 +15,6 @@ using TabFisc.Mobile.Core.Domain;
 using Android.Support.V4.App;
 using TabFisc.Mobile.Core.Service;
 using TabFisc.Mobile.Util;
-using TabFisc.Mobile.Core.Service.Processes;
-using TELMETRO.Mobile.Core.Domain.Interface;
 using TabFisc.Mobile.Core.Infra;
 
 
@@ -61,6 +51,15 @@ namespace TabFisc.Mobile.Activities
             _IdRF = IdRF;
             _campo = campo;
             _acaoAoFinalizar = acaoAoFinalizar;
+        }
+
+        /// <summary>
+        /// Form used by the report pages: viewCaller is the page's view.
+        /// </summary>
+        public Calendario2(TabFisc.Mobile.Fragments.RfBase fragmentRFBase, View viewCaller, string data, string campo, int IdRF, Action acaoAoFinalizar)
+            : this(data, campo, IdRF, acaoAoFinalizar)
+        {
+            _viewCaller = viewCaller;
         }
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)

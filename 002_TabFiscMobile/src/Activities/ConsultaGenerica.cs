@@ -31,7 +31,7 @@ namespace TabFisc.Mobile.Activities
         private ConsultaProfissionalAdapter lstProf;
         private ConsultaInfringenciaAdapter lstInfringencia;
         private ConsultaCidadeAdapter lstCidade;
-        private ConsultaDominioAdapter<TipoDeServico> lstTipoServ;
+        private ConsultaInfringenciaAdapter lstTipoServ;
         private ConsultaCepAdapter lstConsultaCEP;
         private ConsultaConstatacaoAdapter lstConstatacao;
 
@@ -41,7 +41,7 @@ namespace TabFisc.Mobile.Activities
         protected override void OnCreate(Bundle bundle)
         {
             base.OnCreate(bundle);
-            SetContentView(Droid.Resource.Layout.layCrud_generico);
+            SetContentView(Resource.Layout.layCrud_generico);
             this.RecuperaAnimacaoViaIntent();
             BindControls();
             BindObjects();
@@ -49,10 +49,10 @@ namespace TabFisc.Mobile.Activities
 
         private void BindControls()
         {
-            LegacyBar = FindViewById<LegacyBar.Library.Bar.LegacyBar>(Droid.Resource.Id.lb_consulta);
-            txtCriterio = FindViewById<EditText>(Droid.Resource.Id.txtCriterio);
-            lstResultado = FindViewById<ListView>(Droid.Resource.Id.lstResultado);
-            lblInfo = FindViewById<TextView>(Droid.Resource.Id.lblInfo);
+            LegacyBar = FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.lb_consulta);
+            txtCriterio = FindViewById<EditText>(Resource.Id.txtCriterio);
+            lstResultado = FindViewById<ListView>(Resource.Id.lstResultado);
+            lblInfo = FindViewById<TextView>(Resource.Id.lblInfo);
             txtCriterio.EditorAction += txtCriterio_EditorAction;
             lstResultado.ItemClick += lstResultado_ItemClick;
             switch (TipoConsulta)
@@ -93,7 +93,7 @@ namespace TabFisc.Mobile.Activities
         }
         private void BindObjects()
         {
-            this.AddHomeAction(new System.Action(() => CancelaPesquisa()) , Droid.Resource.Drawable.icone_arrow_back, true);
+            this.AddHomeAction(new System.Action(() => CancelaPesquisa()) , Resource.Drawable.icone_arrow_back, true);
             LegacyBar.Title = TipoConsulta.GetDescription();
             lblInfo.Text = Info;
             // Info may be empty, in which case the label is hidden.
@@ -197,7 +197,7 @@ namespace TabFisc.Mobile.Activities
                         {
                             // Only service types with Ordenacao equal to 1 are offered. The raw
                             // text is used, so spaces are matched literally.
-                            lstTipoServ = new ConsultaDominioAdapter<TipoDeServico>(this, db.Table<TipoDeServico>().Where(x => x.Ordenacao == 1 && x.Descricao.Contains(txtCriterio.Text)).Take(500).OrderBy(x => x.Descricao).ToList());
+                            lstTipoServ = new ConsultaInfringenciaAdapter(this, db.Table<TipoDeServico>().Where(x => x.Ordenacao == 1 && x.Descricao.Contains(txtCriterio.Text)).Take(500).OrderBy(x => x.Descricao).ToList());
                             lstResultado.Adapter = lstTipoServ;
                         }
                         break;
@@ -391,7 +391,7 @@ namespace TabFisc.Mobile.Activities
                 cpf = cpf.Replace("/", "");
                 rf.CnpjCpfProprietario = cpf;
                 rf.TipoProprietario = Rf.enTipoProprietario.Fisica;
-                rf.TipoObra = Rf.enTipoObra.Particular;
+                rf.TipoObra = Rf.enTipoObra.Fisica;
 
                 string telefone = "";
                 string dddCelular = profissional.DDDCelular;

@@ -102,6 +102,18 @@ namespace TabFisc.Mobile.Activities
             this.OnTabChanged(enTabsDlg.DlgSolicitacao.GetDescription());
         }
 
+        /// <summary>
+        /// Bar action: save the page on screen (DlgObra).
+        /// </summary>
+        void AdicionaAcoesBarraDeTarefas()
+        {
+            this.LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.img_save, v =>
+            {
+                this.EscondeTeclado();
+                ((DlgBase)SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager))).Save();
+            }));
+        }
+
         void TirarFoto(View view)
         {
             // The tag follows the FragmentPagerAdapter convention, so this only finds the fragment

@@ -166,6 +166,25 @@ namespace TabFisc.Mobile.Activities
 
             }
         }
+
+        /// <summary>
+        /// Bar action: record the "images sent" movement (validar).
+        /// </summary>
+        void AdicionaAcoesBarraDeTarefas()
+        {
+            this.LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.img_upload_mov, validar));
+        }
+
+        /// <summary>
+        /// Bar actions of the photos page: camera and gallery, then the movement action.
+        /// </summary>
+        void AdicionaAcaoTirarFotoBarraDeTarefas()
+        {
+            this.LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.img_foto, TirarFoto));
+            this.LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.img_galeria, TirarFoto2));
+            this.AdicionaAcoesBarraDeTarefas();
+        }
+
         void TirarFoto(View view)
         {
             Intent intent = new Intent(this, typeof(FotosDlg));

@@ -1,14 +1,6 @@
 using Android.App;
-using TELMETRO.Mobile.Adapter;
 using TELMETRO.Mobile.Core.Android.Extensions;
-using TELMETRO.Mobile.Core.Android.Service;
-using TELMETRO.Mobile.Core.Android.Service.Processes;
 using TELMETRO.Mobile.Core.Extensions;
-using TELMETRO.Mobile.Core.Extensions.Misc;
-using TELMETRO.Mobile.Core.Infra;
-using TELMETRO.Mobile.Core.Service;
-using TELMETRO.Mobile.Core.Service.Attributes;
-using TELMETRO.Mobile.Core.Service.Processes;
 using Android.Views;
 using Android.Text;
 using Android.Widget;
@@ -21,12 +13,7 @@ using TabFisc.Mobile.Core.Domain;
 using Android.Support.V4.App;
 using TabFisc.Mobile.Core.Service;
 using TabFisc.Mobile.Util;
-using TabFisc.Mobile.Core.Service.Processes;
-using TELMETRO.Mobile.Core.Domain.Interface;
-using TELMETRO.Mobile.Core.Android.ViewPager;
 using TabFisc.Mobile.Core.Infra;
-using MellaRex.Mobile.Core.Android.Views;
-using MellaRex.Mobile.Core.Service;
 
 
 namespace TabFisc.Mobile.Activities

@@ -7,7 +7,7 @@ using Android.Content.PM;
 using Android.Widget;
 using Android.Views;
 using LegacyBar.Library.BarActions;
-using TabFisc.Mobile.Adapers;
+using TabFisc.Mobile.Adapters;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Util;
 using LegacyBar.Library.Bar;
@@ -28,7 +28,7 @@ Theme = "@style/Theme.PadraoOBTELIO",
 ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
     public class DlgMov : DLGBarActivity
     {
-        private ListaDMovAdapter listaDeDLGs;
+        private ListaEnviarDLGsAdapter listaDeDLGs;
         private Button cmdDlgMov;
         private ListView lstDlgMov;
         public TextView lblmsg;
@@ -145,7 +145,7 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
 
                 // Filtering by Diligencia runs in SQLite, and sorting by DataMovimento (oldest
                 // first) runs in memory.
-                this.listaDeDLGs = new ListaDMovAdapter(this, database.Table<DlgTabletMov>().Where(x => x.Diligencia == numDlg).ToList().OrderBy(x => x.DataMovimento).ToList());
+                this.listaDeDLGs = new ListaEnviarDLGsAdapter(this, database.Table<DlgTabletMov>().Where(x => x.Diligencia == numDlg).ToList().OrderBy(x => x.DataMovimento).ToList());
                 lstDlgMov.Adapter = listaDeDLGs;
             }
         }

@@ -22,8 +22,6 @@ using Android.Util;
 using TELMETRO.Mobile.Core.Extensions;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TELMETRO.Mobile.Core.DTO;
-using TELMETRO.Mobile.Core.Infra;
-using TELMETRO.Mobile.Core.Repositories;
 
 using TELMETRO.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Domain;

@@ -431,7 +431,7 @@ namespace TabFisc.Mobile.Activities
 
             if (msgerro != "")
             {
-                UtilActivity.PopUp(msgerro, erro: false);
+                UtilActivity.PopUp(Activity, msgerro, exibeAteClique: false);
                 return;
             }
 
@@ -459,7 +459,7 @@ namespace TabFisc.Mobile.Activities
                 // Existing records are not subject to this rule.
                 if (rf.DataSolicitacao == null && (!rf.HorarioLiberadoParaFinalizar()))
                 {
-                    UtilActivity.PopUp(Activity, "Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", erro: false, icon: TipoToaster.Light);
+                    UtilActivity.PopUp(Activity, "Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", exibeAteClique: false, tipo: TipoToaster.Light);
                     return;
                 }
 
@@ -480,7 +480,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (DlgId.HasValue == true && obj != 2)
                     {
-                        UtilActivity.PopUp(Activity, string.Format("Diligência alterada com sucesso", rf.Diligencia), erro: false, icon: TipoToaster.Success);
+                        UtilActivity.PopUp(Activity, string.Format("Diligência alterada com sucesso", rf.Diligencia), exibeAteClique: false, tipo: TipoToaster.Success);
                     }
                 });
             }
@@ -654,7 +654,7 @@ namespace TabFisc.Mobile.Activities
                         // prgDlg is assigned on the UI thread. By the time this runs, it has been
                         // set, as long as that earlier post has executed.
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), erro: true);
+                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
                     });
                 }
                 catch (System.Exception erro)
@@ -662,7 +662,7 @@ namespace TabFisc.Mobile.Activities
                     Activity.RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Message.ToString(), erro: true);
+                        UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
                     });
 
                 }
@@ -998,14 +998,14 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (prgDlg != null)
                         prgDlg.Dismiss();
-                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), erro: true);
+                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
                 });
             }
             catch (System.Exception erro)
             {
                 if (prgDlg != null)
                     prgDlg.Dismiss();
-                UtilActivity.PopUp(Activity, erro.Message.ToString(), erro: true);
+                UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
             }
 
         }

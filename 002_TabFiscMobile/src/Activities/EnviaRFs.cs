@@ -15,10 +15,8 @@ using Android.Provider;
 using Android.Database;
 using Android.Graphics;
 
-using TELMETRO.Mobile.Core.Repositories;
 using Android.Telephony;
 using TELMETRO.Mobile.Core.Android.Extensions;
-using TabFisc.Mobile.Core.Dtos;
 using TELMETRO.Mobile.Core.Extensions;
 using TabFisc.Mobile.Util;
 using TabFisc.Mobile.Core.Domain;
@@ -33,7 +31,6 @@ using Java.IO;
 using Android.Hardware.Camera2;
 using SQLite;
 using Console = System.Console;
-using TELMETRO.Mobile.Core.Services;
 
 namespace TabFisc.Mobile.Activities
 {

@@ -88,7 +88,7 @@ namespace TabFisc.Mobile.Activities
 
         void BindControls()
         {
-            base.LegacyBar = FindViewById<LegacyBar>(Resource.Id.legacyBar);
+            base.LegacyBar = FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.legacyBar);
             this.LegacyBar.SetHomeLogo(Resource.Mipmap.ic_launcher);
             this.LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.configuracoes, action => this.AbreActivityParaEsquerda<Configuracoes>()));
 

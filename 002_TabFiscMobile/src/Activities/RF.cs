@@ -135,6 +135,30 @@ namespace TabFisc.Mobile.Activities
             fragment.TirarFoto2();
         }
 
+        /// <summary>
+        /// Bar actions of the data pages: save and validate the page on screen.
+        /// </summary>
+        void AdicionaAcoesBarraDeTarefas()
+        {
+            LegacyBar.AddAction(new TabFisc.Mobile.Util.CustomActionBar(this, Resource.Drawable.img_save, v =>
+            {
+                this.EscondeTeclado();
+                ((RfBase)SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager))).Save();
+            }));
+            LegacyBar.AddAction(new TabFisc.Mobile.Util.CustomActionBar(this, Resource.Drawable.img_check, validar));
+        }
+
+        /// <summary>
+        /// Bar actions of the photos page: camera, gallery and the attachments list.
+        /// </summary>
+        void AdicionaAcaoTirarFotoBarraDeTarefas()
+        {
+            LegacyBar.AddAction(new TabFisc.Mobile.Util.CustomActionBar(this, Resource.Drawable.img_foto, TirarFoto));
+            LegacyBar.AddAction(new TabFisc.Mobile.Util.CustomActionBar(this, Resource.Drawable.img_galeria, TirarFoto2));
+            LegacyBar.AddAction(new TabFisc.Mobile.Util.CustomActionBar(this, Resource.Drawable.img_anexo, v =>
+                ((RfBase)SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager))).RetornaAnexos()));
+        }
+
         public void OnTabChanged(string tabId)
         {
             // The tab id is the enum description, so the enum's numeric value must equal the page

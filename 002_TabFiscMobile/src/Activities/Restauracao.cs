@@ -11,16 +11,11 @@ using Android.Widget;
 using Android.Graphics;
 
 using TELMETRO.Mobile.Core.Extensions;
-using TELMETRO.Mobile.Core.UI;
-using TELMETRO.Mobile.Core.UI.Adapters;
-using TELMETRO.Mobile.Core.UI.Controls;
 using TELMETRO.Mobile.Core.Android.Extensions;
 
-using TabFisc.Mobile.Core.Business;
 using TabFisc.Mobile.Util;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Infra;
-using TabFisc.Mobile.Core.Web;
 using TabFisc.Mobile.Adapters;
 using TabFisc.Mobile.Services;
 
@@ -53,6 +48,30 @@ namespace TabFisc.Mobile.Activities
         protected override void OnActivityResult(int requestCode, [GeneratedEnum] Result resultCode, Intent data)
         {
             base.OnActivityResult(requestCode, resultCode, data);
+        }
+
+        void BindControls()
+        {
+            LegacyBar = FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.legacyBar);
+            cmdRestaurar = FindViewById<Button>(Resource.Id.cmdRestaurar);
+            cmdLimpar = FindViewById<Button>(Resource.Id.cmdLimpar);
+            chkRIVs = FindViewById<CheckBox>(Resource.Id.chkRIVs);
+            chkARTs = FindViewById<CheckBox>(Resource.Id.chkARTs);
+            chkRFs = FindViewById<CheckBox>(Resource.Id.chkRFs);
+            chkNumeracoes = FindViewById<CheckBox>(Resource.Id.chkNumeracoes);
+            chkFiscais = FindViewById<CheckBox>(Resource.Id.chkFiscais);
+            chkProf = FindViewById<CheckBox>(Resource.Id.chkProf);
+            chkEmpresa = FindViewById<CheckBox>(Resource.Id.chkEmpresa);
+            chkAux = FindViewById<CheckBox>(Resource.Id.chkAux);
+            chkCepRS = FindViewById<CheckBox>(Resource.Id.chkCepRS);
+            chkCidadesZerar = FindViewById<CheckBox>(Resource.Id.chkCidadesZerar);
+            chkCidadesGerar = FindViewById<CheckBox>(Resource.Id.chkCidadesGerar);
+            chkLogs = FindViewById<CheckBox>(Resource.Id.chkLogs);
+            chkDil = FindViewById<CheckBox>(Resource.Id.chkDil);
+            LinearLayoutRestaurar = FindViewById<LinearLayout>(Resource.Id.LinearLayoutRestaurar);
+
+            cmdRestaurar.Click += cmdRestaurar_Click;
+            cmdLimpar.Click += cmdLimpar_Click;
         }
 
         void BindObjects()

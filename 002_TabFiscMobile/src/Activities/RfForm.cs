@@ -1,15 +1,7 @@
 using System;
 using Android.App;
-using TELMETRO.Mobile.Adapter;
 using TELMETRO.Mobile.Core.Android.Extensions;
-using TELMETRO.Mobile.Core.Android.Service;
-using TELMETRO.Mobile.Core.Android.Service.Processes;
 using TELMETRO.Mobile.Core.Extensions;
-using TELMETRO.Mobile.Core.Extensions.Misc;
-using TELMETRO.Mobile.Core.Infra;
-using TELMETRO.Mobile.Core.Service;
-using TELMETRO.Mobile.Core.Service.Attributes;
-using TELMETRO.Mobile.Core.Service.Processes;
 using Android.Views;
 
 using Android.Widget;
@@ -22,17 +14,12 @@ using View = Android.Views.View;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Service;
 using TabFisc.Mobile.Util;
-using TabFisc.Mobile.Core.Service.Processes;
-using MellaRex.Mobile.Core.Service;
-using TELMETRO.Mobile.Core.Android.ViewPager;
 using Environment = Android.OS.Environment;
 using Uri = Android.Net.Uri;
 using Bitmap = Android.Graphics.Bitmap;
 using BitmapFactory = Android.Graphics.BitmapFactory;
 using Android.Graphics;
 using Java.IO;
-using MellaRex.Mobile.Core.Android;
-using TabFisc.Mobile.Core.Domain.Extensions;
 using TELMETRO.Mobile.Core.Android;
 using TabFisc.Mobile.Core.Infra;
 

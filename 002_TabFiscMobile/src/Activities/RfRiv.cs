@@ -13,7 +13,6 @@ using TabFisc.Mobile.Adapters;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Repositories;
 using TabFisc.Mobile.Core.Infra;
-using TabFisc.Mobile.Rest;
 using TabFisc.Mobile.Util;
 using static TELMETRO.Mobile.Core.Android.Extensions.UtilActivity;
 using TELMETRO.Mobile.Core.Android.Extensions;
@@ -109,7 +108,7 @@ namespace TabFisc.Mobile.Activities
                 alteraPequisaART("RIV");
                 Intent pesquisar = new Intent(this, typeof(ARTPesquisa));
                 pesquisar.PutExtra("rf_id", idRFManda);
-                AbreActivityParaEsquerda<ARTPesquisa>(this, pesquisar);
+                this.AbreActivityParaEsquerda<ARTPesquisa>(pesquisar);
             };
         }
 
@@ -223,7 +222,7 @@ namespace TabFisc.Mobile.Activities
                 rf.retornaTipoART = "";
                 Intent rf1 = new Intent(this, typeof(RF));
                 rf1.PutExtra("rf_id", RfID);
-                AbreActivityParaEsquerda<RF>(this, rf1);
+                this.AbreActivityParaEsquerda<RF>(rf1);
             }
         }
 

@@ -34,6 +34,12 @@ namespace TabFisc.Mobile.Activities
             base.OnActivityResult(requestCode, resultCode, data);
         }
 
+        private void BindControls()
+        {
+            LegacyBar = FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.legacyBar);
+            txtSobre = FindViewById<TextView>(Resource.Id.txtSobre);
+        }
+
         private void BindObjects()
         {
             LegacyBar.Title = "Sobre";

@@ -7,7 +7,6 @@ using Android.Views;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TabFisc.Mobile.Core.Domain;
 using TELMETRO.Mobile.Core.Extensions;
-using TabFisc.Mobile.Core.Domain.Rf;
 
 namespace TabFisc.Mobile.Adapters
 {

@@ -127,7 +127,7 @@ namespace TabFisc.Mobile.Adapters
 			var color = txtRs.TextColors;
 
 			// Ativa e cancelada em vermelho
-			if (item.Situacao == (int)Empresa.enSituacaoEmpresa.SITATIVA || item.Situacao == (int)Empresa.enSituacaoEmpresa.SITCANCELADO)
+			if (item.Situacao == (int)Empresa.enSituacaoEmpresa.Normal || item.Situacao == (int)Empresa.enSituacaoEmpresa.Cancelada)
 				txtSituacao.SetTextColor (context.Resources.GetColor(Resource.Color.Red));
 			else
 				txtSituacao.SetTextColor (color);

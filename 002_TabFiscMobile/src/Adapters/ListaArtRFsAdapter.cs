@@ -5,7 +5,6 @@ using Android.Graphics;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TabFisc.Mobile.Core.Infra;
 using TabFisc.Mobile.Core.Domain;
-using TabFisc.Mobile.Core.Domain.Rf;
 using TELMETRO.Mobile.Core.Extensions;
 
 namespace TabFisc.Mobile.Adapters

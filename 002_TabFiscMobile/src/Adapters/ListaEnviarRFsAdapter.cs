@@ -7,7 +7,7 @@ using Android.Graphics;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TabFisc.Mobile.Core.Infra;
 using TabFisc.Mobile.Core.Domain;
-using TabFisc.Mobile.Core.Domain.Rf;
+using static TabFisc.Mobile.Core.Domain.Rf;
 using TELMETRO.Mobile.Core.Extensions;
 
 namespace TabFisc.Mobile.Adapters
@@ -170,25 +170,25 @@ namespace TabFisc.Mobile.Adapters
 
 			// An empty CPF or CNPJ passes here; only a filled-in number of the wrong format blocks
 			// the report.
-			if (item.TipoObra == enTipoObra.PESSOAFISICA
+			if (item.TipoObra == enTipoObra.Fisica
 				&& !string.IsNullOrEmpty(item.CnpjCpfObra) 
 				&& !item.CnpjCpfObra.ValidaCPF()) {
 				possuiMensagem = 1;
 			}
 
-			if (item.TipoObra == enTipoObra.PESSOAJURIDICA
+			if (item.TipoObra == enTipoObra.Juridica
 				&& !string.IsNullOrEmpty(item.CnpjCpfObra) 
 				&& !item.CnpjCpfObra.ValidaCNPJ()) {
 				possuiMensagem = 1;
 			}
 
-			if (item.TipoProprietario == enTipoProprietario.PESSOAFISICA
+			if (item.TipoProprietario == enTipoProprietario.Fisica
 				&& !string.IsNullOrEmpty(item.CnpjCpfProprietario) 
 				&& !item.CnpjCpfProprietario.ValidaCPF()) {
 				possuiMensagem = 1;
 			}
 
-			if (item.TipoProprietario == enTipoProprietario.PESSOAJURIDICA
+			if (item.TipoProprietario == enTipoProprietario.Juridica
 				&& !string.IsNullOrEmpty(item.CnpjCpfProprietario) 
 				&& !item.CnpjCpfProprietario.ValidaCNPJ()) {
 				possuiMensagem = 1;

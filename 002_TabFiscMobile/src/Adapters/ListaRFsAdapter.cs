@@ -7,8 +7,7 @@ using Android.Content;
 using TabFisc.Mobile.Core.Domain;
 using Android.Graphics;
 using TabFisc.Mobile.Core.Infra;
-using TabFisc.Mobile.Core.Domain.Rf;
-using TabFisc.Mobile.Core.Dominio.Usecases;
+using static TabFisc.Mobile.Core.Domain.Rf;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TELMETRO.Mobile.Core.Android;
 using Android.Graphics.Drawables;
@@ -99,19 +98,19 @@ namespace TabFisc.Mobile.Adapters
 
             // A tax ID is validated only when it is filled in. A blank or null ID never turns the
             // marker red on its own.
-            if (item.TipoObra == enTipoObra.PessoaFisica && item.CnpjCpfObra != "" && item.CnpjCpfObra != null && !UtilText.ValidaCPF(item.CnpjCpfObra))
+            if (item.TipoObra == enTipoObra.Fisica && item.CnpjCpfObra != "" && item.CnpjCpfObra != null && !UtilText.ValidaCPF(item.CnpjCpfObra))
             {
                 integridade = 1;
             }
-            if (item.TipoObra == enTipoObra.PessoaJuridica && item.CnpjCpfObra != "" && item.CnpjCpfObra != null && !UtilText.ValidaCNPJ(item.CnpjCpfObra))
+            if (item.TipoObra == enTipoObra.Juridica && item.CnpjCpfObra != "" && item.CnpjCpfObra != null && !UtilText.ValidaCNPJ(item.CnpjCpfObra))
             {
                 integridade = 1;
             }
-            if (item.TipoProprietario == enTipoProprietario.PessoaFisica && item.CnpjCpfProprietario != "" && item.CnpjCpfProprietario != null && !UtilText.ValidaCPF(item.CnpjCpfProprietario))
+            if (item.TipoProprietario == enTipoProprietario.Fisica && item.CnpjCpfProprietario != "" && item.CnpjCpfProprietario != null && !UtilText.ValidaCPF(item.CnpjCpfProprietario))
             {
                 integridade = 1;
             }
-            if (item.TipoProprietario == enTipoProprietario.PessoaJuridica && item.CnpjCpfProprietario != "" && item.CnpjCpfProprietario != null && !UtilText.ValidaCNPJ(item.CnpjCpfProprietario))
+            if (item.TipoProprietario == enTipoProprietario.Juridica && item.CnpjCpfProprietario != "" && item.CnpjCpfProprietario != null && !UtilText.ValidaCNPJ(item.CnpjCpfProprietario))
             {
                 integridade = 1;
             }

@@ -6,8 +6,6 @@ using Android.Content;
 using TabFisc.Mobile.Core.Domain;
 using Android.Graphics;
 using TabFisc.Mobile.Core.Infra;
-using TabFisc.Mobile.Core.Domain.Rf;
-using TabFisc.Mobile.Core.Dominio.Usecases;
 using TELMETRO.Mobile.Core.Android;
 using Android.Graphics.Drawables;
 using TELMETRO.Mobile.Core.Extensions;

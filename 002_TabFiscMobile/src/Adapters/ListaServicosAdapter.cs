@@ -4,7 +4,6 @@ using Android.App;
 using Android.Graphics;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using TabFisc.Mobile.Core.DTO;
-using TabFisc.Mobile.Core.DAL;
 
 namespace TabFisc.Mobile.Adapters
 {

@@ -16,7 +16,6 @@ using TabFisc.Mobile.Activities;
 using TabFisc.Mobile.Adapters;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Infra;
-using TabFisc.Mobile.Receivers;
 using TabFisc.Mobile.Core.Repositories;
 using Android.Database;
 using Android.Runtime;

@@ -15,7 +15,6 @@ namespace TabFisc.Mobile.Fragments
     using SQLite;
     using TELMETRO.Mobile.Core.Android.Util;
     using TabFisc.Mobile.Core.Infra;
-    using TabFisc.Mobile.Core.Extensions;
 
     /// <summary>
     /// Base for report form screens: tracks the current report id through the activity intent and

@@ -422,7 +422,7 @@ namespace TabFisc.Mobile.Fragments
 
             using (var db = new TabFisc.Mobile.Core.Infra.Database())
             {
-                var tipoCamara = Organograma.enTipo.CamaraEspecializada.ToInt();
+                var tipoCamara = Organograma.enTipo.Camara.ToInt();
                 var organogramaRepository = new Repositorio<Organograma>(db);
                 var bindableCamaraEspecializadas = from dto in organogramaRepository.ListarPorFiltro(x=>x.IdTipoOrganograma == tipoCamara, y=> y.Nome)
                                                    select new Bindable(dto.Id, dto.Nome);
@@ -453,7 +453,7 @@ namespace TabFisc.Mobile.Fragments
             Activity.RunOnUiThread(() => {
                 tblProf.Visibility = (TipoArrolado == Rf.enTipoArrolado.Profissional) ? ViewStates.Visible : ViewStates.Gone;
                 // Both company types use the same company table.
-                tblEmp.Visibility = ((TipoArrolado == Rf.enTipoArrolado.Empresa) || (TipoArrolado == Rf.enTipoArrolado.EmpresaTempEsanitaria)) ? ViewStates.Visible : ViewStates.Gone;
+                tblEmp.Visibility = ((TipoArrolado == Rf.enTipoArrolado.Empresa) || (TipoArrolado == Rf.enTipoArrolado.EmpresaComVisto)) ? ViewStates.Visible : ViewStates.Gone;
                 tblLeigo.Visibility = (TipoArrolado == Rf.enTipoArrolado.Leigo) ? ViewStates.Visible : ViewStates.Gone;
             });
         }
@@ -684,7 +684,7 @@ namespace TabFisc.Mobile.Fragments
                 if (txtNumeroCarteira.Error != null) avisos.Add(txtNumeroCarteira.Error);
             }
 
-            if (TipoArrolado == Rf.enTipoArrolado.Empresa || TipoArrolado == Rf.enTipoArrolado.EmpresaTempEsanitaria)
+            if (TipoArrolado == Rf.enTipoArrolado.Empresa || TipoArrolado == Rf.enTipoArrolado.EmpresaComVisto)
             {
                 txtRegistroEmp_FocusChange(null, null);
                 if (txtRegistroEmp.Error != null) avisos.Add(txtRegistroEmp.Error);
@@ -750,7 +750,7 @@ namespace TabFisc.Mobile.Fragments
                     doc.Profissional = CodigoProfissional;
                 }
 
-                if(doc.TipoArrolado == Rf.enTipoArrolado.Empresa || doc.TipoArrolado == Rf.enTipoArrolado.EmpresaTempEsanitaria)
+                if(doc.TipoArrolado == Rf.enTipoArrolado.Empresa || doc.TipoArrolado == Rf.enTipoArrolado.EmpresaComVisto)
                 {
                     doc.Empresa = CodigoEmpresa;
                 }
@@ -824,7 +824,7 @@ namespace TabFisc.Mobile.Fragments
 
         private string DescricaoTipoArrolado(int tipoArrolado)
         {
-            // Codes 2 and 4 both read "Empresa". These are the Empresa and EmpresaTempEsanitaria
+            // Codes 2 and 4 both read "Empresa". These are the Empresa and EmpresaComVisto
             // values that share the company table elsewhere in this class. Any other code gives an
             // empty label.
             if(tipoArrolado == 1) return "Profissional";

@@ -12,7 +12,6 @@ using Android.Views;
 using Android.Widget;
 using TabFisc.Mobile.Core.Domain;
 using TabFisc.Mobile.Core.Repositories;
-using TabFisc.Mobile.Core.letreiro;
 using TabFisc.Mobile.Adapters;
 using Android.Media;
 using TabFisc.Mobile.Core.Infra;

@@ -11,12 +11,9 @@ using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
 using TELMETRO.Mobile.Core.Android.Extensions;
-using TELMETRO.Mobile.Core.Android.Views;
 using TELMETRO.Mobile.Core.DTO;
 using LegacyBar.Library.Bar;
-using TabFisc.Mobile.Activity;
 using TabFisc.Mobile.Core.Domain;
-using TabFisc.Mobile.Core.Domain.Rf;
 using TabFisc.Mobile.Core.Infra;
 using TabFisc.Mobile.Core.Repositories;
 using TabFisc.Mobile.Util;
@@ -39,7 +36,7 @@ namespace TabFisc.Mobile.Fragments
         private int? _tipoArrolado;
         private string _descrArrolado;
 
-        private LegacyBar toolbar;
+        private LegacyBar.Library.Bar.LegacyBar toolbar;
         private TextView txtinf1;
         private TextView txtinf2;
         private TextView txtinf3;
@@ -168,7 +165,7 @@ namespace TabFisc.Mobile.Fragments
         {
             //ClickListeners
 
-            toolbar = view.FindViewById<LegacyBar>(Resource.Id.toolbar);
+            toolbar = view.FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.toolbar);
 
             EventHandler<View.LongClickEventArgs> deletaItemSelecionado =
             (s, e) =>

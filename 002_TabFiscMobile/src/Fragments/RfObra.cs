@@ -451,7 +451,7 @@ namespace TabFisc.Mobile.Fragments
 
         public void imgDataVisita_Click(object sender, EventArgs e)
         {
-            var cal = new Calendario(this
+            var cal = new Activities.Calendario2(this
                 , View
                 , txtDataVisita.Text
                 , "DataFiscalizacao"
@@ -810,8 +810,8 @@ namespace TabFisc.Mobile.Fragments
 
                 // Both options are unchecked when TipoProprietario is null. Save2 then stores
                 // CNPJ, because it only tests optPFProp.
-                optPFProp.Checked = relTec.TipoProprietario != null && relTec.TipoProprietario == Rf.enTipoProprietario.CPF;
-                optPJProp.Checked = relTec.TipoProprietario != null && relTec.TipoProprietario == Rf.enTipoProprietario.CNPJ;                
+                optPFProp.Checked = relTec.TipoProprietario != null && relTec.TipoProprietario == Rf.enTipoProprietario.Fisica;
+                optPJProp.Checked = relTec.TipoProprietario != null && relTec.TipoProprietario == Rf.enTipoProprietario.Juridica;                
 
                 txtCpfCnpjProp.Text = string.IsNullOrEmpty(relTec.CnpjCpfProprietario) ? "" : relTec.CnpjCpfProprietario.FormataCpfOuCnpj();
                 txtCpfCnpjProp_FocusChange(null, null);
@@ -955,8 +955,8 @@ namespace TabFisc.Mobile.Fragments
                     rf.AccuracyGPS = txtPrecisao.Text.Truncate(10);
                 }
 
-                // Every save, including autosaves, puts the transmission state back to Criado.
-                rf.SituacaoTransmissao = RfTablet.enSituacaoTransmissao.Criado;
+                // Every save, including autosaves, puts the transmission state back to RfPendenteNoTablet.
+                rf.SituacaoTransmissao = RfTablet.enSituacaoTransmissao.RfPendenteNoTablet;
                 #endregion
 
                 //Proprietario
@@ -965,8 +965,8 @@ namespace TabFisc.Mobile.Fragments
                 rf.Proprietario = this.txtProprietario.Text;
                 rf.RegistrProprietario = this.txtRegistrProprietario.Text;
                 rf.TipoProprietario = this.optPFProp.Checked
-                        ? Rf.enTipoProprietario.CPF
-                        : Rf.enTipoProprietario.CNPJ;
+                        ? Rf.enTipoProprietario.Fisica
+                        : Rf.enTipoProprietario.Juridica;
                 rf.CnpjCpfProprietario = this.txtCpfCnpjProp.Text.SomenteNumeros();
                 rf.EmpresaProprietario = this.CodigoEmpresa;
                 rf.CepProprietario = this.txtCepProp.Text.ValorIntOuNulo();

@@ -192,7 +192,7 @@ namespace TabFisc.Mobile.Fragments
                     if (pesquicaOBTELIO == System.Convert.ToInt16(1))
                     {
                         txtExecutanteObra.Text = reg.Nome;
-                        lblExecutanteStatus.Text = "Status " + reg.Situacao.GetDescriptionOrNull();
+                        lblExecutanteStatus.Text = "Status " + ((Profissional.enSituacao)reg.Situacao).GetDescriptionOrNull();
                         txtCpfCnpjObra.Text = reg.CPF;
                         txtRegistroObra.Text = reg.Carteira;
 
@@ -529,7 +529,7 @@ namespace TabFisc.Mobile.Fragments
                             var result = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Carteira == registro).ToList();
 
                             if(result.Count() == 1)
-                                lblExecutanteStatus.Text = "Status " + result[0].Situacao.GetDescriptionOrNull();
+                                lblExecutanteStatus.Text = "Status " + ((Profissional.enSituacao)result[0].Situacao).GetDescriptionOrNull();
                             else
                                 lblExecutanteStatus.Text = "Profissional não Encontrado";
                         }
@@ -545,7 +545,7 @@ namespace TabFisc.Mobile.Fragments
                                 var Empresa = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == idEmpresa).ToList();
                                 if (Empresa.Count() == 1)
                                 {
-                                    var descSituacao = Empresa[0].Situacao.GetDescription();
+                                    var descSituacao = ((TabFisc.Mobile.Core.Domain.Empresa.enSituacaoEmpresa)Empresa[0].Situacao).GetDescription();
                                     lblExecutanteStatus.Text = "Status " + descSituacao;
                                     return;
                                 }
@@ -570,7 +570,7 @@ namespace TabFisc.Mobile.Fragments
                             var result = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Carteira == registro).ToList();
 
                             if (result.Count() == 1)
-                                lblExecutanteStatus2.Text = "Status " + result[0].Situacao.GetDescriptionOrNull();
+                                lblExecutanteStatus2.Text = "Status " + ((Profissional.enSituacao)result[0].Situacao).GetDescriptionOrNull();
                             else
                                 lblExecutanteStatus2.Text = "Profissional não Encontrado";
                         }
@@ -585,7 +585,7 @@ namespace TabFisc.Mobile.Fragments
                                 var Empresa = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == idEmpresa).ToList();
                                 if (Empresa.Count() == 1)
                                 {
-                                    var descSituacao = Empresa[0].Situacao.GetDescription();
+                                    var descSituacao = ((TabFisc.Mobile.Core.Domain.Empresa.enSituacaoEmpresa)Empresa[0].Situacao).GetDescription();
                                     lblExecutanteStatus2.Text = "Status " + descSituacao;
                                     return;
                                 }
@@ -612,7 +612,7 @@ namespace TabFisc.Mobile.Fragments
                             var result = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Carteira == registro).ToList();
 
                             if (result.Count() == 1)
-                                lblExecutanteStatus3.Text = "Status " + result[0].Situacao.GetDescriptionOrNull();
+                                lblExecutanteStatus3.Text = "Status " + ((Profissional.enSituacao)result[0].Situacao).GetDescriptionOrNull();
                             else
                                 lblExecutanteStatus3.Text = "Profissional não Encontrado";
                         }
@@ -627,7 +627,7 @@ namespace TabFisc.Mobile.Fragments
                                 var Empresa = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == idEmpresa).ToList();
                                 if (Empresa.Count() == 1)
                                 {
-                                    var descSituacao = Empresa[0].Situacao.GetDescription() ;
+                                    var descSituacao = ((TabFisc.Mobile.Core.Domain.Empresa.enSituacaoEmpresa)Empresa[0].Situacao).GetDescription() ;
                                     lblExecutanteStatus3.Text = "Status " + descSituacao;
                                     return;
                                 }
@@ -653,7 +653,7 @@ namespace TabFisc.Mobile.Fragments
                             var result = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Carteira == registro).ToList();
 
                             if (result.Count() == 1)
-                                lblExecutanteStatus4.Text = "Status " + result[0].Situacao.GetDescriptionOrNull();
+                                lblExecutanteStatus4.Text = "Status " + ((Profissional.enSituacao)result[0].Situacao).GetDescriptionOrNull();
                             else
                                 lblExecutanteStatus4.Text = "Profissional não Encontrado";
                         }
@@ -668,7 +668,7 @@ namespace TabFisc.Mobile.Fragments
                                 var Empresa = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == idEmpresa).ToList();
                                 if (Empresa.Count() == 1)
                                 {
-                                    var descSituacao = Empresa[0].Situacao.GetDescription() ;
+                                    var descSituacao = ((TabFisc.Mobile.Core.Domain.Empresa.enSituacaoEmpresa)Empresa[0].Situacao).GetDescription() ;
                                     lblExecutanteStatus4.Text = "Status " + descSituacao;
                                     return;
                                 }
@@ -694,7 +694,7 @@ namespace TabFisc.Mobile.Fragments
                             var result = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Carteira == registro).ToList();
 
                             if (result.Count() == 1)
-                                lblExecutanteStatus5.Text = "Status " + result[0].Situacao.GetDescriptionOrNull();
+                                lblExecutanteStatus5.Text = "Status " + ((Profissional.enSituacao)result[0].Situacao).GetDescriptionOrNull();
                             else
                                 lblExecutanteStatus5.Text = "Profissional não Encontrado";
                         }
@@ -709,7 +709,7 @@ namespace TabFisc.Mobile.Fragments
                                 var Empresa = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == idEmpresa).ToList();
                                 if (Empresa.Count() == 1)
                                 {
-                                    var descSituacao = Empresa[0].Situacao.GetDescription();
+                                    var descSituacao = ((TabFisc.Mobile.Core.Domain.Empresa.enSituacaoEmpresa)Empresa[0].Situacao).GetDescription();
                                     lblExecutanteStatus5.Text = "Status " + descSituacao;
                                     return;
                                 }
@@ -940,26 +940,26 @@ namespace TabFisc.Mobile.Fragments
                 txtNumeroObra.Text = rfTablet.NumeroLogradouroObra;
                 txtComplementoObra.Text = rfTablet.ComplementoObra;
                 txtBairroObra.Text = rfTablet.BairroObra;
-                optPFObra.Checked = rfTablet.TipoObra == Core.Domain.Rf.enTipoObra.PF;
-                optPJObra.Checked = rfTablet.TipoObra == Core.Domain.Rf.enTipoObra.PJ;
+                optPFObra.Checked = rfTablet.TipoObra == Core.Domain.Rf.enTipoObra.Fisica;
+                optPJObra.Checked = rfTablet.TipoObra == Core.Domain.Rf.enTipoObra.Juridica;
                 txtRel_NmeExe_2.Text = rfTablet.Rel_NmeExe_2;
-                optCpfExe_2.Checked = rfTablet.Rel_TpoFisExe_2 == Core.Domain.Rf.enTipoObra.PF;
-                optCpjExe_2.Checked = rfTablet.Rel_TpoFisExe_2 == Core.Domain.Rf.enTipoObra.PJ;
+                optCpfExe_2.Checked = rfTablet.Rel_TpoFisExe_2 == Core.Domain.Rf.enTipoObra.Fisica;
+                optCpjExe_2.Checked = rfTablet.Rel_TpoFisExe_2 == Core.Domain.Rf.enTipoObra.Juridica;
                 txtRel_CtrReg_2.Text = rfTablet.Rel_CtrReg_2;
                 txtRel_CpfExe_2.Text = string.IsNullOrEmpty(rfTablet.Rel_CpfExe_2) ? "" : rfTablet.Rel_CpfExe_2.FormataCpfOuCnpj();
                 txtRel_NmeExe_3.Text = rfTablet.Rel_NmeExe_3;
-                optCpfExe_3.Checked = rfTablet.Rel_TpoFisExe_3 == Core.Domain.Rf.enTipoObra.PF;
-                optCpjExe_3.Checked = rfTablet.Rel_TpoFisExe_3 == Core.Domain.Rf.enTipoObra.PJ;
+                optCpfExe_3.Checked = rfTablet.Rel_TpoFisExe_3 == Core.Domain.Rf.enTipoObra.Fisica;
+                optCpjExe_3.Checked = rfTablet.Rel_TpoFisExe_3 == Core.Domain.Rf.enTipoObra.Juridica;
                 txtRel_CtrReg_3.Text = rfTablet.Rel_CtrReg_3;
                 txtRel_CpfExe_3.Text = string.IsNullOrEmpty(rfTablet.Rel_CpfExe_3) ? "" : rfTablet.Rel_CpfExe_3.FormataCpfOuCnpj();
                 txtRel_NmeExe_4.Text = rfTablet.Rel_NmeExe_4;
-                optCpfExe_4.Checked = rfTablet.Rel_TpoFisExe_4 == Core.Domain.Rf.enTipoObra.PF;
-                optCpjExe_4.Checked = rfTablet.Rel_TpoFisExe_4 == Core.Domain.Rf.enTipoObra.PJ;
+                optCpfExe_4.Checked = rfTablet.Rel_TpoFisExe_4 == Core.Domain.Rf.enTipoObra.Fisica;
+                optCpjExe_4.Checked = rfTablet.Rel_TpoFisExe_4 == Core.Domain.Rf.enTipoObra.Juridica;
                 txtRel_CtrReg_4.Text = rfTablet.Rel_CtrReg_4;
                 txtRel_CpfExe_4.Text = string.IsNullOrEmpty(rfTablet.Rel_CpfExe_4) ? "" : rfTablet.Rel_CpfExe_4.FormataCpfOuCnpj();
                 txtRel_NmeExe_5.Text = rfTablet.Rel_NmeExe_5;
-                optCpfExe_5.Checked = rfTablet.Rel_TpoFisExe_5 == Core.Domain.Rf.enTipoObra.PF;
-                optCpjExe_5.Checked = rfTablet.Rel_TpoFisExe_5 == Core.Domain.Rf.enTipoObra.PJ;
+                optCpfExe_5.Checked = rfTablet.Rel_TpoFisExe_5 == Core.Domain.Rf.enTipoObra.Fisica;
+                optCpjExe_5.Checked = rfTablet.Rel_TpoFisExe_5 == Core.Domain.Rf.enTipoObra.Juridica;
                 txtRel_CtrReg_5.Text = rfTablet.Rel_CtrReg_5;
                 txtRel_CpfExe_5.Text = string.IsNullOrEmpty(rfTablet.Rel_CpfExe_5) ? "" : rfTablet.Rel_CpfExe_5.FormataCpfOuCnpj();
                 txtCpfCnpjObra.Text = string.IsNullOrEmpty(rfTablet.CnpjCpfObra) ? "" : rfTablet.CnpjCpfObra.FormataCpfOuCnpj();
@@ -1058,23 +1058,23 @@ namespace TabFisc.Mobile.Fragments
                     rf.Executante = txtExecutanteObra.Text;
                     // Any state other than the PF option checked is stored as PJ, so a party with
                     // neither option selected is saved as a company.
-                    rf.TipoObra = optPFObra.Checked ? Mobile.Core.Domain.RfTablet.enTipoObra.PF : Mobile.Core.Domain.RfTablet.enTipoObra.PJ;
+                    rf.TipoObra = optPFObra.Checked ? Mobile.Core.Domain.Rf.enTipoObra.Fisica : Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                     rf.Rel_NmeExe_2 = txtRel_NmeExe_2?.Text;
-                    rf.Rel_TpoFisExe_2 = optCpfExe_2.Checked ? Mobile.Core.Domain.RfTablet.enTipoObra.PF : Mobile.Core.Domain.RfTablet.enTipoObra.PJ;
+                    rf.Rel_TpoFisExe_2 = optCpfExe_2.Checked ? Mobile.Core.Domain.Rf.enTipoObra.Fisica : Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                     // Tax IDs are stored as digits only; the punctuation is added again by
                     // FormataCpfOuCnpj when the form is loaded.
                     rf.Rel_CpfExe_2 = txtRel_CpfExe_2?.Text.SomenteNumeros();
                     rf.Rel_CtrReg_2 = txtRel_CtrReg_2?.Text;
                     rf.Rel_NmeExe_3 = txtRel_NmeExe_3?.Text;
-                    rf.Rel_TpoFisExe_3 = optCpfExe_3.Checked ? Mobile.Core.Domain.RfTablet.enTipoObra.PF : Mobile.Core.Domain.RfTablet.enTipoObra.PJ;
+                    rf.Rel_TpoFisExe_3 = optCpfExe_3.Checked ? Mobile.Core.Domain.Rf.enTipoObra.Fisica : Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                     rf.Rel_CpfExe_3 = txtRel_CpfExe_3?.Text.SomenteNumeros();
                     rf.Rel_CtrReg_3 = txtRel_CtrReg_3?.Text;
                     rf.Rel_NmeExe_4 = txtRel_NmeExe_4?.Text;
-                    rf.Rel_TpoFisExe_4 = optCpfExe_4.Checked ? Mobile.Core.Domain.RfTablet.enTipoObra.PF : Mobile.Core.Domain.RfTablet.enTipoObra.PJ;
+                    rf.Rel_TpoFisExe_4 = optCpfExe_4.Checked ? Mobile.Core.Domain.Rf.enTipoObra.Fisica : Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                     rf.Rel_CpfExe_4 = txtRel_CpfExe_4?.Text.SomenteNumeros();
                     rf.Rel_CtrReg_4 = txtRel_CtrReg_4?.Text;
                     rf.Rel_NmeExe_5 = txtRel_NmeExe_5?.Text;
-                    rf.Rel_TpoFisExe_5 = optCpfExe_5.Checked ? Mobile.Core.Domain.RfTablet.enTipoObra.PF : Mobile.Core.Domain.RfTablet.enTipoObra.PJ;
+                    rf.Rel_TpoFisExe_5 = optCpfExe_5.Checked ? Mobile.Core.Domain.Rf.enTipoObra.Fisica : Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                     rf.Rel_CpfExe_5 = txtRel_CpfExe_5?.Text.SomenteNumeros();
                     rf.Rel_CtrReg_5 = txtRel_CtrReg_5?.Text;
                     rf.CnpjCpfObra = txtCpfCnpjObra.Text.SomenteNumeros();

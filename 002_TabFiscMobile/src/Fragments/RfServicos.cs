@@ -16,7 +16,6 @@ using TabFisc.Mobile.Core.Infra;
 using SQLite;
 using TabFisc.Mobile.Core.Repositories;
 using TabFisc.Mobile.Util;
-using TabFisc.Mobile.Core.Utilidades;
 using Newtonsoft.Json;
 
 namespace TabFisc.Mobile.Fragments

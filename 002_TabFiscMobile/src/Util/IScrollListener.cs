@@ -2,25 +2,12 @@ using System;
 using Android.Views;
 using Android.Widget;
 
-using TELMETRO.Mobile.Core.Android.Service;
-using TELMETRO.Mobile.Core.Android.Service.Processes;
-using TELMETRO.Mobile.Core.Android.ViewPager;
-using TELMETRO.Mobile.Core.Domain.Attributes;
-using TELMETRO.Mobile.Core.Domain.Entity;
-using TELMETRO.Mobile.Core.DomainServices;
 using TELMETRO.Mobile.Core.Extensions;
-using TELMETRO.Mobile.Core.Infra;
-using TELMETRO.Mobile.Core.Service;
-using TELMETRO.Mobile.Core.Service.Attributes;
-using TELMETRO.Mobile.Core.Service.Processes;
-using TELMETRO.Mobile.Core.Service.SqlServices;
 using View = Android.Views.View;
 
 using Android.OS;
 using Android.Content;
 using Android.Graphics;
-using MellaRex.Mobile.Core.Android;
-using MellaRex.Mobile.Core.Service;
 using TabFisc.Mobile.Core.Domain;
 using File = Java.IO.File;
 using FileWriter = Java.IO.FileWriter;

@@ -23,6 +23,7 @@ namespace TabFisc.Mobile.Core.DTO
         public decimal CODIGO_PROFISSIONAL { get; set; }
         public string PROFISSIONAL { get; set; }
         public string CARTEIRA_PROFISSIONAL { get; set; }
+        public int COD_INSPETORIA { get; set; }
         public decimal? CODIGO_EMPRESA { get; set; }
         public decimal? REGISTRO_EMPRESA { get; set; }
         public string EMPRESA { get; set; }

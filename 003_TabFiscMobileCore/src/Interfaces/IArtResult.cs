@@ -28,6 +28,7 @@ namespace TabFisc.Mobile.Core.Interfaces
         decimal CODIGO_PROFISSIONAL { get; set; }  
         string PROFISSIONAL { get; set; }
         string CARTEIRA_PROFISSIONAL { get; set; }
+        int COD_INSPETORIA { get; set; }
         decimal? CODIGO_EMPRESA { get; set; }
         decimal? REGISTRO_EMPRESA { get; set; }
         string EMPRESA { get; set; }

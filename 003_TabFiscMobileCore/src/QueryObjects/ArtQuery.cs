@@ -44,7 +44,7 @@ namespace TabFisc.Mobile.Core.QueryObjects
 					Art.OBRA_ENDERECO_COMPLEMENTO COMPLEMENTO_ENDERECO,
                     Art.OBRA_CIDADE               CIDADE,
                     Art.PROFISSIONAL              PROFISSIONAL, 
-                    Art.PROFISSIONAL_CARTEIRA     CARTEIRA,
+                    Art.PROFISSIONAL_CARTEIRA     CARTEIRA_PROFISSIONAL,
                     Art.EMPRESA                   EMPRESA,
                     Art.DESCRICAO_COMPLEMENTAR    DESCRICAO_COMPLEMENTAR,
                     Art.DATA_PAGTO				  DATA_PAGAMENTO,
@@ -57,7 +57,8 @@ namespace TabFisc.Mobile.Core.QueryObjects
                     Art.SITUACAO                  SITUACAO,
                     Art.TIPO_ART                  TIPO_ART,
 					Art.ATIVIDADE_TECNICA		  SERVICOS,
-                    Art.EMPRESA_REGISTRO          REGISTRO
+                    Art.EMPRESA_REGISTRO          REGISTRO,
+                    Art.COD_INSPETORIA            COD_INSPETORIA
                 FROM
                     Art
 				WHERE                    

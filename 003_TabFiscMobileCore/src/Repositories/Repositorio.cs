@@ -65,6 +65,11 @@ namespace TabFisc.Mobile.Core.Repositories
             return _db.Table<T>().OrderBy(ordem);
         }
 
+        public IEnumerable<T> ListarPorFiltro(Expression<Func<T, bool>> filtro)
+        {
+            return _db.Table<T>().Where(filtro);
+        }
+
         public IEnumerable<T> ListarPorFiltro<U>(Expression<Func<T, bool>> filtro, Expression<Func<T, U>> ordem = null)
         {
             if (ordem == null)
