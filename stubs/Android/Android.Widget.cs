@@ -305,6 +305,20 @@ namespace Android.Widget
         }
     }
 
+    public class ScrollView : FrameLayout
+    {
+        public ScrollView(Context context) : base(context)
+        {
+        }
+    }
+
+    public class TabWidget : LinearLayout
+    {
+        public TabWidget(Context context) : base(context)
+        {
+        }
+    }
+
     public class HorizontalScrollView : FrameLayout
     {
         public HorizontalScrollView(Context context) : base(context)

@@ -426,12 +426,6 @@ namespace TabFisc.Mobile.Activities
                             }
                         });
                 }
-                else
-                {
-                    // On first run the method stops here, so no inspector is loaded until a later
-                    // resume.
-                    return;
-                }
             }
 
             Configuracao configuracao;
