@@ -19,7 +19,7 @@ namespace TabFisc.Tests
 
         public string Tela { get; private set; }
 
-        public Dispositivo(string relogio = null)
+        public Dispositivo(string relogio = null, Servidor servidor = null)
         {
             var exe = Path.Combine(Path.GetDirectoryName(typeof(Dispositivo).Assembly.Location), "Device.exe");
             var psi = relogio == null ? new ProcessStartInfo("mono", "\"" + exe + "\"") : new ProcessStartInfo("faketime", "'" + relogio + "' mono \"" + exe + "\"");
@@ -27,6 +27,8 @@ namespace TabFisc.Tests
             psi.RedirectStandardInput = psi.RedirectStandardOutput = true;
             psi.StandardOutputEncoding = Encoding.UTF8;
             psi.EnvironmentVariables["DEVICE_MARK"] = Marca;
+            if (servidor != null)
+                psi.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:" + servidor.Porta;
             _processo = Process.Start(psi);
             Tela = Le();
         }
@@ -69,6 +71,48 @@ namespace TabFisc.Tests
                     db.Insert(new Fiscal { Id_fiscal = 42, Nome_fiscal = "Ana Souza", Senha_fiscal = "segredo" });
                     db.Execute("UPDATE Configuracao SET Fiscal = ?", 42);
                 }
+        }
+    }
+
+    /// <summary>The server stand-in in its own process, on a free port, with a fresh state folder.</summary>
+    public sealed class Servidor : IDisposable
+    {
+        private readonly Process _processo;
+        public int Porta { get; private set; }
+        public string Estado { get; private set; }
+
+        public Servidor(string opcoes = "")
+        {
+            var escuta = new System.Net.Sockets.TcpListener(System.Net.IPAddress.Loopback, 0);
+            escuta.Start();
+            Porta = ((System.Net.IPEndPoint)escuta.LocalEndpoint).Port;
+            escuta.Stop();
+            Estado = Path.Combine(Path.GetTempPath(), "tabfisc-teste-" + Porta);
+            if (Directory.Exists(Estado))
+                Directory.Delete(Estado, true);
+            var exe = Path.Combine(Path.GetDirectoryName(typeof(Servidor).Assembly.Location), "Server.exe");
+            _processo = Process.Start(new ProcessStartInfo("mono", "\"" + exe + "\" " + Porta + " --state=" + Estado + " " + opcoes)
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            _processo.StandardOutput.ReadLine();
+        }
+
+        /// <summary>What the server received (GET /__stored), as JSON text.</summary>
+        public string Recebido(string caminho = "")
+        {
+            using (var web = new System.Net.WebClient { Proxy = new System.Net.WebProxy("http://127.0.0.1:" + Porta) })
+            {
+                web.Encoding = Encoding.UTF8;
+                return web.DownloadString("http://servidor.example/__stored" + caminho);
+            }
+        }
+
+        public void Dispose()
+        {
+            _processo.Kill();
+            _processo.WaitForExit();
         }
     }
 }

@@ -79,7 +79,6 @@ namespace Android.Runtime
         {
             lock (Log)
                 Log.Add(tipo + ": " + texto);
-            Console.WriteLine("[" + tipo + "] " + texto);
         }
 
         public static Java.Lang.Object GetService(Content.Context context, string name)
