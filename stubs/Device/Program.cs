@@ -7,7 +7,7 @@ namespace Android.Device
 {
     public static class Program
     {
-        private const string Ajuda = "commands: screen | click ID | longclick ID | type ID TEXT | check ID on|off | select ID POS | item ID POS | longitem ID POS | tab N | menu ID | dialog positive|negative|neutral|item N|type ID TEXT | back | gps LAT LON | net on|off | photo FILE | wait | quit";
+        private const string Ajuda = "commands: screen | click ID | longclick ID | type ID TEXT | search ID | check ID on|off | select ID POS | item ID POS | longitem ID POS | tab N | menu ID | dialog positive|negative|neutral|item N|type ID TEXT | back | gps LAT LON | net on|off | photo FILE | wait | quit";
 
         public static int Main(string[] args)
         {
@@ -70,6 +70,7 @@ namespace Android.Device
                 case "click": return () => tablet.Click(p[1]);
                 case "longclick": return () => tablet.LongClick(p[1]);
                 case "type": return () => tablet.Type(p[1], p.Length > 2 ? p[2] : "");
+                case "search": return () => tablet.Search(p[1]);
                 case "check": return () => tablet.Check(p[1], p[2] == "on");
                 case "select": int posicao = int.Parse(p[2]); return () => tablet.Select(p[1], posicao);
                 case "item": int linhaItem = int.Parse(p[2]); return () => tablet.Item(p[1], linhaItem);

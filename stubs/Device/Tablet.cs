@@ -424,7 +424,8 @@ namespace Android.Device
         private static string TextoDaLinha(View linha)
         {
             return string.Join(" | ", linha.Descendants().Where(x => x.Visibility == ViewStates.Visible)
-                .Select(x => x is CompoundButton ? (((CompoundButton)x).Checked ? "[x]" : "[ ]") + ((TextView)x).Text : x is TextView ? ((TextView)x).Text : null)
+                .Select(x => x is CompoundButton ? (((CompoundButton)x).Checked ? "[x]" : "[ ]") + ((TextView)x).Text : x is TextView ? ((TextView)x).Text
+                    : x is ImageView && x.BackgroundColor != 0 ? "bg #" + x.BackgroundColor.ToString("X8") : null)
                 .Where(t => !string.IsNullOrEmpty(t)));
         }
 
@@ -516,7 +517,7 @@ namespace Android.Device
             if (raiz == null)
                 throw new ComandoInvalido("nothing is on the screen");
             var todas = Visiveis(raiz).SelectMany(v => v is AdapterView && !(v is Spinner) ? new[] { v }.Concat(Linhas((AdapterView)v).SelectMany(Visiveis)) : new[] { v });
-            var achada = todas.Where(v => v.Id > 0 && NomeDoId(v.Id) == nome).Skip(n).FirstOrDefault();
+            var achada = todas.Where(v => ((v.Id > 0 ? NomeDoId(v.Id) : null) ?? v.GetType().Name) == nome).Skip(n).FirstOrDefault(); // a view without an id name goes by its class name
             if (achada == null)
                 throw new ComandoInvalido("no view '" + nome + "' on the screen");
             return achada;
@@ -533,6 +534,13 @@ namespace Android.Device
         public void LongClick(string id)
         {
             Find(id).PerformLongClick();
+            Wait();
+        }
+
+        /// <summary>The keyboard's Search key pressed in the field.</summary>
+        public void Search(string id)
+        {
+            ((TextView)Find(id)).OnEditorAction(Android.Views.InputMethods.ImeAction.Search);
             Wait();
         }
 

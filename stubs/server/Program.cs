@@ -33,7 +33,7 @@ namespace TabFisc.Server
         static readonly Encoding Latin1 = Encoding.GetEncoding(28591), Utf8 = new UTF8Encoding(false);
         static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 
-        /// <summary>Server.exe [port] [--state=DIR] [versao=N] [rf=CODE] [dlg=vazio] [falha=Op,Op|*] [atraso=ms]</summary>
+        /// <summary>Server.exe [port] [--state=DIR] [versao=N] [rf=CODE] [dlg=vazio] [falha=Op,Op|*] [atraso=ms] [inicial=N]</summary>
         public static void Main(string[] args)
         {
             int porta = 8088;
@@ -43,7 +43,7 @@ namespace TabFisc.Server
                 if (int.TryParse(a, out int p)) porta = p;
                 else if (a.StartsWith("--state=")) estado = a.Substring(8);
                 else if (a.Contains("=")) Dados.Opcoes[a.Substring(0, a.IndexOf('='))] = a.Substring(a.IndexOf('=') + 1);
-                else { Console.Error.WriteLine("uso: Server.exe [porta] [--state=DIR] [versao=N] [rf=CODIGO] [dlg=vazio] [falha=Op,...|*] [atraso=ms]"); Environment.Exit(2); }
+                else { Console.Error.WriteLine("uso: Server.exe [porta] [--state=DIR] [versao=N] [rf=CODIGO] [dlg=vazio] [falha=Op,...|*] [atraso=ms] [inicial=N]"); Environment.Exit(2); }
             }
             Iniciar(porta, estado);
             Thread.Sleep(Timeout.Infinite);

@@ -106,6 +106,7 @@ namespace TabFisc.Server
             {
                 case "NroRel_InfFisc":
                 {
+                    if (int.TryParse(Dados.Opcao("inicial"), out int recusa)) return Um(new JObject { ["inicial"] = recusa });
                     int qtde = Math.Max(Dados.Int(e["qtde"]), 0), primeiro = Dados.Proximo;
                     Dados.Proximo = primeiro + qtde;
                     if (qtde > 0) Dados.Anotar("numeros.txt", Dados.Texto(DateTime.Now) + " " + primeiro + ".." + (primeiro + qtde - 1));

@@ -52,7 +52,7 @@ namespace TabFisc.Server
                 {
                     File.WriteAllText(Path.Combine(pasta, host + ".ext"), "subjectAltName=DNS:" + host + "\nextendedKeyUsage=serverAuth\n");
                     Executar("openssl", "req -newkey rsa:2048 -nodes -keyout " + host + ".key -out " + host + ".csr -subj /CN=" + host);
-                    Executar("openssl", "x509 -req -in " + host + ".csr -CA ca.crt -CAkey ca.key -CAcreateserial -days 825 -out " + host + ".crt -extfile " + host + ".ext");
+                    Executar("openssl", "x509 -req -in " + host + ".csr -CA ca.crt -CAkey ca.key -CAcreateserial -days 3650 -out " + host + ".crt -extfile " + host + ".ext");
                     Executar("openssl", "pkcs12 -export -out " + host + ".pfx -inkey " + host + ".key -in " + host + ".crt -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1");
                 }
                 return certificados[host] = new X509Certificate2(Path.Combine(pasta, host + ".pfx"), "");
@@ -61,7 +61,8 @@ namespace TabFisc.Server
 
         static void Executar(string programa, string argumentos)
         {
-            var p = Process.Start(new ProcessStartInfo(programa, argumentos) { WorkingDirectory = pasta, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
+            // Under faketime from 2020, so the certificates are already valid when a device runs under faketime at an earlier hour or date.
+            var p = Process.Start(new ProcessStartInfo("faketime", "'2020-01-01 00:00:00' " + programa + " " + argumentos) { WorkingDirectory = pasta, UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true });
             string saida = p.StandardOutput.ReadToEnd() + p.StandardError.ReadToEnd();
             p.WaitForExit();
             if (p.ExitCode != 0) throw new Exception(programa + " " + argumentos + " falhou: " + saida);

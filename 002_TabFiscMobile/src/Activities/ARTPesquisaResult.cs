@@ -349,13 +349,13 @@ namespace TabFisc.Mobile.Activities
                         db.RunInTransaction(() =>
                         {
                             string nomeART = listARTsSec[c].ART;
-                            criterio = listARTsSec[posList].PROFISSIONAL;
+                            criterio = listARTsSec[c].PROFISSIONAL;
                             lstProf = new ConsultaProfissionalAdapter(this,
                             db.Table<Profissional>().Where(x => x.Nome.Contains(criterio)).Take(500).OrderBy(x => x.Nome).ToList());
 
                             // Quotes are stripped even though the insert uses parameters, so the
                             // stored name never contains ' or ".
-                            string nomeProfissional = listARTsSec[posList].PROFISSIONAL.Replace("'", "");
+                            string nomeProfissional = listARTsSec[c].PROFISSIONAL.Replace("'", "");
                             nomeProfissional = nomeProfissional.Replace('"', ' ');
 
                             string carteiraProf = "";
@@ -720,7 +720,7 @@ namespace TabFisc.Mobile.Activities
             // here.
             pos = (int)v.Tag;
 
-            if (v.Id == Resource.Id.uilcbartsecundarias)
+            if (v.Id == Resource.Id.chkArtSecundaria)
             {
                 artsAdapter.ChangeARTSecundaria(pos);
                 artsAdapter.NotifyDataSetChanged();
@@ -765,28 +765,31 @@ namespace TabFisc.Mobile.Activities
                     var query = new ArtQuery(parametros);
                     var result = query.ExecuteSqlQuery();
 
-                    // Results are not bound to the list here. Only the post-refresh dialog is
-                    // driven from them.
+                    // A search binds its results to the list; after a refresh the list is kept and
+                    // only the dialog is driven from them.
                     RunOnUiThread(() =>
                     {
-                        // The update/PDF dialog only appears after a refresh that found rows. It
-                        // uses the first selected ART, not the first search result.
+                        if (atualiza == 0)
+                            lstARTs.Adapter = artsAdapter = new ListaARTsAdapter(this, result.ToList(), this, PesquisaOnline, false);
+
+                        // The update/PDF dialog only appears after a refresh that found rows, for
+                        // the refreshed ART (the search was by its number).
                         if ((atualiza == 1) && (result.Count > 0))
                         {
-                            string nArt = artsAdapter.ARTsSecuncadarias().First().ART;
+                            string nArt = result.First().ART;
                             int nInspetoria = 0;
                             try
                             {
                                 // A code that cannot be converted falls back to 0 instead of
                                 // aborting the dialog.
-                                nInspetoria = Convert.ToInt32(artsAdapter.ARTsSecuncadarias().First().COD_INSPETORIA);
+                                nInspetoria = Convert.ToInt32(result.First().COD_INSPETORIA);
                             }
                             catch (Exception e)
                             {
                                 nInspetoria = 0;
                             }
 
-                            this.MensagemComDuasOpcoes("Atenção", "ART " + nArt + " selecionada, você deseja:", "Atualizar ART", () => atualizaART(nArt, nInspetoria), "Baixar em PDF", () => AbreNavegador(artsAdapter.ARTsSecuncadarias().First().ART, artsAdapter.ARTsSecuncadarias().First().CARTEIRA_PROFISSIONAL));
+                            this.MensagemComDuasOpcoes("Atenção", "ART " + nArt + " selecionada, você deseja:", "Atualizar ART", () => atualizaART(nArt, nInspetoria), "Baixar em PDF", () => AbreNavegador(result.First().ART, result.First().CARTEIRA_PROFISSIONAL));
 
                         }
                         else

@@ -587,7 +587,7 @@ namespace TabFisc.Mobile.Activities
 						UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber", null );
 					});
 				}
-				else if (!numeracoes[0].Substring(0, 4).IsNumeric())
+				else if (!System.Text.RegularExpressions.Regex.IsMatch(numeracoes[0], @"^\d{4}"))
 				{
 					RunOnUiThread(() => 
 					{
@@ -828,6 +828,7 @@ namespace TabFisc.Mobile.Activities
 							if (LogTabelas_Id == 0)
 							{
 								db.Execute("INSERT INTO LogTabelas (nomeTabela, statusSincronia, qtdRegsitros, DataUltimaSincronia) values ('Profissional', 'erro', '0', ?)", DateTime.Now.ToString());
+								LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='Profissional'");
 								populaTablePrimeraVez = null;//Para não truncar a table, visto que não existirá nada para apagar
 							}
 							else
@@ -887,6 +888,7 @@ namespace TabFisc.Mobile.Activities
 							if (LogTabelas_Id == 0)
 							{
 								db.Execute("INSERT INTO LogTabelas (nomeTabela, statusSincronia, qtdRegsitros, DataUltimaSincronia) values ('Empresa', 'erro', '0', ?)", DateTime.Now.ToString());
+								LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='Empresa'");
 								populaTablePrimeraVez = null;//Para não truncar a table, visto que não existirá nada para apagar
 							}
 							else
@@ -941,7 +943,10 @@ namespace TabFisc.Mobile.Activities
 							int LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='CepRS'");
 							//Caso não exista índece da Tabela CepRS, cria um item na LogTabelasRelatório
 							if (LogTabelas_Id == 0)
+							{
 								db.Execute("INSERT INTO LogTabelas (nomeTabela, statusSincronia, qtdRegsitros, DataUltimaSincronia) values ('CepRS', 'erro', '0', ?)", DateTime.Now.ToString());
+								LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='CepRS'");
+							}
 							else
 							{
 								string situacao = db.ExecuteScalar<string>("SELECT statusSincronia FROM LogTabelas WHERE Id = ?", LogTabelas_Id);
@@ -1001,7 +1006,10 @@ namespace TabFisc.Mobile.Activities
 							int LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='CepSC'");
 							//Caso não exista índece da Tabela CepSC, cria um item na LogTabelasRelatório
 							if (LogTabelas_Id == 0)
+							{
 								db.Execute("INSERT INTO LogTabelas (nomeTabela, statusSincronia, qtdRegsitros, DataUltimaSincronia) values ('CepSC', 'erro', '0', ?)", DateTime.Now.ToString());
+								LogTabelas_Id = db.ExecuteScalar<int>("SELECT Id FROM LogTabelas WHERE nomeTabela ='CepSC'");
+							}
 							else
 							{
 								db.Execute("UPDATE LogTabelas SET statusSincronia = 'erro', qtdRegsitros = '0', DataUltimaSincronia = ?  WHERE Id = ?;", DateTime.Now.ToString(), LogTabelas_Id);

@@ -478,6 +478,7 @@ namespace TabFisc.Mobile.Activities
 
                 db.RunInTransaction(() => 
                 {
+                    db.Update(rf);
                     if (DlgId.HasValue == true && obj != 2)
                     {
                         UtilActivity.PopUp(Activity, string.Format("Diligência alterada com sucesso", rf.Diligencia), exibeAteClique: false, tipo: TipoToaster.Success);
@@ -815,8 +816,8 @@ namespace TabFisc.Mobile.Activities
                             dataMovimento = DataMovString,
                             dataPrazo = DateTime.Today,
                             MarcaModelo = strtexto2,
-                            latitude = (short)latitude,
-                            longitude = (short)longitude,
+                            latitude = latitude,
+                            longitude = longitude,
                             AccuracyGPS = accuracy,
                             datatransmicao = DateTime.Today,
                             ObsMovimento = strtexto11
@@ -826,11 +827,12 @@ namespace TabFisc.Mobile.Activities
                         int retorno = 0;
                         string retpara = "";
 
-                        // Photos are read from Pictures/<diligence number>. This folder is scanned
-                        // again for every pending movement, so photos left over from one movement
-                        // are uploaded with the next one.
+                        // Photos are read from Pictures/<diligence number with '/' as '-'>, where
+                        // FotosDlg saves them. This folder is scanned again for every pending
+                        // movement, so photos left over from one movement are uploaded with the
+                        // next one.
                         _diretorioFotos2 = new File(
-                     Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), nrodil);
+                     Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), nrodil.Replace("/", "-"));
                         
                         if (_diretorioFotos2.Exists())
                         {
@@ -849,7 +851,7 @@ namespace TabFisc.Mobile.Activities
                                 {
                                     var path = _diretorioFotos2 + "/" + arquivosFotos[countFoto].Name;
                                     _diretorioFotos3 = new File(
-                         Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), nrodil + '/' + arquivosFotos[countFoto].Name);
+                         Android.OS.Environment.GetExternalStoragePublicDirectory(Android.OS.Environment.DirectoryPictures), nrodil.Replace("/", "-") + '/' + arquivosFotos[countFoto].Name);
                                     if (_diretorioFotos3.Exists())
                                     {
 

@@ -64,8 +64,7 @@ namespace TabFisc.Mobile.Activities
             BindControls();
             BindObjects();
 
-            // The backup runs after the list is built, and it reassigns listaDeRFs to every
-            // pending report.
+            // The backup runs after the list is built, over its own list of every pending report.
             CriaBKdeRF();
         }
 
@@ -112,7 +111,7 @@ namespace TabFisc.Mobile.Activities
 
                 // This writes one XML backup per pending report, ordered by NumeroProcesso, each
                 // time the screen is created.
-                listaDeRFs = new ListaRFsAdapter(this, db.Table<Core.Domain.RfTablet>().Where(x => x.DataTransmicao == null).OrderBy(x => x.NumeroProcesso).ToList());
+                var listaDeRFs = new ListaRFsAdapter(this, db.Table<Core.Domain.RfTablet>().Where(x => x.DataTransmicao == null).OrderBy(x => x.NumeroProcesso).ToList());
 
                 for (int j = 0; j < listaDeRFs.Count; j++)
                 {

@@ -357,8 +357,9 @@ namespace TabFisc.Mobile.Activities
                         {
                             if (childnode.Name == "ART") {
                                 // ART rows reuse attribute 1 for the infraction type, service type
-                                // and sequence, and mark the complement with the fixed text '999'.
-                                dbContext.Execute("INSERT INTO IrregularidadeTablet (IdRF, TipoInfracao, TipoDeServicoART, Sequencia, Complemento) values (?, ?, ?, ?, '999');", lId, childnode.Attributes[1].Value, childnode.Attributes[1].Value, childnode.Attributes[1].Value);
+                                // and sequence, and mark the complement with the fixed text '999';
+                                // like every ART row they are keyed by the process number.
+                                dbContext.Execute("INSERT INTO IrregularidadeTablet (IdRF, TipoInfracao, TipoDeServicoART, Sequencia, Complemento) values (?, ?, ?, ?, '999');", linha.Attributes[0].Value, childnode.Attributes[1].Value, childnode.Attributes[1].Value, childnode.Attributes[1].Value);
                             }
                             if (childnode.Name == "INFRINGENCIA")
                             {

@@ -241,8 +241,6 @@ namespace TabFisc.Mobile.Activities
             //LongClick Responsável
             txtResponsavelSecagem.LongClick += delegate
             {
-                // valida saves the whole form and finishes this screen before the lookup opens.
-                valida(null);
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfSecagem);
             };
            
@@ -260,7 +258,6 @@ namespace TabFisc.Mobile.Activities
            
             txtResponsavelBeneficiamento.LongClick += delegate
             {
-                valida(null);
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfBeneficiamento);
             };
             txtARTBeneficiamento.LongClick += delegate
@@ -274,7 +271,6 @@ namespace TabFisc.Mobile.Activities
             
             txtResponsavelClassificacao.LongClick += delegate
             {
-                valida(null);
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfClassificacao);
             };
             
@@ -289,7 +285,6 @@ namespace TabFisc.Mobile.Activities
             
             txtResponsavelOrganico.LongClick += delegate
             {
-                // This handler and the PPRA one open the lookup without calling valida first.
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfOrganico);
             };
             
@@ -304,7 +299,6 @@ namespace TabFisc.Mobile.Activities
             
             txtResponsavelPPCI.LongClick += delegate
             {
-                valida(null);
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfPPCI);
             };
             
@@ -332,7 +326,6 @@ namespace TabFisc.Mobile.Activities
            
             txtResponsavelSPDA.LongClick += delegate
             {
-                valida(null);
                 Uteis.AbrePesquisaPadrao(this, enTipoDeConsulta.ProfSPDA);
             };
             txtARTSPDA.LongClick += delegate
@@ -679,7 +672,7 @@ namespace TabFisc.Mobile.Activities
 
         /// <summary>
         /// Saves every field to the RfTablet row and closes the screen. Besides the done button,
-        /// the responsible and ART long-clicks also call it.
+        /// the ART long-clicks also call it.
         /// </summary>
         private void valida(Android.Views.View view)
         {   

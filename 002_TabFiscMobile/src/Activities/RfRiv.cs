@@ -146,7 +146,7 @@ namespace TabFisc.Mobile.Activities
                                 // The ART number fills TipoInfracao, TipoDeServicoART and
                                 // Sequencia. Codigo stays empty when no professional with that
                                 // exact name is found, but the row is still written.
-                                db.Execute("INSERT INTO IrregularidadeTablet (IdRF, TipoInfracao, TipoDeServicoART, Sequencia, Profissional, NomeProfissional, Complemento) values (?,?,?,?, ?, ?, '999')  ;", RfID, strArt, strArt, strArt, codigo, artSelecionada.PROFISSIONAL);
+                                db.Execute("INSERT INTO IrregularidadeTablet (IdRF, TipoInfracao, TipoDeServicoART, Sequencia, Profissional, NomeProfissional, Complemento) values (?,?,?,?, ?, ?, '999')  ;", idRFManda, strArt, strArt, strArt, codigo, artSelecionada.PROFISSIONAL);
                                 achouLink = 1;
                             }
                         }

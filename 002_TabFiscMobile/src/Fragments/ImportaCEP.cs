@@ -138,7 +138,7 @@ namespace TabFisc.Mobile.Fragments
                                 _cepSelecionado.Id = retornoCEP[0].Id;
                                 _cepSelecionado.NomeLogradouro = retornoCEP[0].Logradouro;
                                 _cepSelecionado.Bairro = retornoCEP[0].Bairro;
-                                _cepSelecionado.Cidade = retornoCEP[0].Cidade;
+                                _cepSelecionado.Cidade = retornoCEP[0].Cidade + " - " + retornoCEP[0].Uf;
                                 _cepSelecionado.Uf = retornoCEP[0].Uf;
                                 // IdCidade is cast to int, so the service value must fit that
                                 // range.

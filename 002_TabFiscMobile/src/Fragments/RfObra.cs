@@ -242,9 +242,8 @@ namespace TabFisc.Mobile.Fragments
 
                             if (prof.Cidade != "")
                             {
-                                // Cities are stored as "NAME - UF". The site lookup builds that
-                                // form, and the owner lookup below matches prof.Cidade as it is.
-                                // The city is filled only when exactly one row matches.
+                                // Cities are stored as "NAME - UF". Both lookups build that
+                                // form. The city is filled only when exactly one row matches.
                                 var cidade = prof.Cidade.ToUpper() + " - " + prof.Uf;
                                 var cidadePesquisada = db.Table<CidadesPR>().Where(x => x.Cidade == cidade).ToList();
 
@@ -264,8 +263,9 @@ namespace TabFisc.Mobile.Fragments
 
                             if (prof.Cidade != "")
                             {
+                                var cidade = prof.Cidade + " - " + prof.Uf;
                                 var cidadePesquisada =
-                                    db.Table<CidadesPR>().Where(x => x.Cidade == prof.Cidade).ToList();
+                                    db.Table<CidadesPR>().Where(x => x.Cidade == cidade).ToList();
                                 if (cidadePesquisada.Count() == 1)
                                 {
                                     txtCidadeProp.Text = cidadePesquisada[0].Id + "-" + cidadePesquisada[0].Cidade;

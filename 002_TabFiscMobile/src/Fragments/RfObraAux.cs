@@ -978,8 +978,7 @@ namespace TabFisc.Mobile.Fragments
                 // the lookup result.
                 txtCepObra_FocusChange(null, null, 0);
                 txtCidadeObra.Text = rfTablet.CidadeObra;
-                // The main party's registration is kept in the QuadraObra column, but Save2 never
-                // writes it back there.
+                // The main party's registration is kept in the QuadraObra column.
                 txtRegistroObra.Text = rfTablet.QuadraObra;
                 PreencheStatus("Obra");
                 Save2(2);
@@ -1078,6 +1077,7 @@ namespace TabFisc.Mobile.Fragments
                     rf.Rel_CpfExe_5 = txtRel_CpfExe_5?.Text.SomenteNumeros();
                     rf.Rel_CtrReg_5 = txtRel_CtrReg_5?.Text;
                     rf.CnpjCpfObra = txtCpfCnpjObra.Text.SomenteNumeros();
+                    rf.QuadraObra = txtRegistroObra.Text;
                     rf.CepDaObra = txtCepObra.Text.ValorIntOuNulo();
                     rf.LogradouroObra = txtRuaObra.Text;
                     rf.NumeroLogradouroObra = txtNumeroObra.Text;

@@ -23,7 +23,24 @@ namespace TabFisc.Mobile.Core.Infra
         /// kept as text; every other connection here uses the same setting and must keep doing so
         /// to read the same dates back.
         /// </summary>
-        public Database() : base(DATA_FILE, false) {} 
+        public Database() : base(DATA_FILE, false)
+        {
+            // The searches rely on string.Contains becoming LIKE '%x%' (case-insensitive, '%' in x a wildcard);
+            // sqlite-net 1.11 emits instr() instead, so instr gets that meaning on this connection.
+            SQLitePCL.raw.sqlite3_create_function(Handle, "instr", 2, null, ContemComoLike);
+        }
+
+        private static void ContemComoLike(SQLitePCL.sqlite3_context contexto, object dados, SQLitePCL.sqlite3_value[] args)
+        {
+            if (SQLitePCL.raw.sqlite3_value_type(args[0]) == SQLitePCL.raw.SQLITE_NULL || SQLitePCL.raw.sqlite3_value_type(args[1]) == SQLitePCL.raw.SQLITE_NULL)
+            {
+                SQLitePCL.raw.sqlite3_result_null(contexto);
+                return;
+            }
+            var padrao = System.Text.RegularExpressions.Regex.Escape(SQLitePCL.raw.sqlite3_value_text(args[1]).utf8_to_string()).Replace("%", ".*").Replace("_", ".");
+            var texto = SQLitePCL.raw.sqlite3_value_text(args[0]).utf8_to_string();
+            SQLitePCL.raw.sqlite3_result_int(contexto, System.Text.RegularExpressions.Regex.IsMatch(texto, padrao, System.Text.RegularExpressions.RegexOptions.IgnoreCase | System.Text.RegularExpressions.RegexOptions.Singleline) ? 1 : 0);
+        }
         
         public static bool DbCriado()
         {

@@ -41,8 +41,8 @@ namespace TabFisc.Mobile.InfoFiscSyncWSMovimentoDiligencia
         public DateTime dataMovimento;
         public DateTime dataPrazo;
         public string MarcaModelo;
-        public short latitude;
-        public short longitude;
+        public decimal latitude;
+        public decimal longitude;
         public double AccuracyGPS;
         public DateTime datatransmicao;
         public string ObsMovimento;
