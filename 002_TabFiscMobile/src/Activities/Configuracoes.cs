@@ -587,7 +587,7 @@ namespace TabFisc.Mobile.Activities
 						UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber", null );
 					});
 				}
-				else if (!System.Text.RegularExpressions.Regex.IsMatch(numeracoes[0], @"^\d{4}"))
+				else if (!ConfiguracaoService.NumeracaoValida(numeracoes[0]))
 				{
 					RunOnUiThread(() => 
 					{

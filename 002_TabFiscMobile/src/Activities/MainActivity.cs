@@ -215,7 +215,7 @@ namespace TabFisc.Mobile.Activities
             var tmpNroRF = numeracoes[0] as string;
             // A valid number begins with four digits. Anything else is taken as a message from the
             // service and shown as the reason.
-            if (!System.Text.RegularExpressions.Regex.IsMatch(tmpNroRF, @"^\d{4}"))
+            if (!ConfiguracaoService.NumeracaoValida(tmpNroRF))
             {
                 RunOnUiThread(() =>
                 {

@@ -87,12 +87,21 @@ namespace TabFisc.Mobile.Core.Service
             return _db.Table<NumeracaoRfTablet>().Where(x=>x.IdRfTablet==null).Count();
         }
 
+        /// <summary>
+        /// A block of report numbers is valid when its first number begins with four digits; any other reply is the
+        /// service's message.
+        /// </summary>
+        public static bool NumeracaoValida(string primeira)
+        {
+            return System.Text.RegularExpressions.Regex.IsMatch(primeira, @"^\d{4}");
+        }
+
         public void GravarNumeracoesDeRF(string[] numeracoes)
         {
             if (numeracoes.Length == 0)
                 return;
 
-            if (!numeracoes[0].Substring(0,4).IsNumeric())
+            if (!NumeracaoValida(numeracoes[0]))
                 return;
 
             using (var bd = new Database())
