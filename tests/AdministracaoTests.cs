@@ -39,7 +39,7 @@ namespace TabFisc.Tests
             return d;
         }
 
-        private static string AbreRestauracao(Dispositivo d, string senha = Senha)
+        internal static string AbreRestauracao(Dispositivo d, string senha = Senha)
         {
             d.Do("click actionbar_item");
             d.Do("click cmdLimpDB");
@@ -56,7 +56,7 @@ namespace TabFisc.Tests
             Assert.True(File.Exists(PastaBk + "501001-14_12_2026.xml") && File.Exists(PastaBk + "501002-14_12_2026.xml"));
         }
 
-        private static void LimpaRFs(Dispositivo d)
+        internal static void LimpaRFs(Dispositivo d)
         {
             AbreRestauracao(d);
             d.Do("check chkRFs on");

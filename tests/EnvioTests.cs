@@ -117,6 +117,43 @@ namespace TabFisc.Tests
         }
 
         [Fact]
+        public void J35_RelatoriosRestauradosDoBackupSaoListadosEEnviados()
+        {
+            using (var s = new Servidor())
+            {
+                var n = Prepara(s);
+                Relatorio(n[0]);
+                Relatorio(n[1]);
+                Relatorio(n[2], rf => rf.Proprietario = "");
+                if (Directory.Exists(Backups)) Directory.Delete(Backups, true);
+                using (var d = new Dispositivo(Semana, s))
+                    d.Do("click cmdListaRFs"); // writes the backups
+                using (var d = new Dispositivo(Semana, s))
+                {
+                    AdministracaoTests.LimpaRFs(d);
+                    AdministracaoTests.AbreRestauracao(d);
+                    foreach (var i in new[] { 0, 1, 2 })
+                        d.Do("check CheckBox:" + i + " on");
+                    Assert.Contains("[toast] RFs importados!", d.Do("click cmdRestaurar"));
+                }
+                using (var d = new Dispositivo(Semana, s))
+                {
+                    var tela = d.Do("click cmdEnviarRFs");
+                    Assert.Contains("[2] " + n[2] + " | Rua Sinimbu", tela); // blank owner restored as NULL: listed, no box
+                    d.Do("check chkRf:0 on");
+                    d.Do("check chkRf:1 on");
+                    d.Do("click actionbar_item");
+                    tela = d.Do("dialog positive");
+                    Assert.Contains("RF: " + n[0] + " [Enviado em 14/12/2026 10:00", tela);
+                    Assert.Contains("RF: " + n[1] + " [Enviado em 14/12/2026 10:00", tela);
+                }
+                var rfs = Newtonsoft.Json.Linq.JObject.Parse(s.Recebido())["rf"];
+                Assert.Equal(new[] { n[0], n[1] }, rfs.Select(x => (string)x["idrf"]).OrderBy(x => x).ToArray());
+                Assert.Equal(new[] { "Maria Lima", "4314", "J", "120.5", "0" }, new[] { "Proprietario", "cidadeprop", "TpoFisExe_2", "edificacaoarea", "ampliacaoarea" }.Select(k => (string)rfs[0][k]).ToArray());
+            }
+        }
+
+        [Fact]
         public void PortaoDeHorarioRecusaSabadoEForaDoExpediente()
         {
             Dispositivo.PreparaBanco();

@@ -185,6 +185,15 @@ namespace TabFisc.Tests
         public void J20_ValidarNomeiaCadaCampoEmFaltaEDepoisValida()
         {
             Semeia();
+            using (var db = new Database())
+                db.Insert(new NumeracaoRfTablet { NumeroProcesso = "2026000102" });
+            using (var d = new Dispositivo(Hora))
+            {
+                // a brand-new RF: page 2 (the executor) was never saved
+                foreach (var c in new[] { "dialog negative", "click cmdListaRFs", "click actionbar_item", "type txtInformante Pedro", "type txtProprietario Maria" })
+                    d.Do(c);
+                Assert.Contains("Nome do Executante não informado\n", d.Do("click actionbar_item:1"));
+            }
             using (var d = AbreRf())
             {
                 d.Do("tab 2");
@@ -241,6 +250,7 @@ namespace TabFisc.Tests
             {
                 d.Do("tab 3");
                 Assert.Contains("== RfRiv ==", d.Do("click tableVeicular"));
+                Assert.Contains("[toast] Informe numero da ART ou Placa", d.Do("click RfRiv_btnPesquisar"));
                 d.Do("type RfRiv_txtART 9876543");
                 Assert.Contains("[0] 555 | 9876543 | RS123456 | ABC1234 | 01/12/2026", d.Do("click RfRiv_btnPesquisar"));
                 d.Do("type RfRiv_txtART");

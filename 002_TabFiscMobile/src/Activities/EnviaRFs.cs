@@ -623,7 +623,7 @@ namespace TabFisc.Mobile.Activities
                             var CPF5 = "";
                             var CPJ5 = "";
 
-                            string tipoExec2 = ((int)item.Rel_TpoFisExe_2.Value).ToString();
+                            string tipoExec2 = ((int?)item.Rel_TpoFisExe_2).ToString();
                             if (tipoExec2 == "1")
                             {
                                 tipoExec2 = "F";
@@ -635,7 +635,7 @@ namespace TabFisc.Mobile.Activities
                                 CPJ2 = item.Rel_CpfExe_2;
                             }
 
-                            string tipoExec3 = ((int)item.Rel_TpoFisExe_3.Value).ToString();
+                            string tipoExec3 = ((int?)item.Rel_TpoFisExe_3).ToString();
                             if (tipoExec3 == "1")
                             {
                                 tipoExec3 = "F";
@@ -647,7 +647,7 @@ namespace TabFisc.Mobile.Activities
                                 CPJ3 = item.Rel_CpfExe_3;
                             }
 
-                            string tipoExec4 = ((int)item.Rel_TpoFisExe_4.Value).ToString();
+                            string tipoExec4 = ((int?)item.Rel_TpoFisExe_4).ToString();
                             if (tipoExec4 == "1")
                             {
                                 tipoExec4 = "F";
@@ -659,7 +659,7 @@ namespace TabFisc.Mobile.Activities
                                 CPJ4 = item.Rel_CpfExe_4;
                             }
 
-                            string tipoExec5 = ((int)item.Rel_TpoFisExe_5.Value).ToString();
+                            string tipoExec5 = ((int?)item.Rel_TpoFisExe_5).ToString();
                             if (tipoExec5 == "1")
                             {
                                 tipoExec5 = "F";
@@ -677,11 +677,11 @@ namespace TabFisc.Mobile.Activities
                             double areaTotal = 0;
                             double areaIncra = 0;
 
-                           if (item.AreaExistente != "") { areaOriginal = item.AreaExistente.Replace(",", ".").ToDouble(); }
-                            if (item.AreaAmpliada != "") { areaAmpliada = item.AreaAmpliada.Replace(",", ".").ToDouble(); }
-                            if (item.AreaReformada != "") { areaReformada = item.AreaReformada.Replace(",", ".").ToDouble(); }
-                            if (item.AreaTotal != "") { areaTotal = item.AreaTotal.Replace(",", ".").ToDouble(); }
-                            if (item.Incra != "") { areaIncra = item.Incra.Replace(",", ".").ToDouble(); }
+                           if (!string.IsNullOrEmpty(item.AreaExistente)) { areaOriginal = item.AreaExistente.Replace(",", ".").ToDouble(); }
+                            if (!string.IsNullOrEmpty(item.AreaAmpliada)) { areaAmpliada = item.AreaAmpliada.Replace(",", ".").ToDouble(); }
+                            if (!string.IsNullOrEmpty(item.AreaReformada)) { areaReformada = item.AreaReformada.Replace(",", ".").ToDouble(); }
+                            if (!string.IsNullOrEmpty(item.AreaTotal)) { areaTotal = item.AreaTotal.Replace(",", ".").ToDouble(); }
+                            if (!string.IsNullOrEmpty(item.Incra)) { areaIncra = item.Incra.Replace(",", ".").ToDouble(); }
 
                             short a52;
                             if (item.Camara != null)

@@ -83,6 +83,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     tbRivs.Visibility = ViewStates.Visible;
                     tbIncluidas.Visibility = ViewStates.Visible;
+                    lstRIVs.Visibility = ViewStates.Visible;
 
                     // When a full plate is given, it takes precedence and the ART number only
                     // narrows the results. Otherwise the search is by ART alone.

@@ -121,7 +121,7 @@ namespace TabFisc.Mobile.Adapters
 				possuiMensagem = 1;
 			}
 
-			if (item.Proprietario.Trim () == "") {
+			if ((item.Proprietario ?? "").Trim () == "") {
 				possuiMensagem = 1;
 			}
 

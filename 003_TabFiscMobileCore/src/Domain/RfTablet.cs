@@ -307,7 +307,7 @@ namespace TabFisc.Mobile.Core.Domain
             if (this.LogradouroProprietario == "")
                 listaInconsistencias.Add("Endereço do Proprietário não informado");
                     
-            if (this.Executante.Trim() == "")
+            if ((this.Executante ?? "").Trim() == "")
                 listaInconsistencias.Add("Nome do Executante não informado");
            
             if (!TipoObra.HasValue)
