@@ -294,6 +294,7 @@ namespace TabFisc.Tests
                 db.Insert(new acoesEspeciais { Id = 2, Descricao = "Antiga", DataInicial = new DateTime(2025, 1, 1), DataFinal = new DateTime(2025, 12, 31) });
             Assert.Equal(new[] { "Altere Ação Especial, fora da validade!" }, valida(rf => rf.AcaoEspecial = 2));
             Assert.Equal(new[] { "Coordenadas de GPS não capturadas" }, valida(rf => rf.Latitute = null));
+            Assert.Equal(new[] { "Nome do Proprietário não informado" }, valida(rf => rf.Proprietario = null)); // a restored RF keeps a blank owner as NULL
             Assert.Equal(new[] { "CPF do Proprietário inválido" }, valida(rf => rf.CnpjCpfProprietario = "11111111112"));
             Assert.Empty(valida(rf => rf.CnpjCpfProprietario = "11144477735"));
             Assert.Equal(new[] { "CNPJ do Executante inválido" }, valida(rf => { rf.TipoObra = Rf.enTipoObra.Juridica; rf.CnpjCpfObra = "123"; }));

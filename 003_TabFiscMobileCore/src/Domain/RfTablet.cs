@@ -284,7 +284,7 @@ namespace TabFisc.Mobile.Core.Domain
             if (this.Longitude == null || this.Latitute == null)
                 listaInconsistencias.Add("Coordenadas de GPS não capturadas");
 
-            if (this.Proprietario.Trim() == "") 
+            if ((this.Proprietario ?? "").Trim() == "") 
                 listaInconsistencias.Add("Nome do Proprietário não informado");
 
             if (!TipoProprietario.HasValue)
