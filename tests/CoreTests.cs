@@ -54,6 +54,24 @@ namespace TabFisc.Tests
                 Assert.Equal(esquema, Esquema(db));
                 Assert.Equal(1, db.Table<Configuracao>().Count());
             }
+
+            // before the database is set up, asking for the inspectors creates no file
+            File.Delete(Pasta + "telmetro_data.db");
+            Assert.False(Database.FiscaisImportados());
+            Assert.False(Database.DbCriado());
+        }
+
+        [Fact]
+        public void AtualizaDBAcrescentaCamposDeTextoQueGuardamZerosAEsquerda()
+        {
+            using (var db = new Database())
+                db.Execute("ALTER TABLE Art DROP COLUMN PROFISSIONAL_CARTEIRA"); // a database from before that column
+            Database.AtualizaDB();
+            using (var db = new Database())
+            {
+                db.Insert(new Art { NUMERO_ART = "1", PROFISSIONAL_CARTEIRA = "0012345" });
+                Assert.Equal("0012345", db.Get<Art>("1").PROFISSIONAL_CARTEIRA);
+            }
         }
 
         [Fact]

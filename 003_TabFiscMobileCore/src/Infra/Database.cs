@@ -108,12 +108,15 @@ namespace TabFisc.Mobile.Core.Infra
         }
 
         /// <summary>
-        /// Unlike its siblings this does not check DbCriado first; opening the connection creates
-        /// an empty file if none exists, and the count then fails because the Fiscal table is
-        /// missing.
+        /// Like its siblings this checks DbCriado first, so that opening the connection never
+        /// creates an empty file before the database has been set up.
         /// </summary>
         public static bool FiscaisImportados()
         {
+            if (!Database.DbCriado())
+            {
+                return false;
+            }
 
             using (var db = new SQLiteConnection(DATA_FILE, false))
             {
@@ -344,54 +347,54 @@ namespace TabFisc.Mobile.Core.Infra
                 // Arguments are entity type, column, SQL type, table name and the version stamp
                 // written afterwards; the table name is passed separately and must match the table
                 // created for T.
-                CriaCampo<Empresa>(db, "UltimaAtualizacao", "string"                    , "Empresa"     , "9,0");
-                CriaCampo<Profissional>(db, "UltimaAtualizacao", "string"               , "Profissional", "9,0");
+                CriaCampo<Empresa>(db, "UltimaAtualizacao", "varchar"                   , "Empresa"     , "9,0");
+                CriaCampo<Profissional>(db, "UltimaAtualizacao", "varchar"              , "Profissional", "9,0");
 
-                CriaCampo<Art>(db, "PROFISSIONAL_CARTEIRA", "string"                    , "Art"         , "9,0");
+                CriaCampo<Art>(db, "PROFISSIONAL_CARTEIRA", "varchar"                   , "Art"         , "9,0");
                 CriaCampo<Art>(db, "COD_INSPETORIA", "int"                              , "Art"         , "9,0");
 
                 CriaCampo<CidadesPR>(db, "IdInsp", "int"                                , "CidadesPR"   , "9,0");
                 CriaCampo<Cep>(db, "IdInsp", "int"                                      , "Cep"         , "9,0");
 
 
-                CriaCampo<RfTablet>(db, "GraosProdutosArmazenados", "string"            , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosCapacidadeSilo", "string"                 , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosCapacidadeArmazem", "string"              , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosProdutosArmazenados", "varchar"           , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosCapacidadeSilo", "varchar"                , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosCapacidadeArmazem", "varchar"             , "RfTablet"    , "9,0");
                 CriaCampo<RfTablet>(db, "GraostemSecagem", "bool"                       , "RfTablet"    , "9,0");
                 CriaCampo<RfTablet>(db, "GraostemBeneficiamento", "bool"                , "RfTablet"    , "9,0");
                 CriaCampo<RfTablet>(db, "GraostemClassificacao", "bool"                 , "RfTablet"    , "9,0");
                 CriaCampo<RfTablet>(db, "GraostemOrganico", "bool"                      , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTSecagem", "string"                     , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelSecagem", "string"             , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomeSecagem", "string"         , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTBeneficiamento", "string"              , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelBeneficiamento", "string"      , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomeBeneficiamento", "string"  , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTClassificacao", "string"               , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelClassificacao", "string"       , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomeClassificacao", "string"   , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTOrganico", "string"                    , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelOrganico", "string"            , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomeOrganico", "string"        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTPPCI", "string"                        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelPPCI", "string"                , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomePPCI", "string"            , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTPPRA", "string"                        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelPPRA", "string"                , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomePPRA", "string"            , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosARTSPDA", "string"                        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelSPDA", "string"                , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosResponsavelNomeSPDA", "string"            , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosCaldeira", "string"                       , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosBalanca", "string"                        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosTransformador", "string"                  , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosDesratizacao", "string"                   , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosAmbiental", "string"                      , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosAgrotoxicos", "string"                    , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosNotaFiscal", "string"                     , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "GraosAviacao", "string"                        , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "retornaTipoART", "string"                      , "RfTablet"    , "9,0");
-                CriaCampo<RfTablet>(db, "RivTemp", "string"                             , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTSecagem", "varchar"                    , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelSecagem", "varchar"            , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomeSecagem", "varchar"        , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTBeneficiamento", "varchar"             , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelBeneficiamento", "varchar"     , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomeBeneficiamento", "varchar" , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTClassificacao", "varchar"              , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelClassificacao", "varchar"      , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomeClassificacao", "varchar"  , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTOrganico", "varchar"                   , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelOrganico", "varchar"           , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomeOrganico", "varchar"       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTPPCI", "varchar"                       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelPPCI", "varchar"               , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomePPCI", "varchar"           , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTPPRA", "varchar"                       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelPPRA", "varchar"               , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomePPRA", "varchar"           , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosARTSPDA", "varchar"                       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelSPDA", "varchar"               , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosResponsavelNomeSPDA", "varchar"           , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosCaldeira", "varchar"                      , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosBalanca", "varchar"                       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosTransformador", "varchar"                 , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosDesratizacao", "varchar"                  , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosAmbiental", "varchar"                     , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosAgrotoxicos", "varchar"                   , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosNotaFiscal", "varchar"                    , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "GraosAviacao", "varchar"                       , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "retornaTipoART", "varchar"                     , "RfTablet"    , "9,0");
+                CriaCampo<RfTablet>(db, "RivTemp", "varchar"                            , "RfTablet"    , "9,0");
             }
         }
 
