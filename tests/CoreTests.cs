@@ -75,6 +75,25 @@ namespace TabFisc.Tests
         }
 
         [Fact]
+        public void PesquisaDeArtsPeloPeriodoNaoMudaOsParametrosEIndependeDaCultura()
+        {
+            using (var db = new Database())
+            {
+                db.Insert(new Art { NUMERO_ART = "100", OBRA_CIDADE = "PORTO ALEGRE", DATA_PAGTO = new DateTime(2026, 3, 5, 15, 0, 0) });
+                db.Insert(new Art { NUMERO_ART = "200", OBRA_CIDADE = "PORTO ALEGRE", DATA_PAGTO = new DateTime(2026, 4, 10) });
+                db.Insert(new Art { NUMERO_ART = "300", OBRA_CIDADE = "CANOAS", DATA_PAGTO = new DateTime(2026, 3, 2) });
+                Assert.Equal(1, db.ExecuteScalar<int>(Art.SQLQtdeArtPorCidade("PORTO ALEGRE", new DateTime(2026, 3, 1), new DateTime(2026, 3, 31))));
+            }
+            var parametros = new TabFisc.Mobile.ArtParametrosDTO { DataInicio = "01/03/2026", DataFim = "05/03/2026", Cidade = "PORTO ALEGRE", NumeroART = "", Proprietario = "", EnderecoObra = "", Bairro = "", Contratante = "", Carteira = "", NumeroObra = "" };
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US"); // month first
+            var query = new TabFisc.Mobile.Core.QueryObjects.ArtQuery(parametros);
+            Assert.Equal(new[] { "100" }, query.ExecuteSqlQuery().Select(a => a.ART));
+            Assert.Equal(new[] { "100" }, query.ExecuteSqlQuery().Select(a => a.ART));
+            Assert.Equal("05/03/2026", parametros.DataFim);
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("pt-BR");
+        }
+
+        [Fact]
         public void HorarioDeTrabalhoSoEmDiaUtilDas8As19()
         {
             Assert.Equal("True True True", Relogio.Executa("2026-12-14 10:00:00", "horario"));

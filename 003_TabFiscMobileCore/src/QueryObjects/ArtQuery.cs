@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using TabFisc.Mobile.Core.DTO;
 using TabFisc.Mobile.Core.Infra;
@@ -103,12 +104,12 @@ namespace TabFisc.Mobile.Core.QueryObjects
 
                     DateTime dataFim = _parametros.DataFim.ToDateTime();
                     // The end date is moved one day forward so payments on the last chosen day
-                    // fall inside the BETWEEN range; this also overwrites the caller's DataFim.
+                    // fall inside the BETWEEN range; the caller's DataFim is left as it was.
                     dataFim = dataFim.AddDays(+1);
-                    // Relies on the current culture formatting dates with '/' and day first, since
-                    // the split below assumes that order.
-                    _parametros.DataFim = dataFim.ToString();
-                    string[] datas2 = _parametros.DataFim.Split('/');
+                    // Written day first with '/' whatever the current culture, as the split below
+                    // expects.
+                    string dataFimTexto = dataFim.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture);
+                    string[] datas2 = dataFimTexto.Split('/');
                     string[] ultimo2 = datas2[2].Split(' ');
                     string DATAFIM = ultimo2[0] + "-" + datas2[1] + "-" + datas2[0];
 
