@@ -73,7 +73,7 @@ namespace TabFisc.Mobile.Core.Service
                         int? titulo = (art.TITULO_ART ?? s.TITULO_ART);
                         if (titulo != null)
                         {
-                            var t = db.Get<Titulo>(titulo);
+                            var t = db.Find<Titulo>(titulo);
                             if (t != null)
                                 camara = t.RetornaCamara();
                         }
@@ -123,7 +123,7 @@ namespace TabFisc.Mobile.Core.Service
                         int? titulo = (art.TITULO_ART ?? s.TITULO_ART);
                         if (titulo != null)
                         {
-                            var t = db.Get<Titulo>(titulo);
+                            var t = db.Find<Titulo>(titulo);
                             if (t != null)
                                 camara = t.RetornaCamara();
                         }
