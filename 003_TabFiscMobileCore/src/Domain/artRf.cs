@@ -18,9 +18,8 @@ namespace TabFisc.Mobile.Core.Domain
         public int Sequencia { get; set; }
 
         /// <summary>
-        /// The next sequence is the report's highest plus one, or 1 when it has none; it reads the
-        /// AnexoTablet table.
+        /// The next sequence is the report's highest plus one, or 1 when it has none.
         /// </summary>
-        public static string SQL_NOVA_SEQ = "SELECT (ifnull(max(Sequencia), 0) + 1) NovaSeq FROM AnexoTablet WHERE IdRF = ?";
+        public static string SQL_NOVA_SEQ = "SELECT (ifnull(max(Sequencia), 0) + 1) NovaSeq FROM artRf WHERE IdRF = ?";
     }
 }
