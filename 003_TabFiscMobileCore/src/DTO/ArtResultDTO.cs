@@ -68,12 +68,11 @@ namespace TabFisc.Mobile.Core.DTO
         }
 
         /// <summary>
-        /// Uses the default reference hash, so two objects that Equals calls equal usually hash
-        /// differently; hash-based collections will not treat them as duplicates.
+        /// Hashes the same three values Equals compares, so equal objects hash alike.
         /// </summary>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return (this.ART ?? "").GetHashCode() ^ (this.SEQUENCIA << 16) ^ this.SEQUENCIA_CONTRATANTE;
         }
     }
 }
