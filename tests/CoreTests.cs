@@ -82,7 +82,8 @@ namespace TabFisc.Tests
                 db.Insert(new Art { NUMERO_ART = "100", OBRA_CIDADE = "PORTO ALEGRE", DATA_PAGTO = new DateTime(2026, 3, 5, 15, 0, 0) });
                 db.Insert(new Art { NUMERO_ART = "200", OBRA_CIDADE = "PORTO ALEGRE", DATA_PAGTO = new DateTime(2026, 4, 10) });
                 db.Insert(new Art { NUMERO_ART = "300", OBRA_CIDADE = "CANOAS", DATA_PAGTO = new DateTime(2026, 3, 2) });
-                Assert.Equal(1, db.ExecuteScalar<int>(Art.SQLQtdeArtPorCidade("PORTO ALEGRE", new DateTime(2026, 3, 1), new DateTime(2026, 3, 31))));
+                DateTime inicio = new DateTime(2026, 3, 1), fim = new DateTime(2026, 3, 31);
+                Assert.Equal(1, db.ExecuteScalar<int>(Art.SQLQtdeArtPorCidade("PORTO ALEGRE", inicio, fim), "PORTO ALEGRE", inicio, fim));
             }
             var parametros = new TabFisc.Mobile.ArtParametrosDTO { DataInicio = "01/03/2026", DataFim = "05/03/2026", Cidade = "PORTO ALEGRE", NumeroART = "", Proprietario = "", EnderecoObra = "", Bairro = "", Contratante = "", Carteira = "", NumeroObra = "" };
             Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US"); // month first

@@ -80,22 +80,20 @@ namespace TabFisc.Mobile.Core.Domain
         public string TITULO_ART { get; set; }
 
         /// <summary>
-        /// Builds the SQL text only and runs nothing, so the values are written into it: the city
-        /// with its quotes doubled, the dates as the connection stores them. The statement counts
-        /// each distinct NUMERO_ART of the city paid in the period once, so repeated rows for the
-        /// same number add nothing.
+        /// Builds the SQL text only and runs nothing: the caller passes cidade, dataInicio and dataFim,
+        /// in that order, as its parameters. The statement counts each distinct NUMERO_ART of the city
+        /// paid in the period once, so repeated rows for the same number add nothing.
         /// </summary>
         public static string SQLQtdeArtPorCidade(string cidade, DateTime dataInicio, DateTime dataFim)
         {
-            string sql = string.Format(System.Globalization.CultureInfo.InvariantCulture,
+            string sql = string.Format(
             @" SELECT 
                 COUNT(DISTINCT NUMERO_ART) 
             FROM 
                 Art
             WHERE
-                OBRA_CIDADE = '{0}' AND
-                DATA_PAGTO BETWEEN '{1:yyyy-MM-ddTHH:mm:ss.fff}' AND '{2:yyyy-MM-ddTHH:mm:ss.fff}'",
-                cidade.Replace("'", "''"), dataInicio, dataFim);
+                OBRA_CIDADE = ? AND
+                DATA_PAGTO BETWEEN ? AND ?");
             return sql;
         }
     }
