@@ -75,11 +75,18 @@ namespace TabFisc.Tests
                     Assert.All(movs, m => Assert.Equal(DateTime.MaxValue.Date, m.DataTransmicao.Value.Date));
                 }
                 // Nothing new on the server: open diligences are pruned, the inspector's stay.
-                new System.Net.WebClient { Proxy = new System.Net.WebProxy("http://127.0.0.1:" + s.Porta) }.DownloadString("http://servidor.example/__set?dlg=vazio");
+                var web = new System.Net.WebClient { Proxy = new System.Net.WebProxy("http://127.0.0.1:" + s.Porta) };
+                web.DownloadString("http://servidor.example/__set?dlg=vazio");
                 d.Do("click actionbar_home_btn");
                 d.Do("dialog negative");
                 Assert.Contains("[toast] Nenhuma nova Diligência encontrada", d.Do("click cmdDLGs"));
                 Assert.DoesNotContain("DLG-0001", d.Tela);
+                Assert.Contains("DLG-0002", d.Tela);
+                // The service fails: the error is shown and the local list stays.
+                web.DownloadString("http://servidor.example/__set?falha=importaDlg");
+                d.Do("click actionbar_home_btn");
+                d.Do("dialog negative");
+                Assert.Contains("[popup] Serviço importaDlg indisponível", d.Do("click cmdDLGs"));
                 Assert.Contains("DLG-0002", d.Tela);
                 // No network: the warning and the local list.
                 d.Do("net off");
@@ -179,6 +186,9 @@ namespace TabFisc.Tests
                 Assert.Contains("[popup] ERRO: Para este Evento é necessário informar a TRDP.", d.Do("click actionbar_item"));
                 d.Do("select ddlEvento 8");
                 d.Do("select ddlFiscais 1");
+                Assert.Contains("[popup] Coordenadas de GPS não capturadas\nObservação não informada", d.Do("click actionbar_item"));
+                d.Do("gps -30.0277 -51.2287");
+                d.Do("type txtObsMov Devolvida");
                 Assert.Contains("Relação de Movimentos da Diligência", d.Do("click actionbar_item"));
             }
             using (var db = new Database())
@@ -207,7 +217,9 @@ namespace TabFisc.Tests
                     AbreDlg(d, 2);
                     d.Do("click cmdDlgMov");
                     d.Do("click actionbar_item");
+                    d.Do("gps -30.0277 -51.2287");
                     d.Do("select ddlEvento 1");
+                    d.Do("type txtObsMov Vistoria feita");
                     d.Do("click actionbar_item");
                     Assert.Contains("[toast] Diligência já possui EVENTO de fechamento. Não é possível inserir movimento.", d.Do("click actionbar_item"));
                 }
@@ -231,6 +243,7 @@ namespace TabFisc.Tests
                     d.Do("click actionbar_item");
                     d.Do("gps -30.0277 -51.2287");
                     d.Do("select ddlEvento 1");
+                    d.Do("type txtObsMov Vistoria feita");
                     d.Do("click actionbar_item");
                     d.Do("click actionbar_home_btn");
                     d.Do("click cmdFoto");
@@ -239,6 +252,13 @@ namespace TabFisc.Tests
                     Assert.Contains("[camera] photo saved to " + Fotos + "DLG-0001/", d.Do("click actionbar_item:0"));
                     d.Do("click actionbar_item:1");
                     Assert.Contains("[toast] Imagem Anexada a diligência", d.Do("item grdFotos 0"));
+                    // Gallery, then its label back to the attachments (or an empty gallery): a tap opens the attachment.
+                    d.Do("click actionbar_item:1");
+                    d.Do("click lblInfo");
+                    Assert.Contains("[opened] file://" + Fotos + "DLG-0001/", d.Do("item grdFotos 0"));
+                    Directory.Delete("/sdcard/DCIM", true);
+                    d.Do("click actionbar_item:1");
+                    Assert.Contains("[opened] file://" + Fotos + "DLG-0001/", d.Do("item grdFotos 0"));
                     Assert.Contains("Relação de Movimentos da Diligência: DLG-0001", d.Do("click actionbar_item:2"));
                     Assert.Contains("[opened] http://uploads.example/UploadObras/visualiza_thumbsdf2.php?relatorio=DLG-0001", d.Do("item lstDlgMov 3"));
                     d.Do("click actionbar_home_btn");
@@ -259,6 +279,27 @@ namespace TabFisc.Tests
                 Assert.True(db.Table<DlgRfTablet>().Single(x => x.Diligencia == "DLG-0001").DataTransmicao > DateTime.MinValue);
                 Assert.All(db.Table<DlgTabletMov>().Where(x => x.Evento == 4 || x.Evento == 31).ToList(), m => Assert.True(m.DataTransmicao > DateTime.MinValue && m.DataTransmicao < DateTime.MaxValue));
             }
+        }
+
+        [Fact]
+        public void J33_EnvioRecusadoPeloServidorAvisaOFiscal()
+        {
+            Prepara();
+            using (var db = new Database())
+            {
+                db.Insert(new DlgRfTablet { Diligencia = "DLG-0009", NomeOrigem = "RETIRADA PELA INSPETORIA", FunExe = 101, DataSolicitacao = DateTime.Today.AddDays(-5) });
+                db.Insert(new DlgTabletMov { Diligencia = "DLG-0009", Evento = 5, ObsMovimento = "Vistoria feita", DataMovimento = DateTime.Now, DataTransmicao = DateTime.MinValue });
+            }
+            using (var s = new Servidor())
+            using (var d = AbreLista(s))
+            {
+                d.Do("select ddlSituacaoDLG 2");
+                d.Do("item lstDLGs 1");
+                d.Do("click btnIrPara");
+                Assert.Contains("[popup] RF: DLG-0009  [DLG-INEXISTENTE Erro ao enviar ]", d.Do("dialog positive"));
+            }
+            using (var db = new Database())
+                Assert.Equal(DateTime.MinValue, db.Table<DlgTabletMov>().Single(x => x.Diligencia == "DLG-0009").DataTransmicao);
         }
     }
 }

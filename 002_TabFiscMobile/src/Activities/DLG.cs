@@ -31,10 +31,9 @@ namespace TabFisc.Mobile.Activities
     public class DLG : LegacyBarFragmentActivity, TabHost.IOnTabChangeListener
     {
         /// <summary>
-        /// Static, so every DLG instance shares one adapter. Each BindObjects call replaces it with
-        /// an adapter bound to that instance's TabHost and ViewPager.
+        /// The adapter of this instance's TabHost and ViewPager, made by BindObjects.
         /// </summary>
-        public static TabsAdapter tabsAdapter;
+        public TabsAdapter tabsAdapter;
         ProgressDialog dialog;
         TabHost tabHost;
         ViewPager viewPager;

@@ -63,9 +63,10 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
             // and passes it to DLG as an int extra named dlg_id.
             base.AddHomeAction(() =>
             {
-                var _database = new Database();
+                int rfIdentity;
                 var Id = this.Intent.GetStringExtra("rf_id");
-                var rfIdentity = _database.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia=?", Id);
+                using (var _database = new Database())
+                    rfIdentity = _database.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia=?", Id);
 
                 Intent intent = new Intent(this, typeof(DLG));
                 intent.PutExtra("dlg_id", rfIdentity);
@@ -93,21 +94,23 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
             var numDlg = this.Intent.GetStringExtra("rf_id");
             intent.PutExtra("rf_id", numDlg);
 
-            var database = new Database();
-            // Blocks the add when the inspection has no executor (FunExe 0 or null) or is already
-            // transmitted. Unset dates stored as MinValue compare below '1901-01-01'.
-            if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgRfTablet WHERE (FunExe = 0 or FunExe is null or DataTransmicao > '1901-01-01') and Diligencia=?", numDlg) != 0)
+            using (var database = new Database())
             {
-                this.Toaster("Diligência não está em EXECUÇÃO. Não é possível inserir movimento.", TipoToaster.Alerta);
-                return;
-            }
+                // Blocks the add when the inspection has no executor (FunExe 0 or null) or is already
+                // transmitted. Unset dates stored as MinValue compare below '1901-01-01'.
+                if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgRfTablet WHERE (FunExe = 0 or FunExe is null or DataTransmicao > '1901-01-01') and Diligencia=?", numDlg) != 0)
+                {
+                    this.Toaster("Diligência não está em EXECUÇÃO. Não é possível inserir movimento.", TipoToaster.Alerta);
+                    return;
+                }
 
-            // Events 4, 6 and 25 close an inspection. After any of them, no further movement can
-            // be added.
-            if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgTabletMov WHERE Evento in (4, 6, 25) and Diligencia=?", numDlg) != 0)
-            {
-                this.Toaster("Diligência já possui EVENTO de fechamento. Não é possível inserir movimento.", TipoToaster.Alerta);
-                return;
+                // Events 4, 6 and 25 close an inspection. After any of them, no further movement can
+                // be added.
+                if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgTabletMov WHERE Evento in (4, 6, 25) and Diligencia=?", numDlg) != 0)
+                {
+                    this.Toaster("Diligência já possui EVENTO de fechamento. Não é possível inserir movimento.", TipoToaster.Alerta);
+                    return;
+                }
             }
 
             this.AbreActivityParaDireita<DlgMovimento>(intent);

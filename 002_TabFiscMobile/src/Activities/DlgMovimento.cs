@@ -242,12 +242,13 @@ namespace TabFisc.Mobile.Activities
                             var ctyClip = xml[0].Split(new string[] { "country" }, StringSplitOptions.None);
                             // Each key name is split on, and the text after it is searched for the
                             // next "long_name". The value is taken up to the following comma, with
-                            // quotes, hyphens and " : " stripped out.
-                            if (ctyClip[1] != "")
+                            // quotes, hyphens and " : " stripped out. A key missing from the reply
+                            // leaves its value empty.
+                            if (ctyClip.Length > 1 && ctyClip[1] != "")
                             {
                                 var ctyLongName = ctyClip[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
 
-                                if (ctyLongName[1] != "")
+                                if (ctyLongName.Length > 1 && ctyLongName[1] != "")
                                 {
                                     var postalCodeClip = ctyLongName[1].Split(new string[] { "," }, StringSplitOptions.None);
                                     if (postalCodeClip[0] != "")
@@ -265,7 +266,7 @@ namespace TabFisc.Mobile.Activities
                                         if (cep.Length != 8 && cep.Length == 5)
                                         {
                                             var ctyLongNamec = s.Split(new string[] { cep + "-" }, StringSplitOptions.None);
-                                            if (ctyLongNamec[1] != "")
+                                            if (ctyLongNamec.Length > 1 && ctyLongNamec[1] != "")
                                             {
                                                 var postalCodeClip2 = ctyLongNamec[1].Split(new string[] { "," }, StringSplitOptions.None);
                                                 cep2 = postalCodeClip2[0].Replace("-", "");
@@ -285,11 +286,11 @@ namespace TabFisc.Mobile.Activities
                             }
 
                             var routeClip = xml[0].Split(new string[] { "route" }, StringSplitOptions.None);
-                            if (routeClip[1] != "")
+                            if (routeClip.Length > 1 && routeClip[1] != "")
                             {
                                 var routeLongName = routeClip[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
 
-                                if (routeLongName[1] != "")
+                                if (routeLongName.Length > 1 && routeLongName[1] != "")
                                 {
                                     var bairroClip = routeLongName[1].Split(new string[] { "," }, StringSplitOptions.None);
                                     if (bairroClip[0] != "")
@@ -302,11 +303,11 @@ namespace TabFisc.Mobile.Activities
                             }
 
                             var streetClip = xml[0].Split(new string[] { "street_number" }, StringSplitOptions.None);
-                            if (streetClip[1] != "")
+                            if (streetClip.Length > 1 && streetClip[1] != "")
                             {
                                 var streetLongName = streetClip[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
 
-                                if (streetLongName[1] != "")
+                                if (streetLongName.Length > 1 && streetLongName[1] != "")
                                 {
                                     var streetAbbrev = streetLongName[1].Split(new string[] { "," }, StringSplitOptions.None);
                                     if (streetAbbrev[0] != "")
@@ -373,18 +374,6 @@ namespace TabFisc.Mobile.Activities
 
         private void validar(View view)
         {
-            var Dlg = new DlgTabletMov();
-
-            var lstErro = Dlg.ValidaDlgMov().ToList();
-
-            // Only a list of more than ten errors stops the save here. Shorter lists fall through
-            // to the per-event checks below.
-            if (lstErro.Count > 10)
-            {
-                this.PopUp(lstErro, false);
-                return;
-            }
-
             int obj = 1;
 
             var rf = new DlgTabletMov();
@@ -466,6 +455,16 @@ namespace TabFisc.Mobile.Activities
                 if (rf.Evento == 30 && rf.Trdp == 0)
                 {
                     this.PopUp("ERRO: Para este Evento é necessário informar a TRDP.", false, TipoToaster.Warning);
+                    return;
+                }
+
+                // The movement's own rules (coordinates, observation, event) run on the data
+                // entered, and any failing rule stops the save.
+                var lstErro = rf.ValidaDlgMov().ToList();
+
+                if (lstErro.Count > 0)
+                {
+                    this.PopUp(lstErro, false);
                     return;
                 }
 

@@ -543,7 +543,7 @@ namespace TabFisc.Mobile.Activities
 
         public void buscaCepGps(string lat, string lon)
         {
-            string cep = "", cep2="", rua = "", bairro = "";
+            string cep = "", cep2="", rua = "", bairro = "", numero = "";
             ProgressDialog prgDlg = null;
 
             Activity.RunOnUiThread(() =>
@@ -561,19 +561,18 @@ namespace TabFisc.Mobile.Activities
                     string url = "https://maps.googleapis.com/maps/api/geocode/json?latlng="+ lat +"," + lon;
                     var resultado = xml.UploadString(url, " ");
 
-                    // The geocoding JSON is split on plain text instead of parsed. Each step reads
-                    // index [1] directly, so a reply missing a key throws IndexOutOfRange and is
-                    // shown by the general catch.
+                    // The geocoding JSON is split on plain text instead of parsed. A key missing from
+                    // the reply (a point with no street number, say) leaves its value empty.
                     string[] function = resultado.Split(new string[] { "],"},StringSplitOptions.None);
                     if(function[0] != "")
                     {   
                         string[] partesGoogle = new string[function.Count()];
 
                         string[] arrCidade = function[0].Split(new string[] { "country" }, StringSplitOptions.None);
-                        if(arrCidade[1] != "")
+                        if(arrCidade.Length > 1 && arrCidade[1] != "")
                         {
                             string[] arrCidade2 = arrCidade[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
-                            if(arrCidade2[1] != "")
+                            if(arrCidade2.Length > 1 && arrCidade2[1] != "")
                             {
                                 string[] arrCidade3 = arrCidade2[1].Split(new string[] { "," }, StringSplitOptions.None);
                                 if (arrCidade3[0] != "")
@@ -591,7 +590,7 @@ namespace TabFisc.Mobile.Activities
                                         if(cep.Length == 5)
                                         {
                                             string[] _cep = resultado.Split(new string[] { cep+"-" }, StringSplitOptions.None);
-                                            if (_cep[1] != "")
+                                            if (_cep.Length > 1 && _cep[1] != "")
                                             {
                                                 string[] _cep2 = _cep[1].Split(new string[] { "," }, StringSplitOptions.None);
                                                 cep2 = _cep2[0].Replace("-", "");
@@ -613,32 +612,32 @@ namespace TabFisc.Mobile.Activities
                             }
                         }
                         string[] arrRt = function[0].Split(new string[] { "route" }, StringSplitOptions.None);
-                        if (arrRt[1] != "")
+                        if (arrRt.Length > 1 && arrRt[1] != "")
                         {
                             string[] _arrCidade2 = arrRt[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
-                            if (_arrCidade2[1] != "")
+                            if (_arrCidade2.Length > 1 && _arrCidade2[1] != "")
                             {
                                 string[] _arrCidade3 = _arrCidade2[1].Split(new string[] { "," }, StringSplitOptions.None);
                                 if (_arrCidade3[0] != "")
                                 {
-                                    bairro = _arrCidade3[0].Replace("-", "");
-                                    bairro = bairro.Replace(" : ", "");
-                                    bairro = bairro.Replace('"', ' ');
+                                    rua = _arrCidade3[0].Replace("-", "");
+                                    rua = rua.Replace(" : ", "");
+                                    rua = rua.Replace('"', ' ');
                                 }
                             }
                         }
                         string[] arrBai = function[0].Split(new string[] { "street_number" }, StringSplitOptions.None);
-                        if (arrBai[1] != "")
+                        if (arrBai.Length > 1 && arrBai[1] != "")
                         {
                             string[] _arrBai2 = arrBai[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
-                            if (_arrBai2[1] != "")
+                            if (_arrBai2.Length > 1 && _arrBai2[1] != "")
                             {
                                 string[] _arrBai3 = _arrBai2[1].Split(new string[] { "," }, StringSplitOptions.None);
                                 if (_arrBai3[0] != "")
                                 {
-                                    rua = _arrBai3[0].Replace("-", "");
-                                    rua = rua.Replace(" : ", "");
-                                    rua = rua.Replace('"', ' ');
+                                    numero = _arrBai3[0].Replace("-", "");
+                                    numero = numero.Replace(" : ", "");
+                                    numero = numero.Replace('"', ' ');
                                 }
                             }
                         }
@@ -646,6 +645,10 @@ namespace TabFisc.Mobile.Activities
 
                     Activity.RunOnUiThread(() =>
                     {
+                        prgDlg.Dismiss();
+                        txtCep.Text = cep;
+                        txtRuaProp.Text = rua;
+                        txtNumeroProp.Text = numero;
                     });
                 }
                 catch (SoapException erro)
@@ -743,8 +746,6 @@ namespace TabFisc.Mobile.Activities
                             {
                                 accuracy = 0;
                             }
-                            
-                            accuracy = 0;
 
                             if (item.longitude != "")
                             {
@@ -992,6 +993,11 @@ namespace TabFisc.Mobile.Activities
 
                         avisos.AddRange(alertaDLG);
                     }
+
+                    // A movement that the photo upload or the service refused stays pending, and the
+                    // list of results is shown so that the inspector knows.
+                    if (avisos.Any(x => x.Contains("Erro ao enviar")))
+                        UtilActivity.PopUp(Activity, avisos, exibeAteClique: true);
                 }
             }
             catch (SoapException erro)

@@ -135,7 +135,7 @@ namespace TabFisc.Mobile.Activities
                 try
                 {
                     // The web service call gives up after 5000 ms, so a slow network fails with a
-                    // WebException instead of hanging the screen.
+                    // WebException. It runs off the UI thread (see PesquisaDLGEmbarcada).
                     wsAtualizaDlg.Timeout = 5000;
                     Sdt_Busca_Dlg sdt = new Sdt_Busca_Dlg { Dlg_Fisca = fisc, Dlg_Senha = strSenhaSGDI, Dlg_CodDepFun = 0};
 
@@ -157,7 +157,7 @@ namespace TabFisc.Mobile.Activities
                                 {
                                     // This reuses the adapter field only as a row list for
                                     // pruning. The visible list is rebuilt by ListarDLGs when the
-                                    // spinner selection fires.
+                                    // sync ends.
                                     listaDeDLGs = new ListaDLGsAdapter(this, dbexcluir.Table<DlgRfTablet>().Where(x => x.FunExe == 0 || x.DataTransmicao != null).OrderBy(x => x.Id).ToList());
                                     for (int z = 0; z < listaDeDLGs.Count; z++)
                                     {
@@ -197,7 +197,7 @@ namespace TabFisc.Mobile.Activities
                         // that follows.
                         this.RunOnUiThread(() =>
                         {
-                            this.PopUp(erro.Message, true, TipoToaster.Sucesso);
+                            this.PopUp(erro.Message, true, TipoToaster.Erro);
                         });
                     }
 
@@ -206,7 +206,7 @@ namespace TabFisc.Mobile.Activities
                     // first element whose code is the "DLG-Empty" marker.
                     if (diligencia == null || diligencia.First().Sai_DlgCod == "DLG-Empty")
                     {
-                        this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Alerta);
+                        this.RunOnUiThread(() => this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Alerta));
                     }
                     else
                     {
@@ -347,7 +347,7 @@ namespace TabFisc.Mobile.Activities
                         dlgPesqusia.DataSol = "";
                         dlgPesqusia.NumeroSol = null;
 
-                        this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso);
+                        this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso));
                     }
                 }
                 catch (System.Net.WebException err)
@@ -356,11 +356,19 @@ namespace TabFisc.Mobile.Activities
                     // failure is visible to the user.
                     System.Net.WebExceptionStatus status = err.Status;
 
-                    this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Alerta);
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Alerta));
                 }
                 catch (TimeoutException err)
                 {
-                    this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Alerta);
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Alerta));
+                }
+                catch (System.Web.Services.Protocols.SoapException erro)
+                {
+                    this.RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Erro));
+                }
+                catch (Exception erro)
+                {
+                    this.RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.Erro));
                 }
             }
         }
@@ -384,7 +392,18 @@ namespace TabFisc.Mobile.Activities
                     // only what is already stored locally.
                     conexao = 2;
                 }
-                atualizaDLG(conexao);
+                // The sync runs off the UI thread behind a progress dialog; the list is then
+                // rebuilt from what it left in the database.
+                var prgDlg = ProgressDialog.Show(this, "Aguarde", "Atualizando Diligências...", true);
+                System.Threading.ThreadPool.QueueUserWorkItem(o =>
+                {
+                    atualizaDLG(conexao);
+                    this.RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        ListarDLGs();
+                    });
+                });
             }
 
 

@@ -88,6 +88,8 @@ namespace TabFisc.Mobile.Fragments
             grdFotos.ItemLongClick += grdFotos_ItemLongClick;
             lblInfo.Click += (s, e) =>
             {
+                // Back to the attachments: a tap on the grid opens one again.
+                tipoAcao = RESULT_TIRA_FOTO;
                 CarregaDlg();
             };
         }
@@ -269,11 +271,13 @@ namespace TabFisc.Mobile.Fragments
             if (num == null)
                 return;
 
-            var db = new Database();
+            int result;
+            using (var db = new Database())
+                result = db.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia=?", num);//Consultar Diligencia
 
-            var result = db.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia=?", num);//Consultar Diligencia
-
-            RfId = result;
+            // 0 means no diligence has that number, which leaves the record id unset.
+            if (result != 0)
+                RfId = result;
 
             if (!RfId.HasValue)
                 return;
@@ -335,6 +339,7 @@ namespace TabFisc.Mobile.Fragments
             if (!CameraDisponivel())
             {
                 Activity.Toaster("Câmera não disponível.");
+                return;
             }
             else
             {
@@ -429,8 +434,9 @@ namespace TabFisc.Mobile.Fragments
 
                 else
                 {
-                    // ListFiles returns null when the folder cannot be read. The label then offers
-                    // the way back to the attachments.
+                    // ListFiles returns null when the folder cannot be read. The grid still shows
+                    // the attachments, so a tap opens one, and the label offers the way back.
+                    tipoAcao = RESULT_TIRA_FOTO;
                     lblInfo.Text = "Galeria vazia, voltar para imagens anexadas";
                 }
             }
