@@ -152,6 +152,9 @@ namespace TabFisc.Tests
                 d.Do("type txtObsMov Vistoria feita");
                 Assert.Contains("Relação de Movimentos da Diligência: DLG-0002", d.Do("click actionbar_item"));
                 Assert.Contains("[1] [ ] | DLG-0002", d.Tela);
+                // Back to the list, which syncs: the movement not yet sent stays.
+                d.Do("click actionbar_home_btn");
+                Assert.Contains("[toast] Diligências carregas com Sucesso", d.Do("back"));
             }
             using (var db = new Database())
             {

@@ -177,12 +177,13 @@ namespace TabFisc.Mobile.Activities
                                         // copy will be re-imported below.
                                         if (listaDeDLGs[z].DataTransmicao == null || quant > 30)
                                         {
-                                            // Movements are removed before the request row, so no
-                                            // movement is left pointing at a deleted request.
+                                            // Movements are removed before the request row. Those
+                                            // not yet sent (DataTransmicao MinValue) are kept for
+                                            // the request that is imported again below.
                                             int id = context.ExecuteScalar<int>("SELECT DlgMovId FROM DlgTabletMov WHERE Diligencia = ?", listaDeDLGs[z].Diligencia);
                                             if (id != 0)
                                             {
-                                                context.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", listaDeDLGs[z].Diligencia).ExecuteNonQuery();
+                                                context.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", listaDeDLGs[z].Diligencia, DateTime.MinValue).ExecuteNonQuery();
                                             }
                                             context.CreateCommand("DELETE FROM DlgRfTablet  WHERE Diligencia = ?", listaDeDLGs[z].Diligencia).ExecuteNonQuery();
                                         }
@@ -242,8 +243,9 @@ namespace TabFisc.Mobile.Activities
                                         string Id = diligencia[i].Sai_DlgCod;
                                         // For an open request, the server version wins. Any local
                                         // copy and its movements are deleted, then the request is
-                                        // inserted again with the server's movements.
-                                        db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", Id).ExecuteNonQuery();
+                                        // inserted again with the server's movements. Movements
+                                        // not yet sent are kept.
+                                        db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", Id, DateTime.MinValue).ExecuteNonQuery();
                                         db.CreateCommand("DELETE FROM DlgRfTablet  WHERE Diligencia = ?", Id).ExecuteNonQuery();
                                         //se caso existir cria uma nova.
                                         db.Insert(rf);
@@ -277,8 +279,9 @@ namespace TabFisc.Mobile.Activities
                                         int count1 = db.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia = ?", rf.Diligencia);
                                         // The request already exists locally and belongs to this
                                         // inspector. Its movements are replaced with the server's
-                                        // list and only FunExe is updated on the request row, so
-                                        // other local fields on that row are kept.
+                                        // list, except those not yet sent, and only FunExe is
+                                        // updated on the request row, so other local fields on that
+                                        // row are kept.
                                         if (count1 != 0)
                                         {
                                             // A result of 0 means the request has no local
@@ -288,7 +291,7 @@ namespace TabFisc.Mobile.Activities
                                             if (Mov != 0)
                                             {
                                                 string id = diligencia[i].Sai_DlgCod;
-                                                db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", id).ExecuteNonQuery();
+                                                db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", id, DateTime.MinValue).ExecuteNonQuery();
                                                 for (int x = 0; x <= diligencia[i].Sai_Mov.Count() - 1; x++)
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
