@@ -135,7 +135,7 @@ namespace TabFisc.Mobile.Activities
                 try
                 {
                     // The web service call gives up after 5000 ms, so a slow network fails with a
-                    // WebException instead of hanging the screen.
+                    // WebException. It runs off the UI thread (see PesquisaDLGEmbarcada).
                     wsAtualizaDlg.Timeout = 5000;
                     Sdt_Busca_Dlg sdt = new Sdt_Busca_Dlg { Dlg_Fisca = fisc, Dlg_Senha = strSenhaSGDI, Dlg_CodDepFun = 0};
 
@@ -157,7 +157,7 @@ namespace TabFisc.Mobile.Activities
                                 {
                                     // This reuses the adapter field only as a row list for
                                     // pruning. The visible list is rebuilt by ListarDLGs when the
-                                    // spinner selection fires.
+                                    // sync ends.
                                     listaDeDLGs = new ListaDLGsAdapter(this, dbexcluir.Table<DlgRfTablet>().Where(x => x.FunExe == 0 || x.DataTransmicao != null).OrderBy(x => x.Id).ToList());
                                     for (int z = 0; z < listaDeDLGs.Count; z++)
                                     {
@@ -177,12 +177,13 @@ namespace TabFisc.Mobile.Activities
                                         // copy will be re-imported below.
                                         if (listaDeDLGs[z].DataTransmicao == null || quant > 30)
                                         {
-                                            // Movements are removed before the request row, so no
-                                            // movement is left pointing at a deleted request.
+                                            // Movements are removed before the request row. Those
+                                            // not yet sent (DataTransmicao MinValue) are kept for
+                                            // the request that is imported again below.
                                             int id = context.ExecuteScalar<int>("SELECT DlgMovId FROM DlgTabletMov WHERE Diligencia = ?", listaDeDLGs[z].Diligencia);
                                             if (id != 0)
                                             {
-                                                context.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", listaDeDLGs[z].Diligencia).ExecuteNonQuery();
+                                                context.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", listaDeDLGs[z].Diligencia, DateTime.MinValue).ExecuteNonQuery();
                                             }
                                             context.CreateCommand("DELETE FROM DlgRfTablet  WHERE Diligencia = ?", listaDeDLGs[z].Diligencia).ExecuteNonQuery();
                                         }
@@ -197,7 +198,7 @@ namespace TabFisc.Mobile.Activities
                         // that follows.
                         this.RunOnUiThread(() =>
                         {
-                            this.PopUp(erro.Message, true, TipoToaster.Sucesso);
+                            this.PopUp(erro.Message, true, TipoToaster.Erro);
                         });
                     }
 
@@ -206,7 +207,7 @@ namespace TabFisc.Mobile.Activities
                     // first element whose code is the "DLG-Empty" marker.
                     if (diligencia == null || diligencia.First().Sai_DlgCod == "DLG-Empty")
                     {
-                        this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Alerta);
+                        this.RunOnUiThread(() => this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Alerta));
                     }
                     else
                     {
@@ -242,8 +243,9 @@ namespace TabFisc.Mobile.Activities
                                         string Id = diligencia[i].Sai_DlgCod;
                                         // For an open request, the server version wins. Any local
                                         // copy and its movements are deleted, then the request is
-                                        // inserted again with the server's movements.
-                                        db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", Id).ExecuteNonQuery();
+                                        // inserted again with the server's movements. Movements
+                                        // not yet sent are kept.
+                                        db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", Id, DateTime.MinValue).ExecuteNonQuery();
                                         db.CreateCommand("DELETE FROM DlgRfTablet  WHERE Diligencia = ?", Id).ExecuteNonQuery();
                                         //se caso existir cria uma nova.
                                         db.Insert(rf);
@@ -277,8 +279,9 @@ namespace TabFisc.Mobile.Activities
                                         int count1 = db.ExecuteScalar<int>("SELECT Id FROM DlgRfTablet WHERE Diligencia = ?", rf.Diligencia);
                                         // The request already exists locally and belongs to this
                                         // inspector. Its movements are replaced with the server's
-                                        // list and only FunExe is updated on the request row, so
-                                        // other local fields on that row are kept.
+                                        // list, except those not yet sent, and only FunExe is
+                                        // updated on the request row, so other local fields on that
+                                        // row are kept.
                                         if (count1 != 0)
                                         {
                                             // A result of 0 means the request has no local
@@ -288,7 +291,7 @@ namespace TabFisc.Mobile.Activities
                                             if (Mov != 0)
                                             {
                                                 string id = diligencia[i].Sai_DlgCod;
-                                                db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ?", id).ExecuteNonQuery();
+                                                db.CreateCommand("DELETE FROM DlgTabletMov WHERE Diligencia = ? and DataTransmicao <> ?", id, DateTime.MinValue).ExecuteNonQuery();
                                                 for (int x = 0; x <= diligencia[i].Sai_Mov.Count() - 1; x++)
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
@@ -347,7 +350,7 @@ namespace TabFisc.Mobile.Activities
                         dlgPesqusia.DataSol = "";
                         dlgPesqusia.NumeroSol = null;
 
-                        this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso);
+                        this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso));
                     }
                 }
                 catch (System.Net.WebException err)
@@ -356,11 +359,19 @@ namespace TabFisc.Mobile.Activities
                     // failure is visible to the user.
                     System.Net.WebExceptionStatus status = err.Status;
 
-                    this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Alerta);
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Alerta));
                 }
                 catch (TimeoutException err)
                 {
-                    this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Alerta);
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Alerta));
+                }
+                catch (System.Web.Services.Protocols.SoapException erro)
+                {
+                    this.RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Erro));
+                }
+                catch (Exception erro)
+                {
+                    this.RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.Erro));
                 }
             }
         }
@@ -384,7 +395,18 @@ namespace TabFisc.Mobile.Activities
                     // only what is already stored locally.
                     conexao = 2;
                 }
-                atualizaDLG(conexao);
+                // The sync runs off the UI thread behind a progress dialog; the list is then
+                // rebuilt from what it left in the database.
+                var prgDlg = ProgressDialog.Show(this, "Aguarde", "Atualizando Diligências...", true);
+                System.Threading.ThreadPool.QueueUserWorkItem(o =>
+                {
+                    atualizaDLG(conexao);
+                    this.RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        ListarDLGs();
+                    });
+                });
             }
 
 
