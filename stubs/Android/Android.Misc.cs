@@ -179,13 +179,15 @@ namespace Android.Net
         public bool IsConnected { get { return _estado == State.Connected; } }
     }
 
-    /// <summary>The device's network: Wi-Fi on or off (the device's "net" command); no mobile data.</summary>
+    /// <summary>The device's network: Wi-Fi on or off (the device's "net" command); a Wi-Fi-only tablet, so no mobile network info.</summary>
     public class ConnectivityManager : Java.Lang.Object
     {
         public static bool Ligado = true;
 
         public NetworkInfo GetNetworkInfo(ConnectivityType type)
         {
+            if (type == ConnectivityType.Mobile)
+                return null;
             bool conectado = type == ConnectivityType.Wifi && Ligado;
             return new NetworkInfo(conectado ? NetworkInfo.State.Connected : NetworkInfo.State.Disconnected);
         }

@@ -11,15 +11,15 @@ namespace TELMETRO.Mobile.Core.Android.Util
         public static NetworkInfo.State StatusWiFi(this Context context)
         {
             var connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
-            // The network info can be null when the device has no Wi-Fi, and then this throws.
-            return connectivityManager.GetNetworkInfo(ConnectivityType.Wifi).GetState();
+            // The network info is null when the device has no Wi-Fi, which counts as disconnected.
+            return connectivityManager.GetNetworkInfo(ConnectivityType.Wifi)?.GetState() ?? NetworkInfo.State.Disconnected;
         }
 
         public static NetworkInfo.State Status3G(this Context context)
         {
             var connectivityManager = (ConnectivityManager)context.GetSystemService(Context.ConnectivityService);
             // Same as above for devices without mobile data.
-            return connectivityManager.GetNetworkInfo(ConnectivityType.Mobile).GetState();
+            return connectivityManager.GetNetworkInfo(ConnectivityType.Mobile)?.GetState() ?? NetworkInfo.State.Disconnected;
         }
 
         public static bool Conexao3GAtiva(this Context context)
