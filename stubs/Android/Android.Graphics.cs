@@ -89,6 +89,15 @@ namespace Android.Graphics
             EscalaY *= sy;
             return true;
         }
+
+        /// <summary>Scales before the rotation: a quarter turn swaps the axes the factors end on.</summary>
+        public bool PreScale(float sx, float sy)
+        {
+            bool girado = Rotacao % 180 != 0;
+            EscalaX *= girado ? sy : sx;
+            EscalaY *= girado ? sx : sy;
+            return true;
+        }
     }
 
     public class ColorFilter : Java.Lang.Object

@@ -49,7 +49,7 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
             // rotate the Bitmap
             matrix.PostRotate(cameraPhotoOrientation);
             // resize the bit map
-            matrix.PostScale(scaleWidth, scaleHeight);
+            matrix.PreScale(scaleWidth, scaleHeight);
 
             // recreate the new Bitmap
             Bitmap resizedBitmap = Bitmap.CreateBitmap(originalImage, 0, 0,
