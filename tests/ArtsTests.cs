@@ -174,6 +174,9 @@ namespace TabFisc.Tests
                 }
                 var art = ArtsDoRelatorio(100002).Single(); // attached once
                 Assert.Equal("8812345 LUCIA MARTINS", art.TipoInfracao + " " + art.NomeProfissional);
+                // a document date typed as day and month: the calendar opens on it, in this year
+                Assert.Contains("title: 25/12/2026", Faz(d, "tab 5", "click cmdIncluir", "type txtNFData 25/12", "longclick txtNFData"));
+                Assert.Contains("#txtNFData \"25/12/2026\"", Faz(d, "dialog positive"));
             }
         }
 

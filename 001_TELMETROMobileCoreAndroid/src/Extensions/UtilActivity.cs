@@ -367,7 +367,8 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
             else
             {
                 var dia = txt.Text.Split('/');
-                data = Convert.ToDateTime(dia[0] + "/" + dia[1] + "/" + dia[2] + " 12:00:00 AM");
+                if (dia.Length == 3 && txt.Text.IsDate())
+                    data = (dia[0] + "/" + dia[1] + "/" + dia[2]).ToDateTime();
             }
 
             int calendarioSkin = 2131296264;
