@@ -213,6 +213,22 @@ namespace TELMETRO.Mobile.Core.Android
 			{
 			}
 		}
+		
+		public partial class Style
+		{
+			
+			// aapt resource value: 0x7f090008
+			public static int Theme_PadraoNovo = 2131296264;
+			
+			static Style()
+			{
+				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
+			}
+			
+			private Style()
+			{
+			}
+		}
 	}
 }
 #pragma warning restore 1591

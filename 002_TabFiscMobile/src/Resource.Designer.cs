@@ -50,6 +50,7 @@ namespace TabFisc.Mobile {
 			TELMETRO.Mobile.Core.Android.Resource.Id.txtMsg = global::TabFisc.Mobile.Resource.Id.txtMsg;
 			TELMETRO.Mobile.Core.Android.Resource.Layout.view_new_toaster = global::TabFisc.Mobile.Resource.Layout.view_new_toaster;
 			TELMETRO.Mobile.Core.Android.Resource.Layout.view_toaster = global::TabFisc.Mobile.Resource.Layout.view_toaster;
+			TELMETRO.Mobile.Core.Android.Resource.Style.Theme_PadraoNovo = global::TabFisc.Mobile.Resource.Style.Theme_PadraoNovo;
 			LegacyBar.Library.Resource.Attribute.background = global::TabFisc.Mobile.Resource.Attribute.background;
 			LegacyBar.Library.Resource.Attribute.background_item = global::TabFisc.Mobile.Resource.Attribute.background_item;
 			LegacyBar.Library.Resource.Attribute.is_bottom = global::TabFisc.Mobile.Resource.Attribute.is_bottom;

@@ -371,7 +371,7 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
                     data = (dia[0] + "/" + dia[1] + "/" + dia[2]).ToDateTime();
             }
 
-            int calendarioSkin = 2131296264;
+            int calendarioSkin = Resource.Style.Theme_PadraoNovo;
             act.EscondeTeclado();
             var datePicker = new DatePickerDialog(act, calendarioSkin, (s, e) => { txt.Text = e.Date.ToString("dd/MM/yyyy"); }, data.Year, data.Month - 1, data.Day);
             datePicker.Show();
