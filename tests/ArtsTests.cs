@@ -213,6 +213,14 @@ namespace TabFisc.Tests
                 Assert.Contains("ART consta como Cadastrada(não paga)", tela);
                 Assert.Contains("== ARTPesquisa ==", tela);
             }
+            // the service failing is shown, and the results stay open
+            using (var s = new Servidor("falha=wsbuscaART"))
+            using (var d = new Dispositivo(Semana, s))
+            {
+                var tela = Faz(d, "dialog negative", "click cmdPesquisaARTs", "type txtNumeroART 1234567", "click btnPesquisarART", "item lsArtResult 0", "dialog positive");
+                Assert.Contains("Serviço wsbuscaART indisponível (falha simulada)", tela);
+                Assert.Contains("== ARTPesquisaResult ==", tela);
+            }
         }
 
         [Fact]

@@ -89,6 +89,8 @@ namespace TabFisc.Mobile.Activities
             txtProprietario = FindViewById<EditText>(Resource.Id.txtProprietario);
             txtServicos = FindViewById<TextView>(Resource.Id.txtServicos);
             textViewARTsSelecionadas = FindViewById<TextView>(Resource.Id.textViewARTsSelecionadas);
+            // The title of the selected-ARTs section, which the service-attach mode rewords.
+            lblTituloArtSec = FindViewById<TextView>(Resource.Id.textViewARTsSelecionadas);
             viewARTsSelecionadas = FindViewById<View>(Resource.Id.viewARTsSelecionadas);
         }
 

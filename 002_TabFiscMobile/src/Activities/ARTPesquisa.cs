@@ -550,7 +550,7 @@ namespace TabFisc.Mobile.Activities
             var dtFim = txtDataFim.Text.Split('/');
             var dtF = Convert.ToDateTime(dtFim[0] + "/" + dtFim[1] + "/" + dtFim[2]);
 
-            var totaldias = (dtF - dtF).Days;
+            var totaldias = (dtF - dtI).Days;
             if (totaldias > 366)
             {
                 this.Toaster("Online: O intervalo entre datas não pode ser maior que 1 ano.", TipoToaster.Informacao);

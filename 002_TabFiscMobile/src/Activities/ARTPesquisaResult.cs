@@ -575,122 +575,149 @@ namespace TabFisc.Mobile.Activities
                     Ent_Senha = usuario
                 };
 
-                var art = wsAtualizaArt.Execute(request_name);
-
-                // The service signals "not found" through the first item's number. A null response
-                // is also treated as not found, and both close the screen.
-                if ((art != null) && (art.First().Sai_NroArt != "ARTYYYY"))
+                // The service is called on a pool thread, under a progress dialog, so the screen
+                // does not freeze; messages and closing the screen go back to the UI thread.
+                var prgDlg = ProgressDialog.Show(this, "Aguarde", "Atualizando ART...", true);
+                ThreadPool.QueueUserWorkItem(o =>
                 {
-                    var data = art.First<Sdt_BuscaAr_SaiSdt_BuscaAr_SaiItem>().Sai_DataRegistro.ToString();
-                    // A registration year of 1901 is treated as having no registration date. That
-                    // makes data null, so IsDate fails and the record is reported as registered
-                    // but unpaid.
-                    if (art.First().Sai_DataRegistro.Year == 1901)
+                    try
                     {
-                        data = null;
-                    }
+                        var art = wsAtualizaArt.Execute(request_name);
 
-                    if (data.IsDate())
-                    {
-                        using (var db = new Database())
+                        // The service signals "not found" through the first item's number. A null response
+                        // is also treated as not found, and both close the screen.
+                        if ((art != null) && (art.First().Sai_NroArt != "ARTYYYY"))
                         {
-                            db.RunInTransaction(() =>
+                            var data = art.First<Sdt_BuscaAr_SaiSdt_BuscaAr_SaiItem>().Sai_DataRegistro.ToString();
+                            // A registration year of 1901 is treated as having no registration date. That
+                            // makes data null, so IsDate fails and the record is reported as registered
+                            // but unpaid.
+                            if (art.First().Sai_DataRegistro.Year == 1901)
                             {
+                                data = null;
+                            }
 
-                                // All returned items are written in a single transaction.
-                                // InsertOrReplace overwrites any stored ART with the same key, so
-                                // refreshing an ART replaces its local copy.
-                                for (int a = 0; a <= art.Count() - 1; a++)
+                            if (data.IsDate())
+                            {
+                                using (var db = new Database())
                                 {
-                                    // Technical activities from all sub-items are joined. Each
-                                    // item shows its technical and specific activity on two lines,
-                                    // with a blank line between items. No sub-items gives "".
-                                    string atvTec = "";
-                                    if (art[a].Sai_Item.Count() > 0)
+                                    db.RunInTransaction(() =>
                                     {
-                                        for (int b = 0; b <= art[a].Sai_Item.Count() - 1; b++)
+
+                                        // All returned items are written in a single transaction.
+                                        // InsertOrReplace overwrites any stored ART with the same key, so
+                                        // refreshing an ART replaces its local copy.
+                                        for (int a = 0; a <= art.Count() - 1; a++)
                                         {
-                                            if (b == 0)
+                                            // Technical activities from all sub-items are joined. Each
+                                            // item shows its technical and specific activity on two lines,
+                                            // with a blank line between items. No sub-items gives "".
+                                            string atvTec = "";
+                                            if (art[a].Sai_Item.Count() > 0)
                                             {
-                                                atvTec = art[a].Sai_Item[b].PrfSaiIte_AtvTec + "\n" + art[a].Sai_Item[b].PrfSaiIte_AtvEsp;
+                                                for (int b = 0; b <= art[a].Sai_Item.Count() - 1; b++)
+                                                {
+                                                    if (b == 0)
+                                                    {
+                                                        atvTec = art[a].Sai_Item[b].PrfSaiIte_AtvTec + "\n" + art[a].Sai_Item[b].PrfSaiIte_AtvEsp;
+                                                    }
+                                                    else
+                                                    {
+                                                        atvTec = atvTec + "\n\n" + (art[a].Sai_Item[b].PrfSaiIte_AtvTec + "\n" + art[a].Sai_Item[b].PrfSaiIte_AtvEsp);
+                                                    }
+                                                }
                                             }
-                                            else
+
+                                            var profCracter = "";
+                                            if (!art[a].Sdt_CrtProf.EhNuloOuVazio())
                                             {
-                                                atvTec = atvTec + "\n\n" + (art[a].Sai_Item[b].PrfSaiIte_AtvTec + "\n" + art[a].Sai_Item[b].PrfSaiIte_AtvEsp);
+                                                profCracter = art[a].Sdt_CrtProf;
                                             }
+
+                                            var Art = new TabFisc.Mobile.Core.Domain.Art()
+                                            {
+                                                NUMERO_ART = art[a].Sai_NroArt,
+                                                PROFISSIONAL = art[a].Sai_NomeProf,
+                                                EMPRESA = art[a].Sai_NomeEmp,
+                                                CONTRATANTE = art[a].Sai_NomeCtr,
+                                                DATA_PAGTO = Convert.ToDateTime(art[a].Sai_DataRegistro),
+                                                DATA_INICIO = art[a].Sai_DataInicio.ToString(),
+                                                DATA_FIM = art[a].Sai_DataFim.ToString(),
+                                                PROPRIETARIO = (art[a].Sai_NomeProp ?? "").RemoveAcentuação(),
+                                                OBRA_ENDERECO = (art[a].Sai_EndObra ?? "").RemoveAcentuação(),
+                                                OBRA_ENDERECO_NUMERO = Convert.ToString(art[a].Sai_NroObra),
+                                                OBRA_ENDERECO_COMPLEMENTO = (art[a].Sai_CplObra ?? "").RemoveAcentuação(),
+                                                OBRA_BAIRRO = (art[a].Sai_BairroObra ?? "").RemoveAcentuação(),
+                                                OBRA_CIDADE = (art[a].Sai_MunObra ?? "").RemoveAcentuação(),
+                                                ATIVIDADE_TECNICA = atvTec,
+                                                SITUACAO = art[a].Sai_Situacao,
+                                                AREA_TOTAL = art[a].Sai_AreDim.ToString(),
+                                                CGC_CPF = art[a].Sai_CpjCtn,
+                                                OBRA_CEP = art[a].Sai_CepObr.ToString(),
+                                                COD_INSPETORIA = nInspetoria,
+                                                PROFISSIONAL_CARTEIRA = profCracter,
+                                                EMPRESA_REGISTRO = art[a].Sdt_NroRegEmp
+                                            };
+
+                                            db.InsertOrReplace(Art);
                                         }
-                                    }
-
-                                    var profCracter = "";
-                                    if (!art[a].Sdt_CrtProf.EhNuloOuVazio())
-                                    {
-                                        profCracter = art[a].Sdt_CrtProf;
-                                    }
-
-                                    var Art = new TabFisc.Mobile.Core.Domain.Art()
-                                    {
-                                        NUMERO_ART = art[a].Sai_NroArt,
-                                        PROFISSIONAL = art[a].Sai_NomeProf,
-                                        EMPRESA = art[a].Sai_NomeEmp,
-                                        CONTRATANTE = art[a].Sai_NomeCtr,
-                                        DATA_PAGTO = Convert.ToDateTime(art[a].Sai_DataRegistro),
-                                        DATA_INICIO = art[a].Sai_DataInicio.ToString(),
-                                        DATA_FIM = art[a].Sai_DataFim.ToString(),
-                                        PROPRIETARIO = (art[a].Sai_NomeProp ?? "").RemoveAcentuação(),
-                                        OBRA_ENDERECO = (art[a].Sai_EndObra ?? "").RemoveAcentuação(),
-                                        OBRA_ENDERECO_NUMERO = Convert.ToString(art[a].Sai_NroObra),
-                                        OBRA_ENDERECO_COMPLEMENTO = (art[a].Sai_CplObra ?? "").RemoveAcentuação(),
-                                        OBRA_BAIRRO = (art[a].Sai_BairroObra ?? "").RemoveAcentuação(),
-                                        OBRA_CIDADE = (art[a].Sai_MunObra ?? "").RemoveAcentuação(),
-                                        ATIVIDADE_TECNICA = atvTec,
-                                        SITUACAO = art[a].Sai_Situacao,
-                                        AREA_TOTAL = art[a].Sai_AreDim.ToString(),
-                                        CGC_CPF = art[a].Sai_CpjCtn,
-                                        OBRA_CEP = art[a].Sai_CepObr.ToString(),
-                                        COD_INSPETORIA = nInspetoria,
-                                        PROFISSIONAL_CARTEIRA = profCracter,
-                                        EMPRESA_REGISTRO = art[a].Sdt_NroRegEmp
-                                    };
-
-                                    db.InsertOrReplace(Art);
+                                    });
                                 }
+
+                                var queryParams = new ArtParametrosDTO
+                                {
+                                    DataInicio = "",
+                                    DataFim = "",
+                                    NumeroART = nArt,
+                                    Proprietario = "",
+                                    Contratante = "",
+                                    EnderecoObra = "",
+                                    NumeroObra = "",
+                                    Bairro = "",
+                                    Cidade = "",
+                                    Carteira = "",
+                                    RegistroVisto = null
+                                };
+
+                                // The short pause comes before the local search is run again on the
+                                // refreshed data.
+                                Thread.Sleep(500);
+                                // Passing 1 makes the local search offer the update/PDF dialog again for
+                                // the refreshed record.
+                                PesquisaARTEmbarcada(queryParams, 1);
+                            }
+                            else
+                            {
+                                RunOnUiThread(() =>
+                                {
+                                    UtilActivity.Toaster(this, "ART consta como Cadastrada(não paga)", TipoToaster.Alerta);
+                                    this.Finish();
+                                });
+                                return;
+                            }
+                        }
+                        else
+                        {
+                            RunOnUiThread(() =>
+                            {
+                                UtilActivity.Toaster(this, "Nenhuma ART encontrada!!!", TipoToaster.Alerta);
+                                this.Finish();
                             });
                         }
-
-                        var queryParams = new ArtParametrosDTO
-                        {
-                            DataInicio = "",
-                            DataFim = "",
-                            NumeroART = nArt,
-                            Proprietario = "",
-                            Contratante = "",
-                            EnderecoObra = "",
-                            NumeroObra = "",
-                            Bairro = "",
-                            Cidade = "",
-                            Carteira = "",
-                            RegistroVisto = null
-                        };
-
-                        // The short pause comes before the local search is run again on the
-                        // refreshed data.
-                        Thread.Sleep(500);
-                        // Passing 1 makes the local search offer the update/PDF dialog again for
-                        // the refreshed record.
-                        PesquisaARTEmbarcada(queryParams, 1);
                     }
-                    else
+                    catch (SoapException erro)
                     {
-                        UtilActivity.Toaster(this, "ART consta como Cadastrada(não paga)", TipoToaster.Alerta);
-                        this.Finish();
-                        return;
+                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro));
                     }
-                }
-                else
-                {
-                    UtilActivity.Toaster(this, "Nenhuma ART encontrada!!!", TipoToaster.Alerta);
-                    this.Finish();
-                }
+                    catch (Exception erro)
+                    {
+                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro));
+                    }
+                    finally
+                    {
+                        RunOnUiThread(() => prgDlg.Dismiss());
+                    }
+                });
             }
             else
             {

@@ -257,10 +257,10 @@ namespace TabFisc.Mobile.Adapters
             lblAtividades.Text = item.SERVICOS;
             lblCidadeObra.Text = item.CIDADE;
             lblDataRegistro.Text = item.DATA_PAGAMENTO.ToString("d");
-            // Start and end dates are only written when they parse; otherwise a recycled row keeps
-            // the previous record's text.
-            if (item.DATA_INICIO.IsDate()) lblDataInicio.Text = Convert.ToDateTime(item.DATA_INICIO).ToString("d");
-            if (item.DATA_FIM.IsDate()) lblDataFim.Text = Convert.ToDateTime(item.DATA_FIM).ToString("d");
+            // Start and end dates are only shown when they parse; otherwise the label is cleared,
+            // so a recycled row does not keep the previous record's text.
+            lblDataInicio.Text = item.DATA_INICIO.IsDate() ? Convert.ToDateTime(item.DATA_INICIO).ToString("d") : "";
+            lblDataFim.Text = item.DATA_FIM.IsDate() ? Convert.ToDateTime(item.DATA_FIM).ToString("d") : "";
 
             // Only hides the button, never shows it again; this works because one adapter always
             // passes the same flag to all of its holders.
