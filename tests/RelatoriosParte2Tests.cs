@@ -246,11 +246,17 @@ namespace TabFisc.Tests
         public void J27_VistoriaVeicularPorArtOuPlacaAnexadaERemovida()
         {
             var id = Semeia();
+            using (var db = new Database())
+                db.Insert(new RfTabletRiv { NumeroProcesso = 2026000102, NumeroRiv = 555, Placa = "ABC1234" }); // another report's
             using (var d = AbreRf())
             {
                 d.Do("tab 3");
                 Assert.Contains("== RfRiv ==", d.Do("click tableVeicular"));
                 Assert.Contains("[toast] Informe numero da ART ou Placa", d.Do("click RfRiv_btnPesquisar"));
+                d.Do("type RfRiv_txtART 98765430000");
+                var tela = d.Do("click RfRiv_btnPesquisar");
+                Assert.Contains("== RfRiv ==", tela);
+                Assert.DoesNotContain("[0] 555", tela);
                 d.Do("type RfRiv_txtART 9876543");
                 Assert.Contains("[0] 555 | 9876543 | RS123456 | ABC1234 | 01/12/2026", d.Do("click RfRiv_btnPesquisar"));
                 d.Do("type RfRiv_txtART");
@@ -270,7 +276,7 @@ namespace TabFisc.Tests
                 Assert.DoesNotContain("TextView \"ABC1234\"", d.Do("dialog positive"));
             }
             using (var db = new Database())
-                Assert.Empty(db.Table<RfTabletRiv>().ToList());
+                Assert.Equal(new[] { 2026000102 }, db.Table<RfTabletRiv>().ToList().Select(x => x.NumeroProcesso).ToArray());
         }
 
         [Fact]

@@ -221,6 +221,7 @@ namespace TabFisc.Mobile.Activities
             {
                 RfTablet rf = new Repositorio<RfTablet>(bdSQLite).Get(RfID);
                 rf.retornaTipoART = "";
+                bdSQLite.Update(rf);
                 Intent rf1 = new Intent(this, typeof(RF));
                 rf1.PutExtra("rf_id", RfID);
                 this.AbreActivityParaEsquerda<RF>(rf1);
@@ -237,9 +238,10 @@ namespace TabFisc.Mobile.Activities
                     String art = txtART.Text;
                     if (art != "")
                     {
-                        // Convert.ToInt32 throws if the ART field holds anything other than an
-                        // integer.
-                        int art2 = Convert.ToInt32(art);
+                        // An ART that does not fit the int riv_art (not digits, or too long)
+                        // matches no RIV; -1 stands for it.
+                        int art2;
+                        if (!int.TryParse(art, out art2)) art2 = -1;
                         listaDeRIVs = new ListaRIVsAdapter(this, db.Table<Riv>().Where(x => x.riv_placa == placa && x.riv_art == art2).OrderBy(x => x.riv_numero).ToList());
                     }
                     else
@@ -252,7 +254,8 @@ namespace TabFisc.Mobile.Activities
                     String art = txtART.Text;
                     if (art != "")
                     {
-                        int art2 = Convert.ToInt32(art);
+                        int art2;
+                        if (!int.TryParse(art, out art2)) art2 = -1;
                         listaDeRIVs = new ListaRIVsAdapter(this, db.Table<Riv>().Where(x => x.riv_art == art2).OrderBy(x => x.riv_numero).ToList());
                     }
                 }
@@ -350,8 +353,8 @@ namespace TabFisc.Mobile.Activities
         {
             using (var db = new Database())
             {
-                // The delete matches on RIV number and plate only.
-                db.Execute( "DELETE FROM RfTabletRiv WHERE NumeroRiv = ? AND Placa = ?", riv, placa );
+                // The delete matches on RIV number and plate of this report only.
+                db.Execute( "DELETE FROM RfTabletRiv WHERE NumeroRiv = ? AND Placa = ? AND NumeroProcesso = ?", riv, placa, idRFManda );
                 // The grid is rebuilt so the removed plate disappears.
                 ListarPlacas(1);
             }
