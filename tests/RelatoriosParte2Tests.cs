@@ -89,6 +89,12 @@ namespace TabFisc.Tests
         public void J15_PaginasTresQuatroEOitoGravamObraResultadoAtividadesELocal()
         {
             var id = Semeia();
+            using (var db = new Database())
+            {
+                // the enterprise type and one activity ticked before; unticked below
+                db.Execute("UPDATE RfTablet SET Camara = 7 WHERE Id = ?", id);
+                db.Insert(new RfInfracaoAtividade { IdRf = id, IdInf = 7, IdAtv = 3 });
+            }
             using (var d = AbreRf())
             {
                 d.Do("tab 2");
@@ -104,6 +110,7 @@ namespace TabFisc.Tests
                 d.Do("tab 3");
                 d.Do("select ddlTipoEmp 1");
                 d.Do("select ddlResultado 2");
+                Assert.Contains("[0] [ ] | 3 - 7 | --- | Secagem", d.Do("check chxCampoChecked:0 off"));
                 Assert.Contains("[1] [x] | 4 - 7 | --- | Silagem", d.Do("check chxCampoChecked:1 on"));
                 d.Do("tab 7");
                 Assert.Contains("TextView #txtLatitude \"-30.03\"", d.Tela);

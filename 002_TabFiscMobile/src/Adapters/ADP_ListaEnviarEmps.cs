@@ -24,6 +24,9 @@ namespace TabFisc.Mobile.Adapters
 
         readonly int RfId;
 
+        // Items whose stored link has been read; after that the user's tick or untick stands.
+        readonly HashSet<InfracaoAtividade> lidos = new HashSet<InfracaoAtividade>();
+
         public ListaEnviarEmpsAdapter(Android.Support.V4.App.FragmentActivity context, List<InfracaoAtividade> items, int RfId)
         {
             this.context = context;
@@ -83,26 +86,28 @@ namespace TabFisc.Mobile.Adapters
             view.FindViewById<TextView>(Resource.Id.chxCampo2).Text = "---";
 
             var chkRf = view.FindViewById<CheckBox>(Resource.Id.chxCampoChecked);
-            using (var db = new Database())
+            // A stored link for this record, activity and infraction type sets Marcado to true
+            // when the item is first drawn only, so a redraw does not re-tick a box the user
+            // unticked.
+            if (lidos.Add(item))
             {
-                // A stored link for this record, activity and infraction type sets Marcado to
-                // true. It never sets it to false, so a stored link re-ticks the box on every
-                // redraw even after the user unticks it.
-                var ret = db.Table<RfInfracaoAtividade>()
-                    .Where(x => x.IdRf == RfId && 
-                                x.IdAtv == item.IdAtividade &&
-                                x.IdInf == item.IdTipoInfracao)
-                    .ToList();
+                using (var db = new Database())
+                {
+                    var ret = db.Table<RfInfracaoAtividade>()
+                        .Where(x => x.IdRf == RfId && 
+                                    x.IdAtv == item.IdAtividade &&
+                                    x.IdInf == item.IdTipoInfracao)
+                        .ToList();
 
-                foreach (var i in ret) item.Marcado = true;
+                    foreach (var i in ret) item.Marcado = true;
+                }
             }
 
             chkRf.Checked = item.Marcado;
             chkRf.Click += delegate
             {
-                // Single throws if two items share an activity id or none has it, so activity ids
-                // must be unique in the list.
-                items.Single(x => x.IdAtividade == item.IdAtividade).Marcado = chkRf.Checked;
+                // The row's own item takes the tick, even when another item shares its activity id.
+                item.Marcado = chkRf.Checked;
                 ClicaLinha(view, chkRf.Checked, position);
             };
 
