@@ -189,6 +189,32 @@ namespace TabFisc.Tests
             }
         }
 
+        /// <summary>A report the service refuses does not stop the others, the device report nor the reload.</summary>
+        [Fact]
+        public void RelatorioRecusadoNaoInterrompeOsDemais()
+        {
+            using (var s = new Servidor())
+            {
+                var n = Prepara(s);
+                var recusado = Relatorio("100"); // a number the server never handed out, sent first
+                Directory.Delete(Fotos + "100", true); // no photo to upload: the service itself refuses it
+                var rf = Relatorio(n[0]);
+                using (var d = new Dispositivo(Semana, s))
+                {
+                    d.Do("click cmdEnviarRFs");
+                    d.Do("check chkRf:0 on");
+                    d.Do("check chkRf:1 on");
+                    d.Do("click actionbar_item");
+                    var tela = d.Do("dialog positive");
+                    Assert.Contains("Erro  Número de relatório 100 não foi reservado", tela);
+                    Assert.Contains("[0] RF: " + n[0] + " [Enviado em 14/12/2026 10:00", tela);
+                }
+                Assert.Null(Le(recusado.Id).DataTransmicao);
+                Assert.NotNull(Le(rf.Id).DataTransmicao);
+                Assert.Equal("ANA FISCAL", (string)Newtonsoft.Json.Linq.JObject.Parse(s.Recebido())["aparelho"].Single()["usuario"]);
+            }
+        }
+
         /// <summary>A row gets a box to tick only when the report is complete (ListaEnviarRFsAdapter).</summary>
         [Fact]
         public void SoRelatorioCompletoPodeSerMarcado()

@@ -941,9 +941,10 @@ namespace TabFisc.Mobile.Activities
                                 var msgRetorno = result[0].V3Result_1.Trim();
                                 if (codigoRetorno != "OK")
                                 {
+                                    // The report stays unsent and is listed as an error; the
+                                    // remaining reports are still sent.
                                     anexosStatus = 5;
                                     this.Toaster("Erro  " + msgRetorno, TipoToaster.Alerta);
-                                    return;
                                 }
                             }
 
@@ -988,6 +989,7 @@ namespace TabFisc.Mobile.Activities
                         catch (Exception erro)
                         {
                             LogMobileControl.GerarLog(erro, "enviar_RF", erro.Message);
+                            this.Toaster("Erro  RF " + item.NumeroProcesso + ": " + erro.Message, TipoToaster.Alerta);
                         }
                         listaDeTestes.AddRange(listaTeste);
                     }
@@ -1102,7 +1104,7 @@ namespace TabFisc.Mobile.Activities
 
                 url2 = url2 + "idUsuario=" + AppControl.Fiscal;
 
-                url2 = url2 + "&usuario=" + db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).First();
+                url2 = url2 + "&usuario=" + db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).FirstOrDefault();
 
                 url2 = url2 + "&aparelho=" + Android.OS.Build.Model;
                 url2 = url2 + "&versao=" + info.VersionName;
@@ -1125,7 +1127,15 @@ namespace TabFisc.Mobile.Activities
 
                 url2 = url2 + "&art=" + listArt;
 
-                wcRegistro.UploadString(url2," ");
+                // The reports are already sent: a failed registration is only logged.
+                try
+                {
+                    wcRegistro.UploadString(url2," ");
+                }
+                catch (WebException erro)
+                {
+                    LogMobileControl.GerarLog(erro, "enviar_RF", erro.Message);
+                }
 
             }
 
