@@ -89,6 +89,12 @@ namespace TabFisc.Tests
         public void J15_PaginasTresQuatroEOitoGravamObraResultadoAtividadesELocal()
         {
             var id = Semeia();
+            using (var db = new Database())
+            {
+                // the enterprise type and one activity ticked before; unticked below
+                db.Execute("UPDATE RfTablet SET Camara = 7 WHERE Id = ?", id);
+                db.Insert(new RfInfracaoAtividade { IdRf = id, IdInf = 7, IdAtv = 3 });
+            }
             using (var d = AbreRf())
             {
                 d.Do("tab 2");
@@ -104,6 +110,7 @@ namespace TabFisc.Tests
                 d.Do("tab 3");
                 d.Do("select ddlTipoEmp 1");
                 d.Do("select ddlResultado 2");
+                Assert.Contains("[0] [ ] | 3 - 7 | --- | Secagem", d.Do("check chxCampoChecked:0 off"));
                 Assert.Contains("[1] [x] | 4 - 7 | --- | Silagem", d.Do("check chxCampoChecked:1 on"));
                 d.Do("tab 7");
                 Assert.Contains("TextView #txtLatitude \"-30.03\"", d.Tela);
@@ -246,11 +253,17 @@ namespace TabFisc.Tests
         public void J27_VistoriaVeicularPorArtOuPlacaAnexadaERemovida()
         {
             var id = Semeia();
+            using (var db = new Database())
+                db.Insert(new RfTabletRiv { NumeroProcesso = 2026000102, NumeroRiv = 555, Placa = "ABC1234" }); // another report's
             using (var d = AbreRf())
             {
                 d.Do("tab 3");
                 Assert.Contains("== RfRiv ==", d.Do("click tableVeicular"));
                 Assert.Contains("[toast] Informe numero da ART ou Placa", d.Do("click RfRiv_btnPesquisar"));
+                d.Do("type RfRiv_txtART 98765430000");
+                var tela = d.Do("click RfRiv_btnPesquisar");
+                Assert.Contains("== RfRiv ==", tela);
+                Assert.DoesNotContain("[0] 555", tela);
                 d.Do("type RfRiv_txtART 9876543");
                 Assert.Contains("[0] 555 | 9876543 | RS123456 | ABC1234 | 01/12/2026", d.Do("click RfRiv_btnPesquisar"));
                 d.Do("type RfRiv_txtART");
@@ -270,7 +283,7 @@ namespace TabFisc.Tests
                 Assert.DoesNotContain("TextView \"ABC1234\"", d.Do("dialog positive"));
             }
             using (var db = new Database())
-                Assert.Empty(db.Table<RfTabletRiv>().ToList());
+                Assert.Equal(new[] { 2026000102 }, db.Table<RfTabletRiv>().ToList().Select(x => x.NumeroProcesso).ToArray());
         }
 
         [Fact]
