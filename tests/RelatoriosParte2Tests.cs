@@ -85,6 +85,16 @@ namespace TabFisc.Tests
 
         private const string PastaFotos = "/sdcard/Pictures/2026000101";
 
+        /// <summary>A southern, western point in the photo's EXIF, as a camera with GPS writes it.</summary>
+        private static string ComGps(string caminho)
+        {
+            var exif = new Android.Media.ExifInterface(caminho);
+            foreach (var t in new[] { "GPSLatitude=30/1,1/1,0/1", "GPSLatitudeRef=S", "GPSLongitude=51/1,13/1,0/1", "GPSLongitudeRef=W" })
+                exif.SetAttribute(t.Split('=')[0], t.Split('=')[1]);
+            exif.SaveAttributes();
+            return caminho;
+        }
+
         [Fact]
         public void J15_PaginasTresQuatroEOitoGravamObraResultadoAtividadesELocal()
         {
@@ -145,19 +155,39 @@ namespace TabFisc.Tests
             Assert.Equal("", Le(id).Observacoes);
         }
 
+        /// <summary>Page 6 lists the report's irregularities; one opens the dialog that shows the first 21 by service type.</summary>
+        [Fact]
+        public void Pagina6AbreAsIrregularidadesDoRelatorio()
+        {
+            var id = Semeia();
+            using (var db = new Database())
+                for (int i = 1; i <= 22; i++)
+                    db.Insert(new IrregularidadeTablet { IdRF = id, TipoInfracao = 11, TipoDeServicoART = 11, Sequencia = i, Complemento = i });
+            using (var d = AbreRf())
+            {
+                d.Do("tab 5");
+                var tela = d.Do("item lstServicos 0");
+                Assert.Contains("TextView #txtinf1 \"1 - Falta de ART de execução\"", tela);
+                Assert.Contains("TextView #txtinf21 \"21 - Falta de ART de execução\"", tela);
+            }
+        }
+
         [Fact]
         public void J19_FotosDaCameraEDaGaleriaVistasEExcluidas()
         {
             var id = Semeia();
             foreach (var pasta in new[] { "/sdcard/Pictures", "/sdcard/DCIM" })
                 if (Directory.Exists(pasta)) Directory.Delete(pasta, true);
-            var foto = Jpeg(Path.Combine(Path.GetTempPath(), "rf2-camera.jpg"), 64, 48, false);
-            Jpeg("/sdcard/DCIM/Camera/IMG_0001.jpg", 64, 48, false);
+            var foto = ComGps(Jpeg(Path.Combine(Path.GetTempPath(), "rf2-camera.jpg"), 64, 48, false));
             using (var d = AbreRf())
             {
                 d.Do("tab 6");
                 d.Do("photo " + foto);
                 Assert.Contains("[camera] photo saved to " + PastaFotos, d.Do("click actionbar_item:0"));
+                // no gallery folder: the grid keeps the attachments, and a tap opens one
+                Assert.Contains("Galeria vazia", d.Do("click actionbar_item:1"));
+                Assert.Contains("[opened] file://" + PastaFotos, d.Do("item grdFotos 0"));
+                ComGps(Jpeg("/sdcard/DCIM/Camera/IMG_0001.jpg", 64, 48, false));
                 d.Do("click actionbar_item:1");
                 Assert.Contains("[toast] Imagem Anexada ao RF", d.Do("item grdFotos 0"));
                 using (var db = new Database())
@@ -167,10 +197,19 @@ namespace TabFisc.Tests
                     Assert.All(anexos, a => Assert.Equal("R", a.Origem));
                     Assert.Equal(anexos.Select(x => x.NomeDoArquivo).OrderBy(x => x), Directory.GetFiles(PastaFotos).Select(Path.GetFileName).OrderBy(x => x));
                     Assert.EndsWith("_IMG_0001.jpg", anexos[1].NomeDoArquivo);
+                    Assert.All(anexos, a => Assert.Equal("S W", string.Join(" ", new[] { "GPSLatitudeRef", "GPSLongitudeRef" }
+                        .Select(t => new Android.Media.ExifInterface(Path.Combine(PastaFotos, a.NomeDoArquivo)).GetAttribute(t)))));
+                    // back from the gallery (where a long press deletes nothing) by the label, a tap opens the attachment
+                    d.Do("click actionbar_item:1");
+                    Assert.DoesNotContain("Confirma exclusão", d.Do("longitem grdFotos 0"));
+                    d.Do("click lblInfoFotos");
                     Assert.Contains("[opened] file://" + PastaFotos + "/" + anexos[0].NomeDoArquivo, d.Do("item grdFotos 0"));
                 }
                 d.Do("longitem grdFotos 0");
                 Assert.Contains("[toast] Foto excluída", d.Do("dialog positive"));
+                // back on page 1 the bar saves again
+                d.Do("tab 0");
+                Assert.Contains("RF alterado com sucesso", d.Do("click actionbar_item:0"));
             }
             using (var db = new Database())
             {

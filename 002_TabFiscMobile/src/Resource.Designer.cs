@@ -2048,6 +2048,48 @@ namespace TabFisc.Mobile {
 			
 			public const int txtIdentificador = 2131493064;
 			
+			public const int txtinf1 = 2131493507;
+			
+			public const int txtinf2 = 2131493508;
+			
+			public const int txtinf3 = 2131493509;
+			
+			public const int txtinf4 = 2131493510;
+			
+			public const int txtinf5 = 2131493511;
+			
+			public const int txtinf6 = 2131493512;
+			
+			public const int txtinf7 = 2131493513;
+			
+			public const int txtinf8 = 2131493514;
+			
+			public const int txtinf9 = 2131493515;
+			
+			public const int txtinf10 = 2131493516;
+			
+			public const int txtinf11 = 2131493517;
+			
+			public const int txtinf12 = 2131493518;
+			
+			public const int txtinf13 = 2131493519;
+			
+			public const int txtinf14 = 2131493520;
+			
+			public const int txtinf15 = 2131493521;
+			
+			public const int txtinf16 = 2131493522;
+			
+			public const int txtinf17 = 2131493523;
+			
+			public const int txtinf18 = 2131493524;
+			
+			public const int txtinf19 = 2131493525;
+			
+			public const int txtinf20 = 2131493526;
+			
+			public const int txtinf21 = 2131493527;
+			
 			public const int txtInfo1 = 2131493469;
 			
 			public const int txtInfo2 = 2131493470;

@@ -188,8 +188,11 @@ namespace TabFisc.Mobile.Activities
                 LegacyBar.RemoveAllActions();
                 AdicionaAcaoTirarFotoBarraDeTarefas();
             }            
-            else if (LegacyBar.ActionCount == 0)
+            else
             {
+                // The photos page leaves its own actions, so they are cleared before the save and
+                // validate actions are added again.
+                LegacyBar.RemoveAllActions();
                 AdicionaAcoesBarraDeTarefas();
             }
             LegacyBar.Title = tabId;
@@ -202,15 +205,15 @@ namespace TabFisc.Mobile.Activities
             this.EscondeTeclado();
             if (item.ItemId == enMenuItemId.SalvarRF.ToInt())
             {
-                // Each branch looks up the same current-page tag, so on any other page fragment
-                // stays null and the cast call below throws.
+                // Only pages 0, 1 and 3 are saved from the menu; on any other page fragment stays
+                // null and nothing is saved.
                 if (viewPager.CurrentItem == 0)
                     fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
                 if (viewPager.CurrentItem == 1)
                     fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
                 if (viewPager.CurrentItem == 3)
                     fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
-                ((RfBase)fragment).Save();
+                ((RfBase)fragment)?.Save();
             }
 
             if (item.ItemId == enMenuItemId.ValidarRF.ToInt())

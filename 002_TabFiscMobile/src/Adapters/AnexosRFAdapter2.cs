@@ -88,10 +88,12 @@ namespace TabFisc.Mobile.Adapters
 			var lblPicture =  convertView.FindViewById<TextView> (Resource.Id.txtNumSequencia);
 			lblPicture.Text = item.Sequencia.ToString ();
 
-			// Sequence numbers of files over 500 KB (512000 bytes) turn red; a recycled row that
-			// was red stays red.
+			// Sequence numbers of files over 500 KB (512000 bytes) turn red; other rows take the
+			// caption's colour, so a recycled row that was red is reset.
 			if (path.Length () > 500 * 1024) {
 				lblPicture.SetTextColor (context.Resources.GetColor (Resource.Color.Red));
+			} else {
+				lblPicture.SetTextColor (convertView.FindViewById<TextView> (Resource.Id.txtLegenda).TextColors);
 			}
 
 			var imageView = convertView.FindViewById<TabFisc.Mobile.Util.AnexoLegendaImageView> (Resource.Id.imageView);

@@ -241,10 +241,12 @@ namespace TabFisc.Mobile.Fragments
                 {
                     (from x in db.Table<Fiscal>() where x.Id_fiscal == AppControl.Fiscal.Value select x).First();
                 }
+                ((Activity)Activity).RunOnUiThread(() => prgDlg.Dismiss());
             }
             catch (System.Web.Services.Protocols.SoapException erro)
             {
                 ((Activity)Activity).RunOnUiThread(() => {
+                    prgDlg.Dismiss();
                     this.Activity.PopUp(erro.Actor ?? erro.Message);
                 });
                 LogMobileControl.GerarLog(erro, "art_import", erro.Message);

@@ -154,7 +154,9 @@ namespace TabFisc.Mobile.Fragments
                 if (Latitude != null || Longitude != null)
                 {
                     nExif2.SetAttribute(ExifInterface.TagGpsLatitude, Latitude);
+                    nExif2.SetAttribute(ExifInterface.TagGpsLatitudeRef, LatitudeRef);
                     nExif2.SetAttribute(ExifInterface.TagGpsLongitude, Longitude);
+                    nExif2.SetAttribute(ExifInterface.TagGpsLongitudeRef, LongitudeRef);
                     legenda = Latitude + "," + Longitude;
                     this.View.FindViewById<TextView>(Resource.Id.lblLagFoto).SetBackgroundColor(this.View.Resources.GetColor(Resource.Color.corVerde));
                 }
@@ -208,6 +210,9 @@ namespace TabFisc.Mobile.Fragments
 
         void grdFotos_ItemLongClick(object sender, AdapterView.ItemLongClickEventArgs e)
         {
+            // In gallery mode the grid shows gallery images, not the attachments deleted here.
+            if (tipoAcao == 2)
+                return;
 
             Activity.MensagemDeConfirmacao("Excluir Foto", "Confirma exclusão da Foto?",
                 () =>
@@ -253,6 +258,8 @@ namespace TabFisc.Mobile.Fragments
             }
 
             lblInfo.Text = "Imagens Anexadas:";
+            // The grid shows the attachments again, so a tap opens one instead of importing.
+            tipoAcao = 1;
             using (var db = new Database())
             {
                 var repo = new Repositorio<RfTablet>(db);
@@ -371,6 +378,8 @@ namespace TabFisc.Mobile.Fragments
                 else
                 {
                     lblInfo.Text = "Galeria vazia, voltar para imagens anexadas";
+                    // The grid still shows the attachments.
+                    tipoAcao = 1;
                 }
             }
         }
@@ -495,7 +504,9 @@ namespace TabFisc.Mobile.Fragments
                     if (Latitude != null || Longitude != null)
                     {
                         nExif2.SetAttribute(ExifInterface.TagGpsLatitude, Latitude);
+                        nExif2.SetAttribute(ExifInterface.TagGpsLatitudeRef, LatitudeRef);
                         nExif2.SetAttribute(ExifInterface.TagGpsLongitude, Longitude);
+                        nExif2.SetAttribute(ExifInterface.TagGpsLongitudeRef, LongitudeRef);
                         legenda = Latitude + "," + Longitude;
                     }
                     else

@@ -166,6 +166,27 @@ namespace TabFisc.Mobile.Fragments
             //ClickListeners
 
             toolbar = view.FindViewById<LegacyBar.Library.Bar.LegacyBar>(Resource.Id.toolbar);
+            txtinf1 = view.FindViewById<TextView>(Resource.Id.txtinf1);
+            txtinf2 = view.FindViewById<TextView>(Resource.Id.txtinf2);
+            txtinf3 = view.FindViewById<TextView>(Resource.Id.txtinf3);
+            txtinf4 = view.FindViewById<TextView>(Resource.Id.txtinf4);
+            txtinf5 = view.FindViewById<TextView>(Resource.Id.txtinf5);
+            txtinf6 = view.FindViewById<TextView>(Resource.Id.txtinf6);
+            txtinf7 = view.FindViewById<TextView>(Resource.Id.txtinf7);
+            txtinf8 = view.FindViewById<TextView>(Resource.Id.txtinf8);
+            txtinf9 = view.FindViewById<TextView>(Resource.Id.txtinf9);
+            txtinf10 = view.FindViewById<TextView>(Resource.Id.txtinf10);
+            txtinf11 = view.FindViewById<TextView>(Resource.Id.txtinf11);
+            txtinf12 = view.FindViewById<TextView>(Resource.Id.txtinf12);
+            txtinf13 = view.FindViewById<TextView>(Resource.Id.txtinf13);
+            txtinf14 = view.FindViewById<TextView>(Resource.Id.txtinf14);
+            txtinf15 = view.FindViewById<TextView>(Resource.Id.txtinf15);
+            txtinf16 = view.FindViewById<TextView>(Resource.Id.txtinf16);
+            txtinf17 = view.FindViewById<TextView>(Resource.Id.txtinf17);
+            txtinf18 = view.FindViewById<TextView>(Resource.Id.txtinf18);
+            txtinf19 = view.FindViewById<TextView>(Resource.Id.txtinf19);
+            txtinf20 = view.FindViewById<TextView>(Resource.Id.txtinf20);
+            txtinf21 = view.FindViewById<TextView>(Resource.Id.txtinf21);
 
             EventHandler<View.LongClickEventArgs> deletaItemSelecionado =
             (s, e) =>
@@ -221,7 +242,8 @@ namespace TabFisc.Mobile.Fragments
                 var tipoServicoRepo = new Repositorio<TipoDeServico>(db);
                 tipoServicoRepo.ListarTodos(x => x.Descricao).Select(dto => new Bindable(dto.Id, dto.Descricao)).ToList();
 
-                int maxReg = db.ExecuteScalar<int>("SELECT Count(TipoInfracao) FROM IrregularidadeTablet WHERE idRF=" + _idRf);
+                // Only the first 21 rows are shown, one per text field below.
+                int maxReg = Math.Min(db.ExecuteScalar<int>("SELECT Count(TipoInfracao) FROM IrregularidadeTablet WHERE idRF=" + _idRf), 21);
                 int id = 0;
                 // Both arrays hold 21 slots, one per text field below. Slots with no row stay at
                 // their default, so the matching field shows no text.
@@ -242,7 +264,7 @@ namespace TabFisc.Mobile.Fragments
                 var desc = "";
                 for (int i = 0; i <= maxReg - 1; i++)
                 {
-                    desc = db.ExecuteScalar<string>("SELECT Descricao FROM TipoDeServico WHERE id =" + idInfracao[i]);
+                    desc = db.ExecuteScalar<string>("SELECT Descricao FROM TipoDeServico WHERE id = (SELECT TipoInfracao FROM IrregularidadeTablet WHERE id = ?)", idInfracao[i]);
                     // Builds the "id - description" text that the long-press delete later splits
                     // on '-' to get the id back.
                     inFrAcAo[i] = idInfracao[i] + " - " + desc;

@@ -414,7 +414,7 @@ namespace TabFisc.Mobile.Fragments
             txtInformante.FocusChange += (s, e) => Save2(2);
             txtQualificacao.FocusChange += (s, e) => Save2(2);
             txtProprietario.FocusChange += (s, e) => Save2(2);
-            txtCpfCnpjProp.FocusChange += (s, e) => Save2(2);
+            txtCpfCnpjProp.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
             txtCepProp.FocusChange += (s, e) => Save2(2);
             txtRuaProp.FocusChange += (s, e) => Save2(2);
             txtNumeroProp.FocusChange += (s, e) => Save2(2);
@@ -1116,7 +1116,8 @@ namespace TabFisc.Mobile.Fragments
 
                     // The address is pulled out by splitting the raw JSON text on key names, not
                     // by parsing it. Each step indexes [1], so a response missing one of those
-                    // keys throws IndexOutOfRange, and that is reported by the general catch.
+                    // keys throws IndexOutOfRange, and that is reported by the general catch; only
+                    // a missing street number just leaves the street empty.
                     var enderecoAux = resultMaps.Split(new string[] { "]," }, StringSplitOptions.None);
 
                     if (enderecoAux[0] != "")
@@ -1186,7 +1187,7 @@ namespace TabFisc.Mobile.Fragments
 
                         var splitRua = enderecoAux[0].Split(new string[] { "street_number" }, StringSplitOptions.None);
 
-                        if (splitRua[1] != "")
+                        if (splitRua.Length > 1 && splitRua[1] != "")
                         {
                             var splitRua2 = splitRua[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
 

@@ -385,8 +385,9 @@ namespace TabFisc.Mobile.Fragments
             };
 
             // These autosave handlers are added after the formatting handlers, so each save sees
-            // the text already reformatted on focus loss.
-            txtCpfCnpjObra.FocusChange += delegate { Save2(2); };
+            // the text already reformatted on focus loss. The tax-ID fields save on focus loss
+            // only, so the digits-only text they get on focus gain stays while editing.
+            txtCpfCnpjObra.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
             txtCepObra.FocusChange += delegate { Save2(2); };
             txtRuaObra.FocusChange += delegate { Save2(2); };
             txtNumeroObra.FocusChange += delegate { Save2(2); };
@@ -402,10 +403,10 @@ namespace TabFisc.Mobile.Fragments
             txtRel_NmeExe_5.FocusChange += delegate { Save2(2); };
             txtRel_CtrReg_5.FocusChange += delegate  { Save2(2); };
 
-            txtRel_CpfExe_2.FocusChange += delegate  { Save2(2); };
-            txtRel_CpfExe_3.FocusChange += delegate  { Save2(2); };
-            txtRel_CpfExe_4.FocusChange += delegate  { Save2(2); };
-            txtRel_CpfExe_5.FocusChange += delegate  { Save2(2); };
+            txtRel_CpfExe_2.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
+            txtRel_CpfExe_3.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
+            txtRel_CpfExe_4.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
+            txtRel_CpfExe_5.FocusChange += (s, e) => { if (!e.HasFocus) Save2(2); };
         }
 
         protected override void BindObjects(View view)
@@ -1142,7 +1143,8 @@ namespace TabFisc.Mobile.Fragments
                    // The geocoding reply is cut up as plain text rather than parsed as JSON; every
                    // later index such as [1] assumes the searched marker exists in the first
                    // chunk, and when it does not the IndexOutOfRangeException lands in the general
-                   // catch below and is shown as a popup.
+                   // catch below and is shown as a popup. Only a missing street number is allowed:
+                   // the street is then left empty.
                    var XMLcepsTags = result.Split(new[] { "]," }, StringSplitOptions.None);
                    if (XMLcepsTags[0] != "")
                    {
@@ -1218,7 +1220,7 @@ namespace TabFisc.Mobile.Fragments
 
                        //Começa a pegar o número da rua
                        var XMLnoruaimpsTags = XMLcepsTags[0].Split(new[] { "street_number" }, StringSplitOptions.None);
-                       if (XMLnoruaimpsTags[1] != "")
+                       if (XMLnoruaimpsTags.Length > 1 && XMLnoruaimpsTags[1] != "")
                        {
                            var XMLrualimp = XMLnoruaimpsTags[1].Split(new[] { "long_name" }, StringSplitOptions.None);
                            if (XMLrualimp[1] != "")
