@@ -150,6 +150,25 @@ namespace TabFisc.Tests
         }
 
         [Fact]
+        public void FalhaDoServidorMostraOErroSemEncerrarOAplicativo()
+        {
+            Prepara();
+            using (var s = new Servidor("falha=NroRel_InfFisc,VerInfFisc_Versao,registra"))
+            using (var d = new Dispositivo(null, s))
+            {
+                Assert.Contains("[popup] Serviço NroRel_InfFisc indisponível", d.Do("dialog positive"));
+                d.Do("click actionbar_item");
+                Assert.Contains("[popup] Serviço NroRel_InfFisc indisponível", d.Do("click cmdBaixarNumeracao"));
+                Assert.Contains("Button #cmdBaixarNumeracao \"Você tem 0 disponíveis. Baixar mais 50\"\n", d.Tela.Replace("\r", ""));
+                Assert.Contains("[popup] Serviço VerInfFisc_Versao indisponível", d.Do("click cmdVerificaVersao"));
+                d.Do("check chkFiscais on");
+                d.Do("click cmdSync");
+                Assert.Contains("registros importados", d.Do("dialog positive"));
+                Assert.Contains("== Configuracoes ==", d.Do("screen"));
+            }
+        }
+
+        [Fact]
         public void SemRedeCadaJobRecusa()
         {
             if (Directory.Exists(Dispositivo.PastaDados))

@@ -14,7 +14,7 @@ namespace TabFisc.Server
     public static class Dados
     {
         public static readonly object Trava = new object();
-        /// <summary>Switches: versao (newest app version), rf (reply code to reports), dlg=vazio, falha (operations that fault), atraso (ms), inicial (a fixed NroRel_InfFisc reply, e.g. 0: the refusal).</summary>
+        /// <summary>Switches: versao (newest app version), rf (reply code to reports), dlg=vazio, falha (operations that fault; "registra": the device report), atraso (ms), inicial (a fixed NroRel_InfFisc reply, e.g. 0: the refusal).</summary>
         public static readonly Dictionary<string, string> Opcoes = new Dictionary<string, string>(StringComparer.OrdinalIgnoreCase);
         public static JObject Semente;
         static string estado;

@@ -122,7 +122,8 @@ namespace TabFisc.Server
                     return (status, "text/xml; charset=utf-8", Utf8.GetBytes(xml));
                 }
                 if ((p.Host == "infofisc-servidor.example" || p.Host == "servidor.example") && p.Caminho == "/pop/fiscalizacao/POPFISCA/INFOFISC/registra.php")
-                    return (200, texto, Utf8.GetBytes(Dados.RegistraAparelho(p)));
+                    return (Dados.Opcao("falha") ?? "").Split(',').Contains("registra") ? (500, texto, Utf8.GetBytes("registra indisponível (falha simulada)"))
+                        : (200, texto, Utf8.GetBytes(Dados.RegistraAparelho(p)));
                 if (url == "servidor.example/UploadObras/processouploadAPP.php" || url == "uploads.example/UploadObras/processouploadDLG.php")
                     return (200, texto, Utf8.GetBytes(Upload(p, p.Caminho.Contains("DLG") ? "DLG" : "APP")));
                 if (url == "maps.googleapis.com/maps/api/geocode/json")

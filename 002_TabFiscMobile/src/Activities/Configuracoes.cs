@@ -577,40 +577,64 @@ namespace TabFisc.Mobile.Activities
 			if(NetworkUtil.Conexao3GAtiva(this) || NetworkUtil.ConexaoWiFiAtiva(this)){
 				RunOnUiThread (() => { cmdBaixarNumeracao.Enabled = false; prgDlg = ProgressDialog.Show (this, "Baixando numeração de RF", "Recebendo numerações", true);   });	
 				Int16 QtdSolicitar = Convert.ToInt16(QTDE_MAX_RF - qtdeNumRFsDisponiveis);
-				string[] numeracoes = ImportaNumeracao(QtdSolicitar);
-				if (numeracoes.Length == 0) 
+				ThreadPool.QueueUserWorkItem(o =>
 				{
-					prgDlg.Dismiss();
-					RunOnUiThread(() => 
+					try
 					{
-						prgDlg.Dismiss();
-						UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber", null );
-					});
-				}
-				else if (!ConfiguracaoService.NumeracaoValida(numeracoes[0]))
-				{
-					RunOnUiThread(() => 
-					{
-						prgDlg.Dismiss();
-						UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Não foi possível baixar a numeração.\nMotivo: " + numeracoes[0], null );
-					});
-				}
-				else
-				{
-					RunOnUiThread(() => 
-					{
-						//-----grava a numeração no banco de dados
-						using(var db = new Database())
+						string[] numeracoes = ImportaNumeracao(QtdSolicitar);
+						if (numeracoes.Length == 0) 
 						{
-							new ConfiguracaoService(db).GravarNumeracoesDeRF(numeracoes);
-						}		
-						UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Numeração baixada com sucesso", null );
-						prgDlg.Dismiss();
-					});
-				}
-				RunOnUiThread(() => 
-				{
-					this.CarregaDados();
+							prgDlg.Dismiss();
+							RunOnUiThread(() => 
+							{
+								prgDlg.Dismiss();
+								UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber", null );
+							});
+						}
+						else if (!ConfiguracaoService.NumeracaoValida(numeracoes[0]))
+						{
+							RunOnUiThread(() => 
+							{
+								prgDlg.Dismiss();
+								UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Não foi possível baixar a numeração.\nMotivo: " + numeracoes[0], null );
+							});
+						}
+						else
+						{
+							RunOnUiThread(() => 
+							{
+								//-----grava a numeração no banco de dados
+								using(var db = new Database())
+								{
+									new ConfiguracaoService(db).GravarNumeracoesDeRF(numeracoes);
+								}		
+								UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Numeração baixada com sucesso", null );
+								prgDlg.Dismiss();
+							});
+						}
+						RunOnUiThread(() => 
+						{
+							this.CarregaDados();
+						});
+					}
+					catch (SoapException erro)
+					{
+						RunOnUiThread(() =>
+						{
+							cmdBaixarNumeracao.Enabled = true;
+							prgDlg.Dismiss();
+							this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+						});
+					}
+					catch (Exception erro)
+					{
+						RunOnUiThread(() =>
+						{
+							cmdBaixarNumeracao.Enabled = true;
+							prgDlg.Dismiss();
+							this.PopUp(erro.Message, true, TipoToaster.Erro);
+						});
+					}
 				});
 			}
 			else {
@@ -1085,7 +1109,7 @@ namespace TabFisc.Mobile.Activities
 							enderecoPHP = enderecoPHP + "&EventoData=" + lastSincroniaDateEvento;
 							enderecoPHP = enderecoPHP + "&art=" + art;
 
-                            wb.UploadString(enderecoPHP, " ");
+                            wb.UploadStringAsync(new Uri(enderecoPHP), " ");
 						}
 					});
 				}
@@ -1116,27 +1140,54 @@ namespace TabFisc.Mobile.Activities
             
             int versaoAtualAux = pInfo.VersionName.Replace(".", "").ToInt();
             Sdt_Versao_InfFisc_Entrada param = new Sdt_Versao_InfFisc_Entrada { versao = "1" };
-            int versaoSaturno = wsVersao.Execute(param)[0].versaoatualapp;
-            if (versaoAtualAux < versaoSaturno)
+            ProgressDialog prgDlg = ProgressDialog.Show(this, "Aguarde", "Verificando versão...", true);
+            ThreadPool.QueueUserWorkItem(o =>
             {
-                if(valida == 0)
+                try
                 {
-                    valida++;
-                    LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.ic_refresh_white_24dp, (v) =>
+                    int versaoSaturno = wsVersao.Execute(param)[0].versaoatualapp;
+                    RunOnUiThread(() =>
                     {
-                        Android.Net.Uri uri = Android.Net.Uri.Parse("http://infofisc-servidor.example/download/infofisc.apk");
+                        prgDlg.Dismiss();
+                        if (versaoAtualAux < versaoSaturno)
+                        {
+                            if(valida == 0)
+                            {
+                                valida++;
+                                LegacyBar.AddAction(new CustomActionBar(this, Resource.Drawable.ic_refresh_white_24dp, (v) =>
+                                {
+                                    Android.Net.Uri uri = Android.Net.Uri.Parse("http://infofisc-servidor.example/download/infofisc.apk");
 
-                        Android.Content.Intent intent = new Android.Content.Intent(Android.Content.Intent.ActionView);
-                        intent.SetData(uri);
+                                    Android.Content.Intent intent = new Android.Content.Intent(Android.Content.Intent.ActionView);
+                                    intent.SetData(uri);
 
-                        var intentGerado = Android.Content.Intent.CreateChooser(intent, "Open with");
-                        this.StartActivity(intentGerado);
-                    }), 0);
+                                    var intentGerado = Android.Content.Intent.CreateChooser(intent, "Open with");
+                                    this.StartActivity(intentGerado);
+                                }), 0);
+                            }
+                        } else {
+                            if (obj == 1)
+                                this.Toaster("Seu InfoFisc está atualizado, versão " + pInfo.VersionName, TipoToaster.Erro);
+                        }
+                    });
                 }
-            } else {
-                if (obj == 1)
-                    this.Toaster("Seu InfoFisc está atualizado, versão " + pInfo.VersionName, TipoToaster.Erro);
-            }
+                catch (SoapException erro)
+                {
+                    RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+                    });
+                }
+                catch (Exception erro)
+                {
+                    RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        this.PopUp(erro.Message, true, TipoToaster.Erro);
+                    });
+                }
+            });
         }
 
 		public int ImportaFasesDaObra (int fisc, string pwd)

@@ -184,61 +184,85 @@ namespace TabFisc.Mobile.Activities
             // Worked example: with 7 numbers left, qtde = 50 - 7 = 43. With 50 left, qtde is 0.
             short qtde = Convert.ToInt16(QTDE_MAX_RF - qtdeNumRFsDisponiveis);
 
-            Sdt_NroRel_InfFisc_Entrada entrada = new Sdt_NroRel_InfFisc_Entrada() { qtde = qtde };
-
-            // Only the first result of the service call is used.
-            int numeroInicial = this.wsNumeracao.Execute(entrada)[0].inicial;
-            // The returned value is treated as the last number of the block. For example, inicial
-            // 1043 and qtde 43 give 1001, the first of 1001..1043.
-            numeroInicial = numeroInicial - qtde + 1;
-
-            //Gera numeros de rf de input para uma lista de RF
-            string[] numeracoes = new string[qtde];
-            for (int i = 0; i < qtde; i++)
+            // The service call runs on a worker thread; what it shows goes back to the UI thread.
+            System.Threading.ThreadPool.QueueUserWorkItem(o =>
             {
-                numeracoes[i] = (numeroInicial + i).ToString();
-            }
+                try
+                {
+                    Sdt_NroRel_InfFisc_Entrada entrada = new Sdt_NroRel_InfFisc_Entrada() { qtde = qtde };
 
-            // Reached when qtde is 0, meaning local stock is already full.
-            if (numeracoes.Length == 0)
-            {
-                prgDlg.Dismiss();
-                RunOnUiThread(
-                    () =>
+                    // Only the first result of the service call is used.
+                    int numeroInicial = this.wsNumeracao.Execute(entrada)[0].inicial;
+                    // The returned value is treated as the last number of the block. For example, inicial
+                    // 1043 and qtde 43 give 1001, the first of 1001..1043.
+                    numeroInicial = numeroInicial - qtde + 1;
+
+                    //Gera numeros de rf de input para uma lista de RF
+                    string[] numeracoes = new string[qtde];
+                    for (int i = 0; i < qtde; i++)
+                    {
+                        numeracoes[i] = (numeroInicial + i).ToString();
+                    }
+
+                    // Reached when qtde is 0, meaning local stock is already full.
+                    if (numeracoes.Length == 0)
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber");
+                        RunOnUiThread(
+                            () =>
+                            {
+                                prgDlg.Dismiss();
+                                UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Nenhuma numeração para receber");
+                            });
+                        return;
+                    }
+
+                    var tmpNroRF = numeracoes[0] as string;
+                    // A valid number begins with four digits. Anything else is taken as a message from the
+                    // service and shown as the reason.
+                    if (!ConfiguracaoService.NumeracaoValida(tmpNroRF))
+                    {
+                        RunOnUiThread(() =>
+                        {
+                            prgDlg.Dismiss();
+                            UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Não foi possível baixar a numeração.\nMotivo: " + numeracoes[0]);
+                        });
+                        return;
+                    }
+
+                    // Numbers are stored only after the first one passes the digit check. The whole block
+                    // is written at once.
+                    RunOnUiThread(() =>
+                    {
+                        //Grava números recebidos no banco de dados
+                        using (var dB = new Database())
+                        {
+                            var cService = new ConfiguracaoService(dB);
+                            cService.GravarNumeracoesDeRF(numeracoes);
+                        }
+
+                        UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Numeração baixada com sucesso");
+
+                        prgDlg.Dismiss();
                     });
-                return;
-            }
-
-            var tmpNroRF = numeracoes[0] as string;
-            // A valid number begins with four digits. Anything else is taken as a message from the
-            // service and shown as the reason.
-            if (!ConfiguracaoService.NumeracaoValida(tmpNroRF))
-            {
-                RunOnUiThread(() =>
-                {
-                    prgDlg.Dismiss();
-                    UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Não foi possível baixar a numeração.\nMotivo: " + numeracoes[0]);
-                });
-                return;
-            }
-
-            // Numbers are stored only after the first one passes the digit check. The whole block
-            // is written at once.
-            RunOnUiThread(() =>
-            {
-                //Grava números recebidos no banco de dados
-                using (var dB = new Database())
-                {
-                    var cService = new ConfiguracaoService(dB);
-                    cService.GravarNumeracoesDeRF(numeracoes);
                 }
-
-                UtilActivity.MensagemDeInformacao(this, "Fim do processo", "Numeração baixada com sucesso");
-
-                prgDlg.Dismiss();
+                catch (SoapException erro)
+                {
+                    RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro);
+                    });
+                    LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
+                }
+                catch (Exception erro)
+                {
+                    RunOnUiThread(() =>
+                    {
+                        prgDlg.Dismiss();
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                    });
+                }
             });
         }
 
