@@ -116,8 +116,9 @@ namespace TabFisc.Mobile.Fragments
                     return;
                 }
 
-                // The service call runs synchronously inside this block, so the UI waits until the
-                // SOAP response or an error arrives.
+                // The service call runs on a worker thread behind a progress dialog, so the UI does
+                // not freeze waiting for the SOAP response; what it shows goes back to the UI thread.
+                var activity = Activity;
                 Activity.RunOnUiThread(() => {
                     using (var db = new Database())
                     {
@@ -125,48 +126,54 @@ namespace TabFisc.Mobile.Fragments
                         // current inspector must exist in the local database.
                         var fiscal = new Repositorio<Fiscal>(db).Get(AppControl.Fiscal.Value);
 
-                        try
-                        {
-                            var oSdtConsultaCEP = new Sdt_ConsultaCep_Entrada { Fisc = AppControl.Fiscal.Value, Pwd = fiscal.Senha_fiscal, CodigoCep = txtCep.Text.ToInt() };
-
-                            var retornoCEP = this.wsConsultaCEP.Execute(oSdtConsultaCEP);
-
-                            // Only the first returned entry is read; a null result or Valido of 0
-                            // is treated as not found.
-                            if ((retornoCEP != null) && (retornoCEP[0].Valido != 0))
+                        var prgDlg = Android.App.ProgressDialog.Show(activity, "Aguarde", "Buscando CEP...", true);
+                        System.Threading.ThreadPool.QueueUserWorkItem(o => {
+                            try
                             {
-                                _cepSelecionado.Id = retornoCEP[0].Id;
-                                _cepSelecionado.NomeLogradouro = retornoCEP[0].Logradouro;
-                                _cepSelecionado.Bairro = retornoCEP[0].Bairro;
-                                _cepSelecionado.Cidade = retornoCEP[0].Cidade + " - " + retornoCEP[0].Uf;
-                                _cepSelecionado.Uf = retornoCEP[0].Uf;
-                                // IdCidade is cast to int, so the service value must fit that
-                                // range.
-                                _cepSelecionado.IdCidade = (int)retornoCEP[0].IdCidade;
+                                var oSdtConsultaCEP = new Sdt_ConsultaCep_Entrada { Fisc = AppControl.Fiscal.Value, Pwd = fiscal.Senha_fiscal, CodigoCep = txtCep.Text.ToInt() };
 
-                                cmdImportar.Enabled = true;
-                                lblEndereco.Text = string.Format("Endereço: {0}\nBairro: {1}\nCidade: {2}-{3}",
-                                                                retornoCEP[0].Logradouro, retornoCEP[0].Bairro, retornoCEP[0].Cidade, retornoCEP[0].Uf);
+                                var retornoCEP = this.wsConsultaCEP.Execute(oSdtConsultaCEP);
+
+                                activity.RunOnUiThread(() => {
+                                    prgDlg.Dismiss();
+                                    // Only the first returned entry is read; a null result or Valido of 0
+                                    // is treated as not found.
+                                    if ((retornoCEP != null) && (retornoCEP[0].Valido != 0))
+                                    {
+                                        _cepSelecionado.Id = retornoCEP[0].Id;
+                                        _cepSelecionado.NomeLogradouro = retornoCEP[0].Logradouro;
+                                        _cepSelecionado.Bairro = retornoCEP[0].Bairro;
+                                        _cepSelecionado.Cidade = retornoCEP[0].Cidade + " - " + retornoCEP[0].Uf;
+                                        _cepSelecionado.Uf = retornoCEP[0].Uf;
+                                        // IdCidade is cast to int, so the service value must fit that
+                                        // range.
+                                        _cepSelecionado.IdCidade = (int)retornoCEP[0].IdCidade;
+
+                                        cmdImportar.Enabled = true;
+                                        lblEndereco.Text = string.Format("Endereço: {0}\nBairro: {1}\nCidade: {2}-{3}",
+                                                                        retornoCEP[0].Logradouro, retornoCEP[0].Bairro, retornoCEP[0].Cidade, retornoCEP[0].Uf);
+                                    }
+                                    else
+                                    {
+                                        lblEndereco.Text = "\nCEP não encontrado\n";
+                                        // A failed lookup disables import again, although _cepSelecionado
+                                        // keeps data from any earlier successful lookup.
+                                        cmdImportar.Enabled = false;
+                                    }
+                                });
                             }
-                            else
+                            catch (System.Web.Services.Protocols.SoapException ex1)
                             {
-                                lblEndereco.Text = "\nCEP não encontrado\n";
-                                // A failed lookup disables import again, although _cepSelecionado
-                                // keeps data from any earlier successful lookup.
-                                cmdImportar.Enabled = false;
+                                // A SOAP fault shows its Actor when present, otherwise its message,
+                                // and is also written to the "art_sync" log.
+                                activity.RunOnUiThread(() => { prgDlg.Dismiss(); lblEndereco.Text = "\nErro ao recuperar CEP:" + ((ex1.Actor == null) ? ex1.Message : ex1.Actor); });
+                                ex1.GerarLog("art_sync", ex1.Message);
                             }
-                        }
-                        catch (System.Web.Services.Protocols.SoapException ex1)
-                        {
-                            // A SOAP fault shows its Actor when present, otherwise its message,
-                            // and is also written to the "art_sync" log.
-                            lblEndereco.Text = "\nErro ao recuperar CEP:" + ((ex1.Actor == null) ? ex1.Message : ex1.Actor);
-                            ex1.GerarLog("art_sync", ex1.Message);
-                        }
-                        catch (Exception ex2)
-                        {
-                            lblEndereco.Text = "\nErro ao recuperar CEP:" + ex2.Message;
-                        }
+                            catch (Exception ex2)
+                            {
+                                activity.RunOnUiThread(() => { prgDlg.Dismiss(); lblEndereco.Text = "\nErro ao recuperar CEP:" + ex2.Message; });
+                            }
+                        });
                     }
                 });
             }
