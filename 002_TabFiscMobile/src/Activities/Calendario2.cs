@@ -209,7 +209,7 @@ namespace TabFisc.Mobile.Activities
             // An empty start date means today. Any other text is shown as passed and must be
             // parseable by Convert.ToDateTime.
             if (_data == "")
-                txtData.Text = DateTime.Now.ToString("dd/MM/yyyy");
+                txtData.Text = DateTime.Now.ToShortDateString();
             else
                 txtData.Text = _data.ToString();
 
