@@ -243,9 +243,9 @@ namespace TabFisc.Mobile.Activities
                     msgResult = "Encontrado " + lstResultado.Count + " resultado para '" + txtCriterio.Text + "'";
                 }
 
-                // Exactly 500 rows is read as the cap being hit, so the message says "more than
-                // 500".
-                if (lstResultado.Count == 500)
+                // Exactly 500 rows (100 for the CEP query) is read as the cap being hit, so the
+                // message says "more than" the cap.
+                if (lstResultado.Count == 500 || (lstResultado.Adapter == lstConsultaCEP && lstResultado.Count == 100))
                 {
                     msgResult = "Encontrados mais de " + lstResultado.Count + " resultados para '" + txtCriterio.Text + "'";
                 }

@@ -283,7 +283,7 @@ namespace TabFisc.Mobile.Activities
                     textReader.XmlResolver = null;
                     XmlDocument xmlDoc = new XmlDocument();
                     xmlDoc.XmlResolver = null;
-                    xmlDoc.Load(textReader);
+                    using (textReader) xmlDoc.Load(textReader);
                     // Iterates the document's top-level nodes; each one is taken as a report, so a
                     // node without attributes, such as an XML declaration, would throw here.
                     foreach (XmlNode linha in xmlDoc.ChildNodes)
