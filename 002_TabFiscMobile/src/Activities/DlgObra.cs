@@ -543,7 +543,7 @@ namespace TabFisc.Mobile.Activities
 
         public void buscaCepGps(string lat, string lon)
         {
-            string cep = "", cep2="", rua = "", bairro = "", numero = "";
+            string cep = "", cep2="", rua = "", bairro = "";
             ProgressDialog prgDlg = null;
 
             Activity.RunOnUiThread(() =>
@@ -620,9 +620,9 @@ namespace TabFisc.Mobile.Activities
                                 string[] _arrCidade3 = _arrCidade2[1].Split(new string[] { "," }, StringSplitOptions.None);
                                 if (_arrCidade3[0] != "")
                                 {
-                                    rua = _arrCidade3[0].Replace("-", "");
-                                    rua = rua.Replace(" : ", "");
-                                    rua = rua.Replace('"', ' ');
+                                    bairro = _arrCidade3[0].Replace("-", "");
+                                    bairro = bairro.Replace(" : ", "");
+                                    bairro = bairro.Replace('"', ' ');
                                 }
                             }
                         }
@@ -635,9 +635,9 @@ namespace TabFisc.Mobile.Activities
                                 string[] _arrBai3 = _arrBai2[1].Split(new string[] { "," }, StringSplitOptions.None);
                                 if (_arrBai3[0] != "")
                                 {
-                                    numero = _arrBai3[0].Replace("-", "");
-                                    numero = numero.Replace(" : ", "");
-                                    numero = numero.Replace('"', ' ');
+                                    rua = _arrBai3[0].Replace("-", "");
+                                    rua = rua.Replace(" : ", "");
+                                    rua = rua.Replace('"', ' ');
                                 }
                             }
                         }
@@ -648,7 +648,7 @@ namespace TabFisc.Mobile.Activities
                         prgDlg.Dismiss();
                         txtCep.Text = cep;
                         txtRuaProp.Text = rua;
-                        txtNumeroProp.Text = numero;
+                        txtBairroProp.Text = bairro;
                     });
                 }
                 catch (SoapException erro)
