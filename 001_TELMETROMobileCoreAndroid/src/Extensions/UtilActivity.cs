@@ -79,8 +79,8 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
         public static void AnimaObjeto<T>(this Activity activ, int idObjeto, int idAnimacao) where T : View
         {
             var objeto = activ.FindViewById<T>(idObjeto);
-            var hyperspaceJump = AnimationUtils.LoadAnimation(activ, idAnimacao);
-            objeto.StartAnimation(hyperspaceJump);
+            var animacao = AnimationUtils.LoadAnimation(activ, idAnimacao);
+            objeto.StartAnimation(animacao);
         }
 
         public static void AnimaObjeto(this Activity activ, View view, int idAnimacao, Action<object, Animation.AnimationEndEventArgs> onEndAnimation = null)

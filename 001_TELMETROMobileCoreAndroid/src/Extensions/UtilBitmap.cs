@@ -15,8 +15,8 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
             int width = originalImage.Width;
             int height = originalImage.Height;
 
-            float scaleWidth = ((float)(width * percentual / width));
-            float scaleHeight = ((float)(height * percentual / height));
+            float scaleWidth = width * percentual / width;
+            float scaleHeight = height * percentual / height;
             int cameraPhotoOrientation = file.CameraPhotoOrientation();
             // create a matrix for the manipulation
             Matrix matrix = new Matrix();
@@ -111,8 +111,8 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
 
             if (height > reqHeight || width > reqWidth)
             {
-                int halfHeight = (int)(height / 2m);
-                int halfWidth = (int)(width / 2m);
+                int halfHeight = height / 2;
+                int halfWidth = width / 2;
 
                 // Calculate the largest inSampleSize value that is a power of 2 and keeps both
                 // height and width larger than the requested height and width.

@@ -24,7 +24,7 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
             {
                 var cspParam = new CspParameters { KeyContainerName = key };
                 var rsaProvider = new RSACryptoServiceProvider(cspParam) { PersistKeyInCsp = true };
-                var list = Array.ConvertAll(stringToDecrypt.Split('-'), s => Convert.ToByte(Byte.Parse(s, NumberStyles.HexNumber)));
+                var list = Array.ConvertAll(stringToDecrypt.Split('-'), s => Byte.Parse(s, NumberStyles.HexNumber));
                 var b1 = rsaProvider.Decrypt(list, true);
                 result = Encoding.UTF8.GetString(b1);
             }
@@ -44,11 +44,10 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
         public static string EncryptSimple(this string valor)
         {
             string stringEncrypt = string.Empty;
-            string vetKey = valor;
 
-            for (int i = 0; i < vetKey.Length; i++)
+            for (int i = 0; i < valor.Length; i++)
             {
-                int valorChar = Convert.ToChar(vetKey[i]);
+                int valorChar = valor[i];
                 stringEncrypt += ((char)(valorChar + 1)).ToString();
             }
 
@@ -62,16 +61,15 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
         /// <returns></returns>
         public static string DecryptSimple(this string valor)
         {
-            string stringEncrypt = string.Empty;
-            string vetKey = valor;
+            string stringDecrypt = string.Empty;
 
-            for (int i = 0; i < vetKey.Length; i++)
+            for (int i = 0; i < valor.Length; i++)
             {
-                int valorChar = Convert.ToChar(vetKey[i]);
-                stringEncrypt += ((char)(valorChar - 1)).ToString();
+                int valorChar = valor[i];
+                stringDecrypt += ((char)(valorChar - 1)).ToString();
             }
 
-            return stringEncrypt;
+            return stringDecrypt;
         }
     }
 }
