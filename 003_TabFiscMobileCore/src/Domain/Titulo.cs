@@ -58,18 +58,18 @@ namespace TabFisc.Mobile.Core.Domain
             {
                 case Domain.Titulo.enModalidade.Civil:
                 case Domain.Titulo.enModalidade.Agrimensura:
-                    return 2010;
+                    return Organograma.IdOrganoCamaraCivilAgrimensura;
                 case Domain.Titulo.enModalidade.Quimica:
                 case Domain.Titulo.enModalidade.GeologiaMinas:
-                    return 2100;
+                    return Organograma.IdOrganoCamaraQuimicaGeologiaMinas;
                 case Domain.Titulo.enModalidade.Eletrica:
-                    return 2020;
+                    return Organograma.IdOrganoCamaraEletrica;
                 case Domain.Titulo.enModalidade.Mecanica:
-                    return 2060;
+                    return Organograma.IdOrganoCamaraMecanica;
                 case Domain.Titulo.enModalidade.Agronomia:
-                    return 2040;
+                    return Organograma.IdOrganoCamaraAgronomia;
                 case Domain.Titulo.enModalidade.SegurancaTrabalho:
-                    return 2080;
+                    return Organograma.IdOrganoCamaraSegurancaTrabalho;
                 default:
                     return null;
             }
