@@ -56,19 +56,19 @@ namespace TabFisc.Mobile.Core.Domain
         {
             switch (Modalidade)
             {
-                case Domain.Titulo.enModalidade.Civil:
-                case Domain.Titulo.enModalidade.Agrimensura:
+                case enModalidade.Civil:
+                case enModalidade.Agrimensura:
                     return Organograma.IdOrganoCamaraCivilAgrimensura;
-                case Domain.Titulo.enModalidade.Quimica:
-                case Domain.Titulo.enModalidade.GeologiaMinas:
+                case enModalidade.Quimica:
+                case enModalidade.GeologiaMinas:
                     return Organograma.IdOrganoCamaraQuimicaGeologiaMinas;
-                case Domain.Titulo.enModalidade.Eletrica:
+                case enModalidade.Eletrica:
                     return Organograma.IdOrganoCamaraEletrica;
-                case Domain.Titulo.enModalidade.Mecanica:
+                case enModalidade.Mecanica:
                     return Organograma.IdOrganoCamaraMecanica;
-                case Domain.Titulo.enModalidade.Agronomia:
+                case enModalidade.Agronomia:
                     return Organograma.IdOrganoCamaraAgronomia;
-                case Domain.Titulo.enModalidade.SegurancaTrabalho:
+                case enModalidade.SegurancaTrabalho:
                     return Organograma.IdOrganoCamaraSegurancaTrabalho;
                 default:
                     return null;
