@@ -31,8 +31,8 @@ namespace TabFisc.Mobile.Core.Domain
         public enum enNivel
         {
             Superior = 1,
-            Tecn髄ogo = 2,
-            T閏nico = 3,
+            Tecnólogo = 2,
+            Técnico = 3,
             [EnumDescription("Extensão Universitária")]
             ExtensãoUniversitária = 4,
             [EnumDescription("Extensão Nível Médio")]
