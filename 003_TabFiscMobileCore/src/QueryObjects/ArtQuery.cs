@@ -26,7 +26,7 @@ namespace TabFisc.Mobile.Core.QueryObjects
 
         public IList<IArtResult> ExecuteSqlQuery()
         {
-            using (Database ax = new Database())
+            using (Database db = new Database())
             {
 
                 // Each "n = n" line is an always-true slot that a criterion replaces with a real
@@ -171,18 +171,18 @@ namespace TabFisc.Mobile.Core.QueryObjects
                         // Filters by professional only when the card number exists locally; an
                         // unknown card leaves that criterion unused.
                         var profissional =
-                            ax.Table<Profissional>().Where(x => x.Carteira == _parametros.Carteira).FirstOrDefault();
+                            db.Table<Profissional>().Where(x => x.Carteira == _parametros.Carteira).FirstOrDefault();
                         if (profissional != null)
                         {
-                            var a = "Art.PROFISSIONAL_CARTEIRA = ?";
+                            var sql = "Art.PROFISSIONAL_CARTEIRA = ?";
                             args.Add(profissional.Carteira);
-                            SQL_QUERY = SQL_QUERY.Replace("8 = 8", a);
+                            SQL_QUERY = SQL_QUERY.Replace("8 = 8", sql);
                             criterio = 1;
                         }
                     }
                     if (_parametros.RegistroVisto != null)
                     {
-                        var empresa = ax.Table<Empresa>().Where(x => x.Id == _parametros.RegistroVisto.Value).FirstOrDefault();
+                        var empresa = db.Table<Empresa>().Where(x => x.Id == _parametros.RegistroVisto.Value).FirstOrDefault();
                         if (empresa != null)
                         {
                             // Written into the SQL instead of bound, which is workable only
@@ -219,7 +219,7 @@ namespace TabFisc.Mobile.Core.QueryObjects
 
                 // The argument order must follow the order the placeholders appear in the SQL, and
                 // it does, because the criteria are added in slot order.
-                var cmd = ax.CreateCommand(SQL_QUERY, args.ToArray());
+                var cmd = db.CreateCommand(SQL_QUERY, args.ToArray());
                 var results = cmd.ExecuteQuery<ArtResultDTO>().ToList<IArtResult>();
                 return results;
 
