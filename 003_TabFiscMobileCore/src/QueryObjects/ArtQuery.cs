@@ -220,8 +220,7 @@ namespace TabFisc.Mobile.Core.QueryObjects
                 // The argument order must follow the order the placeholders appear in the SQL, and
                 // it does, because the criteria are added in slot order.
                 var cmd = db.CreateCommand(SQL_QUERY, args.ToArray());
-                var results = cmd.ExecuteQuery<ArtResultDTO>().ToList<IArtResult>();
-                return results;
+                return cmd.ExecuteQuery<ArtResultDTO>().ToList<IArtResult>();
 
             }
         }
