@@ -86,15 +86,13 @@ namespace TabFisc.Mobile.Core.Domain
         /// </summary>
         public static string SQLQtdeArtPorCidade(string cidade, DateTime dataInicio, DateTime dataFim)
         {
-            string sql = string.Format(
-            @" SELECT 
+            return @" SELECT 
                 COUNT(DISTINCT NUMERO_ART) 
             FROM 
                 Art
             WHERE
                 OBRA_CIDADE = ? AND
-                DATA_PAGTO BETWEEN ? AND ?");
-            return sql;
+                DATA_PAGTO BETWEEN ? AND ?";
         }
     }
 
