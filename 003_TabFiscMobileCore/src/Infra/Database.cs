@@ -304,7 +304,7 @@ namespace TabFisc.Mobile.Core.Infra
                     // DISTINCT collapses the many postal codes of one city into a single row; the
                     // column order must match the CidadesPR table layout because the INSERT names
                     // no columns.
-                    db.Execute("INSERT INTO CidadesPR SELECT DISTINCT IdCidade, Cidade, Uf, IdInsp FROM CEP WHERE IdCidade IS NOT NULL ORDER BY Cidade");
+                    db.Execute(Cep.INSERT_SQL_CIDADES_PR);
                 }
 
                 if (db.ExecuteScalar<int>("SELECT count(*) FROM sqlite_master WHERE type='table' AND name='Art';") == 0)
