@@ -31,8 +31,8 @@ namespace TabFisc.Mobile.Core.Domain
         public enum enNivel
         {
             Superior = 1,
-            Tecn髄ogo = 2,
-            T閏nico = 3,
+            Tecnólogo = 2,
+            Técnico = 3,
             [EnumDescription("Extensão Universitária")]
             ExtensãoUniversitária = 4,
             [EnumDescription("Extensão Nível Médio")]
@@ -56,20 +56,20 @@ namespace TabFisc.Mobile.Core.Domain
         {
             switch (Modalidade)
             {
-                case Domain.Titulo.enModalidade.Civil:
-                case Domain.Titulo.enModalidade.Agrimensura:
-                    return 2010;
-                case Domain.Titulo.enModalidade.Quimica:
-                case Domain.Titulo.enModalidade.GeologiaMinas:
-                    return 2100;
-                case Domain.Titulo.enModalidade.Eletrica:
-                    return 2020;
-                case Domain.Titulo.enModalidade.Mecanica:
-                    return 2060;
-                case Domain.Titulo.enModalidade.Agronomia:
-                    return 2040;
-                case Domain.Titulo.enModalidade.SegurancaTrabalho:
-                    return 2080;
+                case enModalidade.Civil:
+                case enModalidade.Agrimensura:
+                    return Organograma.IdOrganoCamaraCivilAgrimensura;
+                case enModalidade.Quimica:
+                case enModalidade.GeologiaMinas:
+                    return Organograma.IdOrganoCamaraQuimicaGeologiaMinas;
+                case enModalidade.Eletrica:
+                    return Organograma.IdOrganoCamaraEletrica;
+                case enModalidade.Mecanica:
+                    return Organograma.IdOrganoCamaraMecanica;
+                case enModalidade.Agronomia:
+                    return Organograma.IdOrganoCamaraAgronomia;
+                case enModalidade.SegurancaTrabalho:
+                    return Organograma.IdOrganoCamaraSegurancaTrabalho;
                 default:
                     return null;
             }
