@@ -169,9 +169,8 @@ namespace TabFisc.Mobile.Activities
                         String[] theNamesOfFiles = new String[fotos.Length];
                         for (int i = 0; i < theNamesOfFiles.Length; i++)
                         {
-                            var RF = Convert.ToInt32(row.Id);
                             string sql0 = "SELECT id FROM AnexoTablet WHERE IdRF=? AND NomeDoArquivo=?";
-                            if (dbTable.ExecuteScalar<int>(sql0, RF, fotos[i].Name) < 1)
+                            if (dbTable.ExecuteScalar<int>(sql0, row.Id, fotos[i].Name) < 1)
                             {
                                 Java.IO.File file = new Java.IO.File(_diretorioFotosLimpar + "/" + fotos[i].Name);
                                 file.Delete();
@@ -865,7 +864,7 @@ namespace TabFisc.Mobile.Activities
 
                                 Sdt_Atv = infracaoAtividade.Select(irr => new Sdt_Relatorio_Ent_AtvSdt_Relatorio_Ent_AtvItem
                                 {
-                                    CodAtividade = Convert.ToInt32(irr.IdAtv)
+                                    CodAtividade = irr.IdAtv
                                 }).ToArray(),
 
                                 Documentos = documentosIrregularidade.Select(irr => new Sdt_Relatorio_Entrada_RivDocumentosItem
@@ -880,7 +879,7 @@ namespace TabFisc.Mobile.Activities
                                     Art_Nro = Convert.ToString(irr.Sequencia)
                                 }).ToArray(),
 
-                                datatransmicao = Convert.ToDateTime(a18),
+                                datatransmicao = a18,
                                 fisc = Convert.ToInt16(fiscalRepositorio.Id_fiscal),
                                 Pwd = "SENHA_DO_SERVICO",
                                 Versao = info.VersionName,
@@ -890,7 +889,7 @@ namespace TabFisc.Mobile.Activities
                                 deptoDestino = 1,
                                 documentosfisicos = "1",
 
-                                datadoalvara = Convert.ToDateTime(a16),
+                                datadoalvara = a16,
                                 diariodeObraPresente = 1
                             };
 
@@ -1055,7 +1054,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (prgDlg != null)
                         prgDlg.Dismiss();
-                    UtilActivity.PopUp(this, erro.Message.ToString(), true);
+                    UtilActivity.PopUp(this, erro.Message, true);
                 }
             }
 
