@@ -543,31 +543,31 @@ namespace TabFisc.Mobile.Activities
                                 IdRel= Convert.ToInt32(item.NumeroProcesso);
                             } else { IdRel = 0; }
                             
-                            DateTime a14;
-                            DateTime a16;
+                            DateTime dataFiscalizacao;
+                            DateTime dataAlvara;
 
                             if (item.DataFiscalizacao == null)
                             {
-                                a14 = Convert.ToDateTime("1753-01-01");
+                                dataFiscalizacao = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a14 = Convert.ToDateTime(item.DataFiscalizacao); }
+                            else { dataFiscalizacao = Convert.ToDateTime(item.DataFiscalizacao); }
 
                             if (item.DataDoAlvara == null)
                             {
-                                a16 = Convert.ToDateTime("1753-01-01");
+                                dataAlvara = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a16 = Convert.ToDateTime(item.DataDoAlvara); }
+                            else { dataAlvara = Convert.ToDateTime(item.DataDoAlvara); }
 
 
-                            DateTime a18;
+                            DateTime dataDigitacao;
                             if (item.DataDigitacao == null)
                             {
-                                a18 = Convert.ToDateTime("1753-01-01");
+                                dataDigitacao = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a18 = Convert.ToDateTime(item.DataDigitacao); }
+                            else { dataDigitacao = Convert.ToDateTime(item.DataDigitacao); }
 
 
-                            var a20 = converteResultado(Convert.ToInt16(item.IndicacaoFiscal));
+                            var resultadoRF = converteResultado(Convert.ToInt16(item.IndicacaoFiscal));
 
                             int numLogProprietario;
                             if (item.NumeroLogradouroProprietario != "")
@@ -576,26 +576,26 @@ namespace TabFisc.Mobile.Activities
                             }
                             else { numLogProprietario = 0; }
 
-                            int a25;
+                            int numLogObra;
                             if (item.NumeroLogradouroObra != "")
                             {
-                                a25 = Convert.ToInt32(item.NumeroLogradouroObra);
+                                numLogObra = Convert.ToInt32(item.NumeroLogradouroObra);
                             }
-                            else { a25 = 0; }
+                            else { numLogObra = 0; }
 
-                            int a10;
+                            int cepProp;
                             if (item.CepProprietario != null)
                             {
-                                a10 = Convert.ToInt32(item.CepProprietario);
+                                cepProp = Convert.ToInt32(item.CepProprietario);
                             }
-                            else { a10 = 0; }
+                            else { cepProp = 0; }
 
-                            int a27;
+                            int cepObra;
                             if (item.CepDaObra != null)
                             {
-                                a27 = Convert.ToInt32(item.CepDaObra);
+                                cepObra = Convert.ToInt32(item.CepDaObra);
                             }
-                            else { a27 = 0; }
+                            else { cepObra = 0; }
 
                             var aqui = item.TipoProprietario.Value.ToString();
                             var aca = item.TipoObra.Value.ToString();
@@ -682,23 +682,23 @@ namespace TabFisc.Mobile.Activities
                             if (!string.IsNullOrEmpty(item.AreaTotal)) { areaTotal = item.AreaTotal.Replace(",", ".").ToDouble(); }
                             if (!string.IsNullOrEmpty(item.Incra)) { areaIncra = item.Incra.Replace(",", ".").ToDouble(); }
 
-                            short a52;
+                            short camara;
                             if (item.Camara != null)
                             {
-                                a52 = Convert.ToInt16(item.Camara);
+                                camara = Convert.ToInt16(item.Camara);
                             }
-                            else { a52 = 0; }
+                            else { camara = 0; }
 
-                            string a58;
+                            string observacoes;
                             if (item.Observacoes != null)
                             {
-                                a58 = item.Observacoes;
+                                observacoes = item.Observacoes;
                             }
                             else
                             {
-                                a58 = "";
+                                observacoes = "";
                             }
-                            a58 = a58.Replace('\n', ' ');
+                            observacoes = observacoes.Replace('\n', ' ');
 
                             string aticultarecebimento = "N";
                             if (item.GraostemSecagem == true)
@@ -728,9 +728,9 @@ namespace TabFisc.Mobile.Activities
                             var SDT_Relatorio_Entrada_Riv = new Sdt_Relatorio_Entrada_Riv
                             {
                                 idrf = IdRel,
-                                datarf = a14,
+                                datarf = dataFiscalizacao,
                                 TpoAcaoEsp = regular,
-                                statusrf = a20,
+                                statusrf = resultadoRF,
                                 NumeroProcesso = IdRel,
                                 numeroart = "0",
 
@@ -749,7 +749,7 @@ namespace TabFisc.Mobile.Activities
                                 complementoprop = item.ComplementoProprietario,
                                 bairroprop = item.BairroProprietario,
                                 cidadeprop = ciprop,
-                                cepprop = a10,
+                                cepprop = cepProp,
                                 telefone = item.Telefone,
 
                                 executanteobra = item.Executante,
@@ -782,9 +782,9 @@ namespace TabFisc.Mobile.Activities
                                 CrtReg_5 = item.Rel_CtrReg_5,
 
                                 ruaobra = item.LogradouroObra,
-                                numeroobra = a25,
+                                numeroobra = numLogObra,
                                 complementoobra = item.ComplementoObra,
-                                cepobra = a27,
+                                cepobra = cepObra,
                                 bairroobra = item.BairroObra,
                                 cidadeobra = ciobra,
 
@@ -808,9 +808,9 @@ namespace TabFisc.Mobile.Activities
 
                                 aprovacaomun = p_aprovacaomuni,
                                 numerodocSV = numAlvara,
-                                aprovacaodata = a16,
+                                aprovacaodata = dataAlvara,
                                 placanaObra = p_placa,
-                                tipoempreendimento = a52,
+                                tipoempreendimento = camara,
 
                                 atuacaocivil = simcivil,
                                 atuacaoagronomia = simagronomia,
@@ -820,8 +820,8 @@ namespace TabFisc.Mobile.Activities
                                 atuacaoindustrial = simindustrial,
                                 atuacaoquimica = simquimica,
                                 atuacaoflorestal = simflorestal,
-                                resultadorelatorio = a20,
-                                obsrF = a58,
+                                resultadorelatorio = resultadoRF,
+                                obsrF = observacoes,
 
                                 RelAtv_Nro = IdRel,
                                 RelAtv_Nta = item.GraosProdutosArmazenados,
@@ -879,7 +879,7 @@ namespace TabFisc.Mobile.Activities
                                     Art_Nro = Convert.ToString(irr.Sequencia)
                                 }).ToArray(),
 
-                                datatransmicao = a18,
+                                datatransmicao = dataDigitacao,
                                 fisc = Convert.ToInt16(fiscalRepositorio.Id_fiscal),
                                 Pwd = "SENHA_DO_SERVICO",
                                 Versao = info.VersionName,
@@ -889,7 +889,7 @@ namespace TabFisc.Mobile.Activities
                                 deptoDestino = 1,
                                 documentosfisicos = "1",
 
-                                datadoalvara = a16,
+                                datadoalvara = dataAlvara,
                                 diariodeObraPresente = 1
                             };
 
