@@ -315,7 +315,7 @@ namespace TabFisc.Mobile.Activities
                     var IrregularidadeRepositorio = new Repositorio<IrregularidadeTablet>(db);
                     var IrregularidadeRepositorio2 = new Repositorio<IrregularidadeTablet>(db);
                     var infracaoAtividadeRepositorio = new Repositorio<RfInfracaoAtividade>(db);
-                    var fiscalRepositorio = db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).First();
+                    var fiscal = db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).First();
 
                     foreach (var item in listaDeRFsParaEnvioAdapter.ItensMarcados())
                     {
@@ -880,7 +880,7 @@ namespace TabFisc.Mobile.Activities
                                 }).ToArray(),
 
                                 datatransmicao = dataDigitacao,
-                                fisc = Convert.ToInt16(fiscalRepositorio.Id_fiscal),
+                                fisc = Convert.ToInt16(fiscal.Id_fiscal),
                                 Pwd = "SENHA_DO_SERVICO",
                                 Versao = info.VersionName,
 
