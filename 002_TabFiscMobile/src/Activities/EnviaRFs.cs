@@ -366,7 +366,7 @@ namespace TabFisc.Mobile.Activities
 
                             int Accuracy = 0;
                             double Longitude = 0;
-                            double Latitute = 0;
+                            double Latitude = 0;
                             if ((item.Longitude == null) || (item.Latitute == null)) {
                                 Accuracy = 0;
                             } else {
@@ -383,7 +383,7 @@ namespace TabFisc.Mobile.Activities
 
                                 if (item.Latitute != "")
                                 {
-                                    Latitute = item.Latitute.Replace(".", ",").ToDouble();
+                                    Latitude = item.Latitute.Replace(".", ",").ToDouble();
                                 }
                             }
 
@@ -734,7 +734,7 @@ namespace TabFisc.Mobile.Activities
                                 NumeroProcesso = IdRel,
                                 numeroart = "0",
 
-                                latitude = Latitute,
+                                latitude = Latitude,
                                 longitude = Longitude,
                                 precisao = Accuracy,
 
