@@ -597,15 +597,15 @@ namespace TabFisc.Mobile.Activities
                             }
                             else { cepObra = 0; }
 
-                            var aqui = item.TipoProprietario.Value.ToString();
-                            var aca = item.TipoObra.Value.ToString();
+                            var strTipoProp = item.TipoProprietario.Value.ToString();
+                            var strTipoObra = item.TipoObra.Value.ToString();
                         
-                            var ssss = aqui.Replace("F", "F,").Replace("J", "J,");
-                            aca = aca.Replace("F", "F,");
-                            aca = aca.Replace("J", "J,");
+                            var strTipoPropSeparado = strTipoProp.Replace("F", "F,").Replace("J", "J,");
+                            strTipoObra = strTipoObra.Replace("F", "F,");
+                            strTipoObra = strTipoObra.Replace("J", "J,");
 
-                            var separarProp = ssss.Split(',');
-                            var separarObra = aca.Split(',');
+                            var separarProp = strTipoPropSeparado.Split(',');
+                            var separarObra = strTipoObra.Split(',');
 
                             var tipoProp = separarProp[0];
                             var tipoObra = separarObra[0];
