@@ -700,28 +700,28 @@ namespace TabFisc.Mobile.Activities
                             }
                             observacoes = observacoes.Replace('\n', ' ');
 
-                            string aticultarecebimento = "N";
+                            string graosSecagem = "N";
                             if (item.GraostemSecagem == true)
                             {
-                                aticultarecebimento = "S";
+                                graosSecagem = "S";
                             }
 
-                            string aticultaesecagem = "N";
+                            string graosBeneficiamento = "N";
                             if (item.GraostemBeneficiamento == true)
                             {
-                                aticultaesecagem = "S";
+                                graosBeneficiamento = "S";
                             }
 
-                            string aticulturaclassificacao = "N";
+                            string graosClassificacao = "N";
                             if (item.GraostemClassificacao == true)
                             {
-                                aticulturaclassificacao = "S";
+                                graosClassificacao = "S";
                             }
 
-                            string aticulturaorganico = "N";
+                            string graosOrganico = "N";
                             if (item.GraostemOrganico == true)
                             {
-                                aticulturaorganico = "S";
+                                graosOrganico = "S";
                             }
 
                             // conexão com o WS
@@ -831,12 +831,12 @@ namespace TabFisc.Mobile.Activities
                                 RelAtv_Balanca = item.GraosBalanca,
                                 RelAtv_Ben_Art = item.GraosARTBeneficiamento,
                                 RelAtv_Sec_Art = item.GraosARTSecagem,
-                                RelAtv_Secagem = aticultarecebimento,
+                                RelAtv_Secagem = graosSecagem,
                                 RelAtv_CpcSilo = item.GraosCapacidadeSilo,
                                 RelAtv_Spda_Art = item.GraosARTSPDA,
                                 RelAtv_Produtos = item.GraosProdutosArmazenados,
                                 RelAtv_Ppra_Art = item.GraosARTPPRA,
-                                RelAtv_Organico = aticulturaorganico,
+                                RelAtv_Organico = graosOrganico,
                                 RelAtv_Ppci_Art = item.GraosARTPPCI,
                                 RelAtv_Caldeira = item.GraosCaldeira,
                                 RelAtv_Transform = item.GraosTransformador,
@@ -858,8 +858,8 @@ namespace TabFisc.Mobile.Activities
                                 RelAtv_Spda_CodCrt = item.GraosResponsavelSPDA,
                                 RelAtv_Spda_NmePrf = item.GraosResponsavelSPDA,
                                 RelAtv_Desratizacao = item.GraosDesratizacao,
-                                RelAtv_Classificacao = aticulturaclassificacao,
-                                RelAtv_Beneficiamento = aticultaesecagem,
+                                RelAtv_Classificacao = graosClassificacao,
+                                RelAtv_Beneficiamento = graosBeneficiamento,
 
 
                                 Sdt_Atv = infracaoAtividade.Select(irr => new Sdt_Relatorio_Ent_AtvSdt_Relatorio_Ent_AtvItem
