@@ -217,10 +217,9 @@ namespace TabFisc.Mobile.Activities
                         return;
                     }
 
-                    var tmpNroRF = numeracoes[0] as string;
                     // A valid number begins with four digits. Anything else is taken as a message from the
                     // service and shown as the reason.
-                    if (!ConfiguracaoService.NumeracaoValida(tmpNroRF))
+                    if (!ConfiguracaoService.NumeracaoValida(numeracoes[0]))
                     {
                         RunOnUiThread(() =>
                         {
