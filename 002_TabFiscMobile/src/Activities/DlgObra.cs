@@ -658,7 +658,7 @@ namespace TabFisc.Mobile.Activities
                         // prgDlg is assigned on the UI thread. By the time this runs, it has been
                         // set, as long as that earlier post has executed.
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
+                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, exibeAteClique: true);
                     });
                 }
                 catch (System.Exception erro)
@@ -666,7 +666,7 @@ namespace TabFisc.Mobile.Activities
                     Activity.RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
+                        UtilActivity.PopUp(Activity, erro.Message, exibeAteClique: true);
                     });
 
                 }
@@ -1006,14 +1006,14 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (prgDlg != null)
                         prgDlg.Dismiss();
-                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
+                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, exibeAteClique: true);
                 });
             }
             catch (System.Exception erro)
             {
                 if (prgDlg != null)
                     prgDlg.Dismiss();
-                UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
+                UtilActivity.PopUp(Activity, erro.Message, exibeAteClique: true);
             }
 
         }
