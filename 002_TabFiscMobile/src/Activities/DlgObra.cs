@@ -728,7 +728,7 @@ namespace TabFisc.Mobile.Activities
 
                     foreach (var item in listamov)
                     {
-                        var id_movimento = Convert.ToInt32(item.DlgMovId);
+                        var id_movimento = item.DlgMovId;
 
                         decimal longitude = 0;
                         decimal latitude = 0;
@@ -765,9 +765,9 @@ namespace TabFisc.Mobile.Activities
                         var DataPrazo = DateTime.Today;
                         var DataAtv = DateTime.Today;
                         var DataMov = item.DataMovimento;
-                        var DataMovString = Convert.ToDateTime(item.DataMovimento);
+                        var DataMovString = item.DataMovimento;
                         var DataPrazoString = item.DatadoPrazo;
-                        var DataPrazoDate = Convert.ToDateTime(item.DatadoPrazo);
+                        var DataPrazoDate = item.DatadoPrazo;
                         var DataTransmicao = DateTime.Today;
                         if (item.DataTransmicao != null)
                         {
