@@ -774,30 +774,30 @@ namespace TabFisc.Mobile.Activities
                             DataTransmicao = Convert.ToDateTime(item.DataTransmicao);
                         }
 
-                        string strtexto11;
+                        string obsMovimento;
                         if (item.ObsMovimento != null)
                         {
-                            strtexto11 = item.ObsMovimento;
+                            obsMovimento = item.ObsMovimento;
                         }
                         else
                         {
-                            strtexto11 = " ";
+                            obsMovimento = " ";
                         }
 
-                        string strtexto12 = strtexto11.Replace('\n', ' ');
+                        string obsMovimentoSemQuebra = obsMovimento.Replace('\n', ' ');
 
 
 
-                        string strtexto2;
+                        string marcaModelo;
                         if (item.MarcaModelo != null)
                         {
-                            strtexto2 = item.MarcaModelo;
+                            marcaModelo = item.MarcaModelo;
                         }
                         else
                         {
-                            strtexto2 = " ";
+                            marcaModelo = " ";
                         }
-                        string strtexto3 = strtexto2.Replace('\n', ' ');
+                        string marcaModeloSemQuebra = marcaModelo.Replace('\n', ' ');
 
                         // NroMov is always sent as 1, and the prazo and transmission dates are
                         // always today's date.
@@ -816,12 +816,12 @@ namespace TabFisc.Mobile.Activities
                             Versao = packageInfo.VersionName,
                             dataMovimento = DataMovString,
                             dataPrazo = DateTime.Today,
-                            MarcaModelo = strtexto2,
+                            MarcaModelo = marcaModelo,
                             latitude = latitude,
                             longitude = longitude,
                             AccuracyGPS = accuracy,
                             datatransmicao = DateTime.Today,
-                            ObsMovimento = strtexto11
+                            ObsMovimento = obsMovimento
                         };
 
                         string ID = "";
