@@ -363,11 +363,11 @@ namespace TabFisc.Mobile.Activities
                 lblNumDlg.SetText(Html.FromHtml(string.Format("Dados da Diligência: <font color=\"white\">{0}</font>", dlgRF.Diligencia)), TextView.BufferType.Spannable);
 
                 // A CEP of "0" or empty is treated as not set and leaves the field as it is.
-                var intCepOrigem = System.Convert.ToString(dlgRF.CepOrigem);
+                var cepOrigem = System.Convert.ToString(dlgRF.CepOrigem);
                 
-                if (intCepOrigem != "0" && intCepOrigem != "")
+                if (cepOrigem != "0" && cepOrigem != "")
                 {
-                    txtCep.Text = intCepOrigem;
+                    txtCep.Text = cepOrigem;
                 }
 
                 txtDiligencia.Enabled = false;
