@@ -223,23 +223,23 @@ namespace TabFisc.Mobile.Activities
             {
                 try
                 {
-                    using (WebClient clientBuilder = new WebClient())
+                    using (WebClient clientMaps = new WebClient())
                     {
-                        clientBuilder.Headers.Add("Content-Type", @"binary/octet-stream");
-                        var s = clientBuilder.UploadString("http://maps.googleapis.com/maps/api/geocode/json?latlng=" + lat + "," + lon, " ");
+                        clientMaps.Headers.Add("Content-Type", @"binary/octet-stream");
+                        var resultMaps = clientMaps.UploadString("http://maps.googleapis.com/maps/api/geocode/json?latlng=" + lat + "," + lon, " ");
 
                         // The geocoder response is cut up as plain text on "]," and on key names
                         // rather than parsed as JSON. Only the first piece, up to the first
                         // closing array, is searched.
-                        var xml = s.Split(new string[] { "]," }, StringSplitOptions.None);
+                        var enderecoClip = resultMaps.Split(new string[] { "]," }, StringSplitOptions.None);
 
-                        if (xml[0] != "")
+                        if (enderecoClip[0] != "")
                         {
-                            var resCep = new string[xml.Count()];
+                            var resCep = new string[enderecoClip.Count()];
 
                             #region CEP
 
-                            var ctyClip = xml[0].Split(new string[] { "country" }, StringSplitOptions.None);
+                            var ctyClip = enderecoClip[0].Split(new string[] { "country" }, StringSplitOptions.None);
                             // Each key name is split on, and the text after it is searched for the
                             // next "long_name". The value is taken up to the following comma, with
                             // quotes, hyphens and " : " stripped out. A key missing from the reply
@@ -265,10 +265,10 @@ namespace TabFisc.Mobile.Activities
                                         // characters, both parts are cleared.
                                         if (cep.Length != 8 && cep.Length == 5)
                                         {
-                                            var ctyLongNamec = s.Split(new string[] { cep + "-" }, StringSplitOptions.None);
-                                            if (ctyLongNamec.Length > 1 && ctyLongNamec[1] != "")
+                                            var postalCodeRestClip = resultMaps.Split(new string[] { cep + "-" }, StringSplitOptions.None);
+                                            if (postalCodeRestClip.Length > 1 && postalCodeRestClip[1] != "")
                                             {
-                                                var postalCodeClip2 = ctyLongNamec[1].Split(new string[] { "," }, StringSplitOptions.None);
+                                                var postalCodeClip2 = postalCodeRestClip[1].Split(new string[] { "," }, StringSplitOptions.None);
                                                 cep2 = postalCodeClip2[0].Replace("-", "");
                                                 cep2 = cep2.Replace('"', ' ');
                                                 cep2 = cep2.Trim();
@@ -285,7 +285,7 @@ namespace TabFisc.Mobile.Activities
                                 }
                             }
 
-                            var routeClip = xml[0].Split(new string[] { "route" }, StringSplitOptions.None);
+                            var routeClip = enderecoClip[0].Split(new string[] { "route" }, StringSplitOptions.None);
                             if (routeClip.Length > 1 && routeClip[1] != "")
                             {
                                 var routeLongName = routeClip[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
@@ -302,17 +302,17 @@ namespace TabFisc.Mobile.Activities
                                 }
                             }
 
-                            var streetClip = xml[0].Split(new string[] { "street_number" }, StringSplitOptions.None);
+                            var streetClip = enderecoClip[0].Split(new string[] { "street_number" }, StringSplitOptions.None);
                             if (streetClip.Length > 1 && streetClip[1] != "")
                             {
                                 var streetLongName = streetClip[1].Split(new string[] { "long_name" }, StringSplitOptions.None);
 
                                 if (streetLongName.Length > 1 && streetLongName[1] != "")
                                 {
-                                    var streetAbbrev = streetLongName[1].Split(new string[] { "," }, StringSplitOptions.None);
-                                    if (streetAbbrev[0] != "")
+                                    var ruaClip = streetLongName[1].Split(new string[] { "," }, StringSplitOptions.None);
+                                    if (ruaClip[0] != "")
                                     {
-                                        rua = streetAbbrev[0].Replace("-", "");
+                                        rua = ruaClip[0].Replace("-", "");
                                         rua = rua.Replace(@" : ", "");
                                         rua = rua.Replace('"', ' ');
                                     }
