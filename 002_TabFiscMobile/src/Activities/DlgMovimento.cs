@@ -103,12 +103,12 @@ namespace TabFisc.Mobile.Activities
 
             using (var db = new Database())
             {
-                var repEstado = new Repositorio<eventoDiligencia>(db);
+                var repEvento = new Repositorio<eventoDiligencia>(db);
 
                 // Only these event ids are offered, and only while their validity date is after
                 // today. The checks in validar for ids 19, 30 and 36 depend on those ids being in
                 // this list.
-                var Evento = from item in repEstado.ListarPorFiltro(x => x.eventoDataValidade > DateTime.Today && (x.Id == 4 || x.Id == 5 || x.Id == 6 || x.Id == 25 || x.Id == 36 || x.Id == 19 || x.Id == 30 || x.Id == 34))
+                var Evento = from item in repEvento.ListarPorFiltro(x => x.eventoDataValidade > DateTime.Today && (x.Id == 4 || x.Id == 5 || x.Id == 6 || x.Id == 25 || x.Id == 36 || x.Id == 19 || x.Id == 30 || x.Id == 34))
                                          select new Bindable(item.Id, item.Descricao);
 
 
@@ -119,9 +119,9 @@ namespace TabFisc.Mobile.Activities
 
             using (var db = new Database())
             {
-                var repDpto = new Repositorio<Fiscal>(db);
+                var repFiscal = new Repositorio<Fiscal>(db);
                 // Only inspectors with level 3 or lower are offered as supervisor.
-                var Fiscais = from fiscal in repDpto.ListarPorFiltro(x => x.Nivel_fiscal <= 3)
+                var Fiscais = from fiscal in repFiscal.ListarPorFiltro(x => x.Nivel_fiscal <= 3)
                               select new Bindable(fiscal.Id_fiscal, fiscal.Nome_fiscal);
 
                 ddlFiscais.BindSpinnerAndInsertSelect(this, Fiscais, "Selecione um fiscal");
