@@ -115,9 +115,9 @@ namespace TabFisc.Mobile.Activities
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // 0 is Result.Canceled. Any other result for an ART request is passed back to the
-            // caller, and the screen closes.
-            if (resultCode == 0)
+            // A cancelled result is ignored. Any other result for an ART request is passed back
+            // to the caller, and the screen closes.
+            if (resultCode == Result.Canceled)
             {
                 return;
             }
