@@ -831,7 +831,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString() + "  aqui", true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message + "  aqui", true, TipoToaster.Erro);
                     });
                 }
                 catch (IOException erro)
@@ -840,7 +840,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString(), true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
                     });
                 }
                 catch (Exception erro)
@@ -849,7 +849,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString(), true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
                     });
                 }
             }
