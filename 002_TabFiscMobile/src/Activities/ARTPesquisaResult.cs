@@ -640,7 +640,7 @@ namespace TabFisc.Mobile.Activities
                                                 PROFISSIONAL = art[a].Sai_NomeProf,
                                                 EMPRESA = art[a].Sai_NomeEmp,
                                                 CONTRATANTE = art[a].Sai_NomeCtr,
-                                                DATA_PAGTO = Convert.ToDateTime(art[a].Sai_DataRegistro),
+                                                DATA_PAGTO = art[a].Sai_DataRegistro,
                                                 DATA_INICIO = art[a].Sai_DataInicio.ToString(),
                                                 DATA_FIM = art[a].Sai_DataFim.ToString(),
                                                 PROPRIETARIO = (art[a].Sai_NomeProp ?? "").RemoveAcentuação(),
