@@ -751,7 +751,7 @@ namespace TabFisc.Mobile.Activities
             {
                 artsAdapter.ChangeARTSecundaria(pos);
                 artsAdapter.NotifyDataSetChanged();
-                ToogleARTsSecundarias();
+                ToggleARTsSecundarias();
             }
 
             // In single-ART mode, a second click on a different row undoes that selection and
@@ -765,7 +765,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         artsAdapter.ChangeARTSecundaria(pos);
                         artsAdapter.NotifyDataSetChanged();
-                        ToogleARTsSecundarias();
+                        ToggleARTsSecundarias();
                         UtilActivity.Toaster(this, "Selecione apenas 1 ART", TipoToaster.Alerta);
                         return;
                     }
@@ -859,7 +859,7 @@ namespace TabFisc.Mobile.Activities
         {
         }
 
-        void ToogleARTsSecundarias()
+        void ToggleARTsSecundarias()
         {
             var artsSec = artsAdapter.ARTsSecuncadarias();
             var counter = artsSec.Count();
