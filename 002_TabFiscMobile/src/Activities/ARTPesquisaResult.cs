@@ -628,10 +628,10 @@ namespace TabFisc.Mobile.Activities
                                                 }
                                             }
 
-                                            var profCracter = "";
+                                            var profCarteira = "";
                                             if (!art[a].Sdt_CrtProf.EhNuloOuVazio())
                                             {
-                                                profCracter = art[a].Sdt_CrtProf;
+                                                profCarteira = art[a].Sdt_CrtProf;
                                             }
 
                                             var Art = new TabFisc.Mobile.Core.Domain.Art()
@@ -655,7 +655,7 @@ namespace TabFisc.Mobile.Activities
                                                 CGC_CPF = art[a].Sai_CpjCtn,
                                                 OBRA_CEP = art[a].Sai_CepObr.ToString(),
                                                 COD_INSPETORIA = nInspetoria,
-                                                PROFISSIONAL_CARTEIRA = profCracter,
+                                                PROFISSIONAL_CARTEIRA = profCarteira,
                                                 EMPRESA_REGISTRO = art[a].Sdt_NroRegEmp
                                             };
 
