@@ -531,8 +531,8 @@ namespace TabFisc.Mobile.Activities
 
             // Parsing follows the device culture, so the day/month/year text built by this screen
             // depends on that culture reading it the same way.
-            DateTime dtIni = DateTime.Parse(txtDataInicio.Text.ToString());
-            DateTime dtFim = DateTime.Parse(txtDataFim.Text.ToString());
+            DateTime dtIni = DateTime.Parse(txtDataInicio.Text);
+            DateTime dtFim = DateTime.Parse(txtDataFim.Text);
             if (dtIni > dtFim)
             {
                 this.Toaster("Data de Início maior que data fim", TipoToaster.Informacao);
