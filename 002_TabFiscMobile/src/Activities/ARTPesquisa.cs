@@ -453,12 +453,12 @@ namespace TabFisc.Mobile.Activities
         {
             // The option positions must match the order of the "datas" array resource: 0 is the
             // current month, 7 is twelve months, and the others count months back.
-            string[] simNao = Resources.GetStringArray(Resource.Array.datas);
+            string[] opcoes = Resources.GetStringArray(Resource.Array.datas);
 
             var selecionaData = new AlertDialog.Builder(this)
                 .SetIcon(Resource.Drawable.ic_action_information)
                 .SetTitle("Selecione a opção desejada")
-                .SetSingleChoiceItems(simNao, 0, (s, a) =>
+                .SetSingleChoiceItems(opcoes, 0, (s, a) =>
                 {
                     ((AlertDialog) s).Dismiss();
 
