@@ -248,7 +248,7 @@ namespace TabFisc.Mobile.Activities
             {
                 // Records which section the ART search is for, so the chosen ART can be routed
                 // back to the matching field.
-                alteraPequisaART("Secagem");
+                alteraPesquisaART("Secagem");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 // The search screen receives the process number, not RfID.
@@ -262,7 +262,7 @@ namespace TabFisc.Mobile.Activities
             };
             txtARTBeneficiamento.LongClick += delegate
             {
-                alteraPequisaART("Beneficiamento");
+                alteraPesquisaART("Beneficiamento");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -276,7 +276,7 @@ namespace TabFisc.Mobile.Activities
             
             txtARTClassificacao.LongClick += delegate
             {
-                alteraPequisaART("Classificacao");
+                alteraPesquisaART("Classificacao");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -290,7 +290,7 @@ namespace TabFisc.Mobile.Activities
             
             txtARTOrganico.LongClick += delegate
             {
-                alteraPequisaART("Organico");
+                alteraPesquisaART("Organico");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -304,7 +304,7 @@ namespace TabFisc.Mobile.Activities
             
             txtARTPPCI.LongClick += delegate
             {
-                alteraPequisaART("PPCI");
+                alteraPesquisaART("PPCI");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -317,7 +317,7 @@ namespace TabFisc.Mobile.Activities
             };
             txtARTPPRA.LongClick += delegate
             {
-                alteraPequisaART("PPRA");
+                alteraPesquisaART("PPRA");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -330,7 +330,7 @@ namespace TabFisc.Mobile.Activities
             };
             txtARTSPDA.LongClick += delegate
             {
-                alteraPequisaART("SPDA");
+                alteraPesquisaART("SPDA");
                 Intent intent = new Intent(this, typeof(ARTPesquisa));
 
                 intent.PutExtra("rf_id", idRFManda);
@@ -497,7 +497,7 @@ namespace TabFisc.Mobile.Activities
         /// Calls valida before writing, because valida resets retornaTipoART to "". Reversing the
         /// order would erase the section name that was just stored.
         /// </summary>
-        private void alteraPequisaART(String retornaTipoART)
+        private void alteraPesquisaART(String retornaTipoART)
         {
             valida(null);
             using (var db = new Database())
@@ -769,7 +769,7 @@ namespace TabFisc.Mobile.Activities
                 rf.GraosResponsavelSPDA = txtResponsavelSPDA.Text;
                 rf.GraosResponsavelNomeSPDA = txtResponsavelNomeSPDA.Text;
 
-                // Clears the pending ART section on every save; alteraPequisaART sets it again
+                // Clears the pending ART section on every save; alteraPesquisaART sets it again
                 // after calling valida.
                 rf.retornaTipoART = "";
                                                                
