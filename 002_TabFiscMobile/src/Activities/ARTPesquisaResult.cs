@@ -115,9 +115,9 @@ namespace TabFisc.Mobile.Activities
         {
             base.OnActivityResult(requestCode, resultCode, data);
 
-            // 0 is Result.Canceled. Any other result for an ART request is passed back to the
-            // caller, and the screen closes.
-            if (resultCode == 0)
+            // A cancelled result is ignored. Any other result for an ART request is passed back
+            // to the caller, and the screen closes.
+            if (resultCode == Result.Canceled)
             {
                 return;
             }
@@ -628,10 +628,10 @@ namespace TabFisc.Mobile.Activities
                                                 }
                                             }
 
-                                            var profCracter = "";
+                                            var profCarteira = "";
                                             if (!art[a].Sdt_CrtProf.EhNuloOuVazio())
                                             {
-                                                profCracter = art[a].Sdt_CrtProf;
+                                                profCarteira = art[a].Sdt_CrtProf;
                                             }
 
                                             var Art = new TabFisc.Mobile.Core.Domain.Art()
@@ -640,7 +640,7 @@ namespace TabFisc.Mobile.Activities
                                                 PROFISSIONAL = art[a].Sai_NomeProf,
                                                 EMPRESA = art[a].Sai_NomeEmp,
                                                 CONTRATANTE = art[a].Sai_NomeCtr,
-                                                DATA_PAGTO = Convert.ToDateTime(art[a].Sai_DataRegistro),
+                                                DATA_PAGTO = art[a].Sai_DataRegistro,
                                                 DATA_INICIO = art[a].Sai_DataInicio.ToString(),
                                                 DATA_FIM = art[a].Sai_DataFim.ToString(),
                                                 PROPRIETARIO = (art[a].Sai_NomeProp ?? "").RemoveAcentuação(),
@@ -655,7 +655,7 @@ namespace TabFisc.Mobile.Activities
                                                 CGC_CPF = art[a].Sai_CpjCtn,
                                                 OBRA_CEP = art[a].Sai_CepObr.ToString(),
                                                 COD_INSPETORIA = nInspetoria,
-                                                PROFISSIONAL_CARTEIRA = profCracter,
+                                                PROFISSIONAL_CARTEIRA = profCarteira,
                                                 EMPRESA_REGISTRO = art[a].Sdt_NroRegEmp
                                             };
 
@@ -751,7 +751,7 @@ namespace TabFisc.Mobile.Activities
             {
                 artsAdapter.ChangeARTSecundaria(pos);
                 artsAdapter.NotifyDataSetChanged();
-                ToogleARTsSecundarias();
+                ToggleARTsSecundarias();
             }
 
             // In single-ART mode, a second click on a different row undoes that selection and
@@ -765,7 +765,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         artsAdapter.ChangeARTSecundaria(pos);
                         artsAdapter.NotifyDataSetChanged();
-                        ToogleARTsSecundarias();
+                        ToggleARTsSecundarias();
                         UtilActivity.Toaster(this, "Selecione apenas 1 ART", TipoToaster.Alerta);
                         return;
                     }
@@ -831,7 +831,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString() + "  aqui", true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message + "  aqui", true, TipoToaster.Erro);
                     });
                 }
                 catch (IOException erro)
@@ -840,7 +840,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString(), true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
                     });
                 }
                 catch (Exception erro)
@@ -849,7 +849,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message.ToString(), true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
                     });
                 }
             }
@@ -859,7 +859,7 @@ namespace TabFisc.Mobile.Activities
         {
         }
 
-        void ToogleARTsSecundarias()
+        void ToggleARTsSecundarias()
         {
             var artsSec = artsAdapter.ARTsSecuncadarias();
             var counter = artsSec.Count();

@@ -363,11 +363,11 @@ namespace TabFisc.Mobile.Activities
                 lblNumDlg.SetText(Html.FromHtml(string.Format("Dados da Diligência: <font color=\"white\">{0}</font>", dlgRF.Diligencia)), TextView.BufferType.Spannable);
 
                 // A CEP of "0" or empty is treated as not set and leaves the field as it is.
-                var intCepOrigem = System.Convert.ToString(dlgRF.CepOrigem);
+                var cepOrigem = System.Convert.ToString(dlgRF.CepOrigem);
                 
-                if (intCepOrigem != "0" && intCepOrigem != "")
+                if (cepOrigem != "0" && cepOrigem != "")
                 {
-                    txtCep.Text = intCepOrigem;
+                    txtCep.Text = cepOrigem;
                 }
 
                 txtDiligencia.Enabled = false;
@@ -658,7 +658,7 @@ namespace TabFisc.Mobile.Activities
                         // prgDlg is assigned on the UI thread. By the time this runs, it has been
                         // set, as long as that earlier post has executed.
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
+                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, exibeAteClique: true);
                     });
                 }
                 catch (System.Exception erro)
@@ -666,7 +666,7 @@ namespace TabFisc.Mobile.Activities
                     Activity.RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
+                        UtilActivity.PopUp(Activity, erro.Message, exibeAteClique: true);
                     });
 
                 }
@@ -728,7 +728,7 @@ namespace TabFisc.Mobile.Activities
 
                     foreach (var item in listamov)
                     {
-                        var id_movimento = Convert.ToInt32(item.DlgMovId);
+                        var id_movimento = item.DlgMovId;
 
                         decimal longitude = 0;
                         decimal latitude = 0;
@@ -765,39 +765,39 @@ namespace TabFisc.Mobile.Activities
                         var DataPrazo = DateTime.Today;
                         var DataAtv = DateTime.Today;
                         var DataMov = item.DataMovimento;
-                        var DataMovString = Convert.ToDateTime(item.DataMovimento);
+                        var DataMovString = item.DataMovimento;
                         var DataPrazoString = item.DatadoPrazo;
-                        var DataPrazoDate = Convert.ToDateTime(item.DatadoPrazo);
+                        var DataPrazoDate = item.DatadoPrazo;
                         var DataTransmicao = DateTime.Today;
                         if (item.DataTransmicao != null)
                         {
                             DataTransmicao = Convert.ToDateTime(item.DataTransmicao);
                         }
 
-                        string strtexto11;
+                        string obsMovimento;
                         if (item.ObsMovimento != null)
                         {
-                            strtexto11 = item.ObsMovimento;
+                            obsMovimento = item.ObsMovimento;
                         }
                         else
                         {
-                            strtexto11 = " ";
+                            obsMovimento = " ";
                         }
 
-                        string strtexto12 = strtexto11.Replace('\n', ' ');
+                        string obsMovimentoSemQuebra = obsMovimento.Replace('\n', ' ');
 
 
 
-                        string strtexto2;
+                        string marcaModelo;
                         if (item.MarcaModelo != null)
                         {
-                            strtexto2 = item.MarcaModelo;
+                            marcaModelo = item.MarcaModelo;
                         }
                         else
                         {
-                            strtexto2 = " ";
+                            marcaModelo = " ";
                         }
-                        string strtexto3 = strtexto2.Replace('\n', ' ');
+                        string marcaModeloSemQuebra = marcaModelo.Replace('\n', ' ');
 
                         // NroMov is always sent as 1, and the prazo and transmission dates are
                         // always today's date.
@@ -816,12 +816,12 @@ namespace TabFisc.Mobile.Activities
                             Versao = packageInfo.VersionName,
                             dataMovimento = DataMovString,
                             dataPrazo = DateTime.Today,
-                            MarcaModelo = strtexto2,
+                            MarcaModelo = marcaModelo,
                             latitude = latitude,
                             longitude = longitude,
                             AccuracyGPS = accuracy,
                             datatransmicao = DateTime.Today,
-                            ObsMovimento = strtexto11
+                            ObsMovimento = obsMovimento
                         };
 
                         string ID = "";
@@ -1006,14 +1006,14 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (prgDlg != null)
                         prgDlg.Dismiss();
-                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message.ToString(), exibeAteClique: true);
+                    UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, exibeAteClique: true);
                 });
             }
             catch (System.Exception erro)
             {
                 if (prgDlg != null)
                     prgDlg.Dismiss();
-                UtilActivity.PopUp(Activity, erro.Message.ToString(), exibeAteClique: true);
+                UtilActivity.PopUp(Activity, erro.Message, exibeAteClique: true);
             }
 
         }

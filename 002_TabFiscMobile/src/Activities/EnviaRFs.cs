@@ -169,9 +169,8 @@ namespace TabFisc.Mobile.Activities
                         String[] theNamesOfFiles = new String[fotos.Length];
                         for (int i = 0; i < theNamesOfFiles.Length; i++)
                         {
-                            var RF = Convert.ToInt32(row.Id);
                             string sql0 = "SELECT id FROM AnexoTablet WHERE IdRF=? AND NomeDoArquivo=?";
-                            if (dbTable.ExecuteScalar<int>(sql0, RF, fotos[i].Name) < 1)
+                            if (dbTable.ExecuteScalar<int>(sql0, row.Id, fotos[i].Name) < 1)
                             {
                                 Java.IO.File file = new Java.IO.File(_diretorioFotosLimpar + "/" + fotos[i].Name);
                                 file.Delete();
@@ -316,7 +315,7 @@ namespace TabFisc.Mobile.Activities
                     var IrregularidadeRepositorio = new Repositorio<IrregularidadeTablet>(db);
                     var IrregularidadeRepositorio2 = new Repositorio<IrregularidadeTablet>(db);
                     var infracaoAtividadeRepositorio = new Repositorio<RfInfracaoAtividade>(db);
-                    var fiscalRepositorio = db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).First();
+                    var fiscal = db.Table<Fiscal>().Where(x => x.Id_fiscal == AppControl.Fiscal).First();
 
                     foreach (var item in listaDeRFsParaEnvioAdapter.ItensMarcados())
                     {
@@ -367,7 +366,7 @@ namespace TabFisc.Mobile.Activities
 
                             int Accuracy = 0;
                             double Longitude = 0;
-                            double Latitute = 0;
+                            double Latitude = 0;
                             if ((item.Longitude == null) || (item.Latitute == null)) {
                                 Accuracy = 0;
                             } else {
@@ -384,7 +383,7 @@ namespace TabFisc.Mobile.Activities
 
                                 if (item.Latitute != "")
                                 {
-                                    Latitute = item.Latitute.Replace(".", ",").ToDouble();
+                                    Latitude = item.Latitute.Replace(".", ",").ToDouble();
                                 }
                             }
 
@@ -544,31 +543,31 @@ namespace TabFisc.Mobile.Activities
                                 IdRel= Convert.ToInt32(item.NumeroProcesso);
                             } else { IdRel = 0; }
                             
-                            DateTime a14;
-                            DateTime a16;
+                            DateTime dataFiscalizacao;
+                            DateTime dataAlvara;
 
                             if (item.DataFiscalizacao == null)
                             {
-                                a14 = Convert.ToDateTime("1753-01-01");
+                                dataFiscalizacao = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a14 = Convert.ToDateTime(item.DataFiscalizacao); }
+                            else { dataFiscalizacao = Convert.ToDateTime(item.DataFiscalizacao); }
 
                             if (item.DataDoAlvara == null)
                             {
-                                a16 = Convert.ToDateTime("1753-01-01");
+                                dataAlvara = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a16 = Convert.ToDateTime(item.DataDoAlvara); }
+                            else { dataAlvara = Convert.ToDateTime(item.DataDoAlvara); }
 
 
-                            DateTime a18;
+                            DateTime dataDigitacao;
                             if (item.DataDigitacao == null)
                             {
-                                a18 = Convert.ToDateTime("1753-01-01");
+                                dataDigitacao = Convert.ToDateTime("1753-01-01");
                             }
-                            else { a18 = Convert.ToDateTime(item.DataDigitacao); }
+                            else { dataDigitacao = Convert.ToDateTime(item.DataDigitacao); }
 
 
-                            var a20 = converteResultado(Convert.ToInt16(item.IndicacaoFiscal));
+                            var resultadoRF = converteResultado(Convert.ToInt16(item.IndicacaoFiscal));
 
                             int numLogProprietario;
                             if (item.NumeroLogradouroProprietario != "")
@@ -577,36 +576,36 @@ namespace TabFisc.Mobile.Activities
                             }
                             else { numLogProprietario = 0; }
 
-                            int a25;
+                            int numLogObra;
                             if (item.NumeroLogradouroObra != "")
                             {
-                                a25 = Convert.ToInt32(item.NumeroLogradouroObra);
+                                numLogObra = Convert.ToInt32(item.NumeroLogradouroObra);
                             }
-                            else { a25 = 0; }
+                            else { numLogObra = 0; }
 
-                            int a10;
+                            int cepProp;
                             if (item.CepProprietario != null)
                             {
-                                a10 = Convert.ToInt32(item.CepProprietario);
+                                cepProp = Convert.ToInt32(item.CepProprietario);
                             }
-                            else { a10 = 0; }
+                            else { cepProp = 0; }
 
-                            int a27;
+                            int cepObra;
                             if (item.CepDaObra != null)
                             {
-                                a27 = Convert.ToInt32(item.CepDaObra);
+                                cepObra = Convert.ToInt32(item.CepDaObra);
                             }
-                            else { a27 = 0; }
+                            else { cepObra = 0; }
 
-                            var aqui = item.TipoProprietario.Value.ToString();
-                            var aca = item.TipoObra.Value.ToString();
+                            var strTipoProp = item.TipoProprietario.Value.ToString();
+                            var strTipoObra = item.TipoObra.Value.ToString();
                         
-                            var ssss = aqui.Replace("F", "F,").Replace("J", "J,");
-                            aca = aca.Replace("F", "F,");
-                            aca = aca.Replace("J", "J,");
+                            var strTipoPropSeparado = strTipoProp.Replace("F", "F,").Replace("J", "J,");
+                            strTipoObra = strTipoObra.Replace("F", "F,");
+                            strTipoObra = strTipoObra.Replace("J", "J,");
 
-                            var separarProp = ssss.Split(',');
-                            var separarObra = aca.Split(',');
+                            var separarProp = strTipoPropSeparado.Split(',');
+                            var separarObra = strTipoObra.Split(',');
 
                             var tipoProp = separarProp[0];
                             var tipoObra = separarObra[0];
@@ -683,59 +682,59 @@ namespace TabFisc.Mobile.Activities
                             if (!string.IsNullOrEmpty(item.AreaTotal)) { areaTotal = item.AreaTotal.Replace(",", ".").ToDouble(); }
                             if (!string.IsNullOrEmpty(item.Incra)) { areaIncra = item.Incra.Replace(",", ".").ToDouble(); }
 
-                            short a52;
+                            short camara;
                             if (item.Camara != null)
                             {
-                                a52 = Convert.ToInt16(item.Camara);
+                                camara = Convert.ToInt16(item.Camara);
                             }
-                            else { a52 = 0; }
+                            else { camara = 0; }
 
-                            string a58;
+                            string observacoes;
                             if (item.Observacoes != null)
                             {
-                                a58 = item.Observacoes;
+                                observacoes = item.Observacoes;
                             }
                             else
                             {
-                                a58 = "";
+                                observacoes = "";
                             }
-                            a58 = a58.Replace('\n', ' ');
+                            observacoes = observacoes.Replace('\n', ' ');
 
-                            string aticultarecebimento = "N";
+                            string graosSecagem = "N";
                             if (item.GraostemSecagem == true)
                             {
-                                aticultarecebimento = "S";
+                                graosSecagem = "S";
                             }
 
-                            string aticultaesecagem = "N";
+                            string graosBeneficiamento = "N";
                             if (item.GraostemBeneficiamento == true)
                             {
-                                aticultaesecagem = "S";
+                                graosBeneficiamento = "S";
                             }
 
-                            string aticulturaclassificacao = "N";
+                            string graosClassificacao = "N";
                             if (item.GraostemClassificacao == true)
                             {
-                                aticulturaclassificacao = "S";
+                                graosClassificacao = "S";
                             }
 
-                            string aticulturaorganico = "N";
+                            string graosOrganico = "N";
                             if (item.GraostemOrganico == true)
                             {
-                                aticulturaorganico = "S";
+                                graosOrganico = "S";
                             }
 
                             // conexão com o WS
                             var SDT_Relatorio_Entrada_Riv = new Sdt_Relatorio_Entrada_Riv
                             {
                                 idrf = IdRel,
-                                datarf = a14,
+                                datarf = dataFiscalizacao,
                                 TpoAcaoEsp = regular,
-                                statusrf = a20,
+                                statusrf = resultadoRF,
                                 NumeroProcesso = IdRel,
                                 numeroart = "0",
 
-                                latitude = Latitute,
+                                latitude = Latitude,
                                 longitude = Longitude,
                                 precisao = Accuracy,
 
@@ -750,7 +749,7 @@ namespace TabFisc.Mobile.Activities
                                 complementoprop = item.ComplementoProprietario,
                                 bairroprop = item.BairroProprietario,
                                 cidadeprop = ciprop,
-                                cepprop = a10,
+                                cepprop = cepProp,
                                 telefone = item.Telefone,
 
                                 executanteobra = item.Executante,
@@ -783,9 +782,9 @@ namespace TabFisc.Mobile.Activities
                                 CrtReg_5 = item.Rel_CtrReg_5,
 
                                 ruaobra = item.LogradouroObra,
-                                numeroobra = a25,
+                                numeroobra = numLogObra,
                                 complementoobra = item.ComplementoObra,
-                                cepobra = a27,
+                                cepobra = cepObra,
                                 bairroobra = item.BairroObra,
                                 cidadeobra = ciobra,
 
@@ -809,9 +808,9 @@ namespace TabFisc.Mobile.Activities
 
                                 aprovacaomun = p_aprovacaomuni,
                                 numerodocSV = numAlvara,
-                                aprovacaodata = a16,
+                                aprovacaodata = dataAlvara,
                                 placanaObra = p_placa,
-                                tipoempreendimento = a52,
+                                tipoempreendimento = camara,
 
                                 atuacaocivil = simcivil,
                                 atuacaoagronomia = simagronomia,
@@ -821,8 +820,8 @@ namespace TabFisc.Mobile.Activities
                                 atuacaoindustrial = simindustrial,
                                 atuacaoquimica = simquimica,
                                 atuacaoflorestal = simflorestal,
-                                resultadorelatorio = a20,
-                                obsrF = a58,
+                                resultadorelatorio = resultadoRF,
+                                obsrF = observacoes,
 
                                 RelAtv_Nro = IdRel,
                                 RelAtv_Nta = item.GraosProdutosArmazenados,
@@ -832,12 +831,12 @@ namespace TabFisc.Mobile.Activities
                                 RelAtv_Balanca = item.GraosBalanca,
                                 RelAtv_Ben_Art = item.GraosARTBeneficiamento,
                                 RelAtv_Sec_Art = item.GraosARTSecagem,
-                                RelAtv_Secagem = aticultarecebimento,
+                                RelAtv_Secagem = graosSecagem,
                                 RelAtv_CpcSilo = item.GraosCapacidadeSilo,
                                 RelAtv_Spda_Art = item.GraosARTSPDA,
                                 RelAtv_Produtos = item.GraosProdutosArmazenados,
                                 RelAtv_Ppra_Art = item.GraosARTPPRA,
-                                RelAtv_Organico = aticulturaorganico,
+                                RelAtv_Organico = graosOrganico,
                                 RelAtv_Ppci_Art = item.GraosARTPPCI,
                                 RelAtv_Caldeira = item.GraosCaldeira,
                                 RelAtv_Transform = item.GraosTransformador,
@@ -859,13 +858,13 @@ namespace TabFisc.Mobile.Activities
                                 RelAtv_Spda_CodCrt = item.GraosResponsavelSPDA,
                                 RelAtv_Spda_NmePrf = item.GraosResponsavelSPDA,
                                 RelAtv_Desratizacao = item.GraosDesratizacao,
-                                RelAtv_Classificacao = aticulturaclassificacao,
-                                RelAtv_Beneficiamento = aticultaesecagem,
+                                RelAtv_Classificacao = graosClassificacao,
+                                RelAtv_Beneficiamento = graosBeneficiamento,
 
 
                                 Sdt_Atv = infracaoAtividade.Select(irr => new Sdt_Relatorio_Ent_AtvSdt_Relatorio_Ent_AtvItem
                                 {
-                                    CodAtividade = Convert.ToInt32(irr.IdAtv)
+                                    CodAtividade = irr.IdAtv
                                 }).ToArray(),
 
                                 Documentos = documentosIrregularidade.Select(irr => new Sdt_Relatorio_Entrada_RivDocumentosItem
@@ -880,8 +879,8 @@ namespace TabFisc.Mobile.Activities
                                     Art_Nro = Convert.ToString(irr.Sequencia)
                                 }).ToArray(),
 
-                                datatransmicao = Convert.ToDateTime(a18),
-                                fisc = Convert.ToInt16(fiscalRepositorio.Id_fiscal),
+                                datatransmicao = dataDigitacao,
+                                fisc = Convert.ToInt16(fiscal.Id_fiscal),
                                 Pwd = "SENHA_DO_SERVICO",
                                 Versao = info.VersionName,
 
@@ -890,7 +889,7 @@ namespace TabFisc.Mobile.Activities
                                 deptoDestino = 1,
                                 documentosfisicos = "1",
 
-                                datadoalvara = Convert.ToDateTime(a16),
+                                datadoalvara = dataAlvara,
                                 diariodeObraPresente = 1
                             };
 
@@ -1055,7 +1054,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (prgDlg != null)
                         prgDlg.Dismiss();
-                    UtilActivity.PopUp(this, erro.Message.ToString(), true);
+                    UtilActivity.PopUp(this, erro.Message, true);
                 }
             }
 
