@@ -128,7 +128,7 @@ namespace TabFisc.Mobile.Activities
                         else
                         {
                             rf.Diligencia = dlg_id;
-                            rf.MarcaModelo = ("Marca").ToString();
+                            rf.MarcaModelo = "Marca";
                             // Fixed values mark this as a tablet-created image movement. Evento 31
                             // is what DlgMov maps to the online image page.
                             rf.NroMov = 99;
@@ -150,9 +150,8 @@ namespace TabFisc.Mobile.Activities
                             // the list that screen loads.
                             db.RunInTransaction(() => db.Insert(rf));
                             var intent = new Intent(this, typeof(DlgMov));
-                            var dlgId = dlg_id;
                             // DlgMov reads rf_id as the Diligencia string, not the numeric Id.
-                            intent.PutExtra("rf_id", dlgId);
+                            intent.PutExtra("rf_id", dlg_id);
                             intent.PutExtra("caller", "listaRF");
                             this.AbreActivityParaDireita<DlgMov>(intent);
                         }
