@@ -17,6 +17,7 @@ using LegacyBar.Library.Utils;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using Android.Content.PM;
 using Android.Net;
+using Android.Provider;
 using TabFisc.Mobile.Fragments;
 using TabFisc.Mobile.Core.Infra;
 using System.Linq.Expressions;
@@ -154,14 +155,16 @@ namespace TabFisc.Mobile.Activities
         }
 
         /// <summary>
-        /// Reads column "a" from the first row the content resolver returns for the uri.
+        /// Reads the data column (the file path) from the first row the content resolver returns
+        /// for the uri.
         /// </summary>
         public string getPath(Android.Net.Uri uri)
         {
-            string[] projection = { "a" };
+            string[] projection = { MediaStore.Images.Media.InterfaceConsts.Data };
             ICursor cursor = base.ManagedQuery(uri, projection, null, null, null);
             int column_index;
-            column_index = cursor.GetColumnIndexOrThrow("a");
+            column_index = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
+
             cursor.MoveToFirst();
             return cursor.GetString(column_index);
         }

@@ -18,6 +18,7 @@ using LegacyBar.Library.Utils;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using Android.Content.PM;
 using Android.Net;
+using Android.Provider;
 using TabFisc.Mobile.Fragments;
 using TabFisc.Mobile.Core.Infra;
 using System.Linq.Expressions;
@@ -291,10 +292,11 @@ namespace TabFisc.Mobile.Activities
 
         public string getPath(Android.Net.Uri uri)
         {
-            string[] projection = { "a" };
+            string[] projection = { MediaStore.Images.Media.InterfaceConsts.Data };
             ICursor cursor = base.ManagedQuery(uri, projection, null, null, null);
             int column_index;
-            column_index = cursor.GetColumnIndexOrThrow("a");
+            column_index = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
+
             cursor.MoveToFirst();
             return cursor.GetString(column_index);
         }

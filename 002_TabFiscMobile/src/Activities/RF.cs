@@ -12,6 +12,7 @@ using Android.Support.V4.Widget;
 using LegacyBar.Library.Adapters;
 using TELMETRO.Mobile.Core.Android.Extensions;
 using Android.Content.PM;
+using Android.Provider;
 using TabFisc.Mobile.Fragments;
 
 namespace TabFisc.Mobile.Activities
@@ -266,12 +267,13 @@ namespace TabFisc.Mobile.Activities
 
         public string getPath(Android.Net.Uri uri)
         {
-            string[] projection = { "a" };
+            string[] projection = { MediaStore.Images.Media.InterfaceConsts.Data };
 
             // Expects the uri's content provider to expose the projected column;
             // GetColumnIndexOrThrow throws if it does not.
             Android.Database.ICursor cursor = ManagedQuery(uri, projection, null, null, null);
-            int column_index = cursor.GetColumnIndexOrThrow("a");
+            int column_index = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
+
             // Only the first row is read; an empty cursor makes GetString fail.
             cursor.MoveToFirst();
             return cursor.GetString(column_index);
