@@ -298,7 +298,8 @@ namespace TabFisc.Mobile.Activities
                     DATA_PAGTO = a.DATA_PAGTO,
                     PROPRIETARIO = a.PROPRIETARIO,
                     OBRA_ENDERECO = a.OBRA_ENDERECO,
-                    OBRA_ENDERECO_NUMERO = Convert.ToString(a.OBRA_ENDERECO_NUMERO),
+                    OBRA_ENDERECO_NUMERO = a.OBRA_ENDERECO_NUMERO,
+
                     OBRA_BAIRRO = a.OBRA_BAIRRO,
                     OBRA_CIDADE = a.OBRA_CIDADE
                 }).FirstOrDefault();
