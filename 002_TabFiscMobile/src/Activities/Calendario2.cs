@@ -211,7 +211,7 @@ namespace TabFisc.Mobile.Activities
             if (_data == "")
                 txtData.Text = DateTime.Now.ToShortDateString();
             else
-                txtData.Text = _data.ToString();
+                txtData.Text = _data;
 
             alteraData();
         }
@@ -255,7 +255,8 @@ namespace TabFisc.Mobile.Activities
         {
             _view.Visibility = ViewStates.Gone;
             TELMETRO.Mobile.Core.Android.Extensions.UtilActivity.AnimaObjeto(
-                (Android.App.Activity)this.Activity,
+                this.Activity,
+
                 _view,
                 TabFisc.Mobile.Resource.Animation.SlideOutTop,
                                 (o, e2) =>
