@@ -93,7 +93,8 @@ namespace TabFisc.Mobile.Activities
         }
         private void BindObjects()
         {
-            this.AddHomeAction(new System.Action(() => CancelaPesquisa()) , Resource.Drawable.icone_arrow_back, true);
+            this.AddHomeAction(() => CancelaPesquisa(), Resource.Drawable.icone_arrow_back, true);
+
             LegacyBar.Title = TipoConsulta.GetDescription();
             lblInfo.Text = Info;
             // Info may be empty, in which case the label is hidden.
@@ -355,7 +356,7 @@ namespace TabFisc.Mobile.Activities
                 // 80010000. Otherwise the report's CEP stays unset.
                 if (empresa.Cep.ToString().Length == 8)
                 {
-                    rf.CepProprietario = Convert.ToInt32(empresa.Cep);
+                    rf.CepProprietario = empresa.Cep;
                 }
                 // The report is inserted before the numbering row is updated with its Id, so that
                 // Id is available for the link.
