@@ -137,14 +137,14 @@ namespace TabFisc.Mobile.Activities
                             lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.RazaoSocial.Contains(criterio)).Take(500).OrderBy(x => x.RazaoSocial).ToList());
                             if (lstEmp.Count < 1)
                             {
-                                int criterio3;
+                                int idEmpresa;
                                 // The company name is searched first. Only when it finds nothing
                                 // is the text, with spaces removed, tried as a numeric Id and then
                                 // as part of the CNPJ. Non-numeric text goes straight to the CNPJ
                                 // search.
-                                if (int.TryParse(txtCriterio.Text.Replace(" ", ""), out criterio3))
+                                if (int.TryParse(txtCriterio.Text.Replace(" ", ""), out idEmpresa))
                                 {
-                                    lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.Id == criterio3).Take(500).OrderBy(x => x.RazaoSocial).ToList());
+                                    lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.Id == idEmpresa).Take(500).OrderBy(x => x.RazaoSocial).ToList());
                                     if (lstEmp.Count < 1)
                                     {
                                         // The CNPJ search uses the wildcard criterion, so "12 345"
