@@ -299,7 +299,6 @@ namespace TabFisc.Mobile.Activities
                     PROPRIETARIO = a.PROPRIETARIO,
                     OBRA_ENDERECO = a.OBRA_ENDERECO,
                     OBRA_ENDERECO_NUMERO = a.OBRA_ENDERECO_NUMERO,
-
                     OBRA_BAIRRO = a.OBRA_BAIRRO,
                     OBRA_CIDADE = a.OBRA_CIDADE
                 }).FirstOrDefault();

@@ -256,7 +256,6 @@ namespace TabFisc.Mobile.Activities
             _view.Visibility = ViewStates.Gone;
             TELMETRO.Mobile.Core.Android.Extensions.UtilActivity.AnimaObjeto(
                 this.Activity,
-
                 _view,
                 TabFisc.Mobile.Resource.Animation.SlideOutTop,
                                 (o, e2) =>

@@ -94,7 +94,6 @@ namespace TabFisc.Mobile.Activities
         private void BindObjects()
         {
             this.AddHomeAction(() => CancelaPesquisa(), Resource.Drawable.icone_arrow_back, true);
-
             LegacyBar.Title = TipoConsulta.GetDescription();
             lblInfo.Text = Info;
             // Info may be empty, in which case the label is hidden.

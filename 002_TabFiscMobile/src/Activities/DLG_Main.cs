@@ -296,7 +296,6 @@ namespace TabFisc.Mobile.Activities
             ICursor cursor = base.ManagedQuery(uri, projection, null, null, null);
             int column_index;
             column_index = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-
             cursor.MoveToFirst();
             return cursor.GetString(column_index);
         }

@@ -273,7 +273,6 @@ namespace TabFisc.Mobile.Activities
             // GetColumnIndexOrThrow throws if it does not.
             Android.Database.ICursor cursor = ManagedQuery(uri, projection, null, null, null);
             int column_index = cursor.GetColumnIndexOrThrow(MediaStore.Images.Media.InterfaceConsts.Data);
-
             // Only the first row is read; an empty cursor makes GetString fail.
             cursor.MoveToFirst();
             return cursor.GetString(column_index);
