@@ -94,7 +94,7 @@ namespace TabFisc.Mobile.Activities
             listaSituacaoDLG[(int)enSituacaoDLG.DlgExecucao] = "Em Execução";
             listaSituacaoDLG[(int)enSituacaoDLG.DlgEnviada] = "Enviadas";
 
-            UtilMobileBind.BindArraySpinner(ddlSituacaoDLG, (Activity)this, listaSituacaoDLG, "--Selecione--");
+            UtilMobileBind.BindArraySpinner(ddlSituacaoDLG, this, listaSituacaoDLG, "--Selecione--");
         }
         private void ddlSituacaoDLG_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
@@ -223,7 +223,7 @@ namespace TabFisc.Mobile.Activities
                                 for (int i = 0; i <= diligencia.Count() - 1; i++)
                                 {
                                     rf.Diligencia = diligencia[i].Sai_DlgCod;
-                                    rf.DataSolicitacao = Convert.ToDateTime(diligencia[i].Sai_DtaSol);
+                                    rf.DataSolicitacao = diligencia[i].Sai_DtaSol;
                                     rf.NomeOrigem = (diligencia[i].Sai_Nme??"").RemoveAcentuação();
                                     rf.LogradouroOrigem = (diligencia[i].Sai_End??"").RemoveAcentuação();
                                     rf.NumeroOrigem = Convert.ToString(diligencia[i].Sai_EndNro);
@@ -254,7 +254,7 @@ namespace TabFisc.Mobile.Activities
                                             
                                             mov.Diligencia = diligencia[i].Sai_DlgCod;
                                             mov.DataMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovDta;
-                                            mov.Evento = (int)diligencia[i].Sai_Mov[z].DlgSai_MovEve;
+                                            mov.Evento = diligencia[i].Sai_Mov[z].DlgSai_MovEve;
                                             mov.ObsMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovObs;
                                             mov.DataTransmicao = DateTime.MaxValue;
                                             db.Insert(mov);
@@ -296,7 +296,7 @@ namespace TabFisc.Mobile.Activities
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                     mov.DataMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovDta;
-                                                    mov.Evento = (int)diligencia[i].Sai_Mov[x].DlgSai_MovEve;
+                                                    mov.Evento = diligencia[i].Sai_Mov[x].DlgSai_MovEve;
                                                     mov.ObsMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovObs;
                                                     mov.DataTransmicao = DateTime.MaxValue;
                                                     db.Insert(mov);
@@ -308,7 +308,7 @@ namespace TabFisc.Mobile.Activities
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                     mov.DataMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovDta;
-                                                    mov.Evento = (int)diligencia[i].Sai_Mov[x].DlgSai_MovEve;
+                                                    mov.Evento = diligencia[i].Sai_Mov[x].DlgSai_MovEve;
                                                     mov.ObsMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovObs;
                                                     mov.DataTransmicao = DateTime.MaxValue;
                                                     db.Insert(mov);
@@ -329,7 +329,7 @@ namespace TabFisc.Mobile.Activities
                                             {
                                                 mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                 mov.DataMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovDta;
-                                                mov.Evento = (int)diligencia[i].Sai_Mov[z].DlgSai_MovEve;
+                                                mov.Evento = diligencia[i].Sai_Mov[z].DlgSai_MovEve;
                                                 mov.ObsMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovObs;
                                                 mov.DataTransmicao = DateTime.MaxValue;
                                                 db.Insert(mov);
@@ -384,7 +384,7 @@ namespace TabFisc.Mobile.Activities
             using (Database context = new Database())
             {
                 // Either a mobile data or a WiFi connection is enough to attempt the sync.
-                if (NetworkUtil.Conexao3GAtiva((Context)this) || NetworkUtil.ConexaoWiFiAtiva((Context)this))
+                if (NetworkUtil.Conexao3GAtiva(this) || NetworkUtil.ConexaoWiFiAtiva(this))
                 {
                     conexao = 1;
                 }
