@@ -145,7 +145,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         using (Database context = new Database())
                         {
-                            DateTime datta = DateTime.Today.Date;
+                            DateTime hoje = DateTime.Today.Date;
 
                             // ExecuteScalar returns the Id of the first matching row, or 0 when no
                             // row matches. Any open or sent request gives a non-zero value, so
@@ -169,7 +169,7 @@ namespace TabFisc.Mobile.Activities
                                             // transmission time. For example, sent 31 days before
                                             // today gives 31 and is pruned, while 30 days gives 30
                                             // and is kept.
-                                            quant = (datta - Transmicao).Days;
+                                            quant = (hoje - Transmicao).Days;
                                         }
                                         // The query above only loaded open or sent rows, so a null
                                         // transmission date here means the request is open (FunExe
@@ -344,11 +344,11 @@ namespace TabFisc.Mobile.Activities
                         });
                         }
                         
-                        DlgParametrosDTO dlgPesqusia = new DlgParametrosDTO();
-                        dlgPesqusia.DiligenciaSol = "Diligencia";
-                        dlgPesqusia.CidadeSol = null;
-                        dlgPesqusia.DataSol = "";
-                        dlgPesqusia.NumeroSol = null;
+                        DlgParametrosDTO dlgPesquisa = new DlgParametrosDTO();
+                        dlgPesquisa.DiligenciaSol = "Diligencia";
+                        dlgPesquisa.CidadeSol = null;
+                        dlgPesquisa.DataSol = "";
+                        dlgPesquisa.NumeroSol = null;
 
                         this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso));
                     }
