@@ -85,7 +85,7 @@ namespace TabFisc.Mobile.Activities
 
         private void BindObjects()
         {
-            AddHomeAction(() => ((Activity)this).AbreActivityParaDireita<MainActivity>(), Resource.Drawable.IconeBarraSuperiorSeta, true);
+            AddHomeAction(() => this.AbreActivityParaDireita<MainActivity>(), Resource.Drawable.IconeBarraSuperiorSeta, true);
 
             // Actions are cleared before the add button is added, so calling BindObjects again
             // (after a delete) does not stack duplicate buttons.
@@ -252,7 +252,7 @@ namespace TabFisc.Mobile.Activities
                 }
             }
 
-            ((Activity)this).AbreActivityParaEsquerda<RF>();
+            this.AbreActivityParaEsquerda<RF>();
         }
 
         private void lstRFs_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
@@ -262,7 +262,7 @@ namespace TabFisc.Mobile.Activities
             // a new one.
             inttent.PutExtra("rf_id", listaDeRFs[e.Position].Id);
             inttent.PutExtra("caller", "listaRF");
-            ((Activity)this).AbreActivityParaEsquerda<RF>(inttent);
+            this.AbreActivityParaEsquerda<RF>(inttent);
         }
 
         private void lstRFs_ItemLongClick(object sender, Android.Widget.AdapterView.ItemLongClickEventArgs e)
