@@ -257,12 +257,12 @@ namespace TabFisc.Mobile.Activities
 
         private void lstRFs_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
         {
-            Intent inttent = new Intent(this, typeof(RF));
+            Intent intent = new Intent(this, typeof(RF));
             // Passing the row Id and the caller tag tells RF to edit this report rather than start
             // a new one.
-            inttent.PutExtra("rf_id", listaDeRFs[e.Position].Id);
-            inttent.PutExtra("caller", "listaRF");
-            this.AbreActivityParaEsquerda<RF>(inttent);
+            intent.PutExtra("rf_id", listaDeRFs[e.Position].Id);
+            intent.PutExtra("caller", "listaRF");
+            this.AbreActivityParaEsquerda<RF>(intent);
         }
 
         private void lstRFs_ItemLongClick(object sender, Android.Widget.AdapterView.ItemLongClickEventArgs e)
