@@ -257,7 +257,7 @@ namespace TabFisc.Mobile.Activities
                     marcado = true;
                     // Checkbox labels show "/" where file names hold "_"; the replacement turns
                     // the label back into the file name, e.g. "123/2020-1" becomes "123_2020-1".
-                    importaRF(@tmpCtrl.Text.Replace("/", "_"));
+                    importaRF(tmpCtrl.Text.Replace("/", "_"));
                 }
             }
 
@@ -276,7 +276,7 @@ namespace TabFisc.Mobile.Activities
 
             if (file.Exists()) {
                 using (var dbContext = new Database()) {
-                    string path = @file.ToString();
+                    string path = file.ToString();
                     XmlTextReader textReader = new XmlTextReader(path);
                     // Resolvers are cleared on both the reader and the document so no external
                     // entity or DTD is fetched while loading a backup.
@@ -297,7 +297,7 @@ namespace TabFisc.Mobile.Activities
                         Rf.DataFiscalizacao = UtilText.ValorDateOuNulo(linha.Attributes[2].Value);
                         // An empty attribute becomes 0; any other text that is not an integer
                         // throws a FormatException that is not caught here.
-                        Rf.AcaoEspecial = Convert.ToInt32(linha.Attributes[3].Value != "" ? Convert.ToInt32(linha.Attributes[3].Value) : 0);
+                        Rf.AcaoEspecial = linha.Attributes[3].Value != "" ? Convert.ToInt32(linha.Attributes[3].Value) : 0;
                         Rf.Latitute = linha.Attributes[4].Value != "" ? linha.Attributes[4].Value : null;
                         Rf.Longitude = linha.Attributes[5].Value != "" ? linha.Attributes[5].Value : null;
                         Rf.AccuracyGPS = linha.Attributes[6].Value != "" ? linha.Attributes[6].Value : null;
@@ -308,15 +308,15 @@ namespace TabFisc.Mobile.Activities
                         Rf.BairroObra = linha.Attributes[11].Value != "" ? linha.Attributes[11].Value : null;
                         // Only the exact text "Fisica" maps to Fisica; every other value,
                         // including an empty one, becomes Juridica.
-                        Rf.TipoObra = linha.Attributes[12].Value == "Fisica" ? (TabFisc.Mobile.Core.Domain.Rf.enTipoObra?) TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Fisica : (TabFisc.Mobile.Core.Domain.Rf.enTipoObra?) TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Juridica;
+                        Rf.TipoObra = linha.Attributes[12].Value == "Fisica" ? TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Fisica : TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                         Rf.CnpjCpfObra = linha.Attributes[13].Value != "" ? linha.Attributes[13].Value : null;
-                        Rf.CepDaObra = Convert.ToInt32(linha.Attributes[14].Value != "" ? Convert.ToInt32(linha.Attributes[14].Value) : 0);
+                        Rf.CepDaObra = linha.Attributes[14].Value != "" ? Convert.ToInt32(linha.Attributes[14].Value) : 0;
                         Rf.CidadeObra = linha.Attributes[15].Value != "" ? linha.Attributes[15].Value : null;
                         Rf.QuadraObra = linha.Attributes[16].Value != "" ? linha.Attributes[16].Value : null;
                         Rf.Proprietario = linha.Attributes[17].Value != "" ? linha.Attributes[17].Value : null;
-                        Rf.TipoProprietario = linha.Attributes[18].Value == "Fisica" ? (TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario?)TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Fisica : (TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario?)TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Juridica;
+                        Rf.TipoProprietario = linha.Attributes[18].Value == "Fisica" ? TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Fisica : TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Juridica;
                         Rf.CnpjCpfProprietario = linha.Attributes[19].Value != "" ? linha.Attributes[19].Value : null;
-                        Rf.CepProprietario = Convert.ToInt32(linha.Attributes[20].Value != "" ? Convert.ToInt32(linha.Attributes[20].Value) : 0);
+                        Rf.CepProprietario = linha.Attributes[20].Value != "" ? Convert.ToInt32(linha.Attributes[20].Value) : 0;
                         Rf.LogradouroProprietario = linha.Attributes[21].Value != "" ? linha.Attributes[21].Value : null;
                         Rf.NumeroLogradouroProprietario = linha.Attributes[22].Value != "" ? linha.Attributes[22].Value : null;
                         Rf.ComplementoProprietario = linha.Attributes[23].Value != "" ? linha.Attributes[23].Value : null;
@@ -340,7 +340,7 @@ namespace TabFisc.Mobile.Activities
                         Rf.NumeroDoAlvara = linha.Attributes[39].Value != "" ? linha.Attributes[39].Value : null;
                         Rf.DataDoAlvara = UtilText.ValorDateOuNulo(linha.Attributes[40].Value);
                         Rf.DiarioDeObraPresente = linha.Attributes[41].Value == "True" ? true : false;
-                        Rf.Camara = Convert.ToInt32(linha.Attributes[42].Value != "" ? Convert.ToInt32(linha.Attributes[42].Value) : 0);
+                        Rf.Camara = linha.Attributes[42].Value != "" ? Convert.ToInt32(linha.Attributes[42].Value) : 0;
 
                         Rf.NumeroDoCSV = linha.Attributes[43].Value != "" ? linha.Attributes[43].Value : null;
                         Rf.IndicacaoFiscal = linha.Attributes[44].Value != "" ? linha.Attributes[44].Value : null;
