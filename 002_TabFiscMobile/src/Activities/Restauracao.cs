@@ -119,7 +119,7 @@ namespace TabFisc.Mobile.Activities
                             // transmission time; with today at the 31st, one sent on the 1st (30
                             // days) is kept and one sent the day before is removed.
                             DateTime DataAtual = DateTime.Today.Date;
-                            DateTime nuDataDoSistema;
+                            DateTime dataTransmissao;
                             using (var dbContext1 = new Database())
                             {
                                 // Only dispatches with a transmission date are candidates, so
@@ -127,8 +127,8 @@ namespace TabFisc.Mobile.Activities
                                 listaDeDLGs = new ListaDLGsAdapter(this, dbContext1.Table<DlgRfTablet>().Where(p => p.DataTransmicao != null).OrderBy(p => p.Id).ToList());
                                 for (int x = 0; x < listaDeDLGs.Count; x++)
                                 {
-                                    nuDataDoSistema = listaDeDLGs[x].DataTransmicao.Value;
-                                    if ((DataAtual - nuDataDoSistema).Days > 30)
+                                    dataTransmissao = listaDeDLGs[x].DataTransmicao.Value;
+                                    if ((DataAtual - dataTransmissao).Days > 30)
                                     {
                                         // Movements are removed before the dispatch itself so none
                                         // is left pointing at a deleted dispatch.
@@ -391,36 +391,36 @@ namespace TabFisc.Mobile.Activities
             _diretorioBk = new Java.IO.File(Android.OS.Environment.GetExternalStoragePublicDirectory(@"Android/.hidden Telmetro").ToString());
             // ListFiles returns null when the directory does not exist or cannot be read; the list
             // then stays empty.
-            var taskInfo = _diretorioBk.ListFiles();
-            if (taskInfo != null)
+            var arquivos = _diretorioBk.ListFiles();
+            if (arquivos != null)
             {
-                var _items = new string[taskInfo.Length];
+                var _items = new string[arquivos.Length];
                 for (int i = 0; i < _items.Length; i++)
                 {
                     // Only XML files whose names contain at least one '-' are listed as restorable
                     // reports.
-                    if ((taskInfo[i].Name.EndsWith("xml") || taskInfo[i].Name.EndsWith("XML")))
-                        if (taskInfo[i].Name.Split('-').Count() > 1)
+                    if ((arquivos[i].Name.EndsWith("xml") || arquivos[i].Name.EndsWith("XML")))
+                        if (arquivos[i].Name.Split('-').Count() > 1)
                         {
                             // Inverse of the mapping used on restore: "_" in the file name is
                             // shown as "/".
-                            string TextoLista = taskInfo[i].Name.Replace("_", "/");
+                            string TextoLista = arquivos[i].Name.Replace("_", "/");
                             // Only the lowercase ".xml" extension is stripped; a ".XML" file keeps
                             // its extension in the label and so would not be found on restore.
                             TextoLista = TextoLista.Replace(".xml", "");
-                            var rivUi = new CheckBox(this);
-                            rivUi.SetMinWidth(350);
-                            rivUi.SetMinHeight(50);
-                            rivUi.SetPadding(30, 15, 0, 15);
+                            var chkRF = new CheckBox(this);
+                            chkRF.SetMinWidth(350);
+                            chkRF.SetMinHeight(50);
+                            chkRF.SetPadding(30, 15, 0, 15);
                             // The checkbox id is the index into the directory listing, so ids are
                             // not contiguous when other files are skipped.
-                            rivUi.Id = i;
-                            rivUi.Text = TextoLista;
-                            rivUi.SetTextColor(Color.DarkGray);
-                            rivUi.LayoutParameters = new ViewGroup.LayoutParams(
+                            chkRF.Id = i;
+                            chkRF.Text = TextoLista;
+                            chkRF.SetTextColor(Color.DarkGray);
+                            chkRF.LayoutParameters = new ViewGroup.LayoutParams(
                             ViewGroup.LayoutParams.WrapContent,
                             ViewGroup.LayoutParams.WrapContent);
-                            LinearLayoutRestaurar.AddView(rivUi);
+                            LinearLayoutRestaurar.AddView(chkRF);
                         }
                 }
             }
