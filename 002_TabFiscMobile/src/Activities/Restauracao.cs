@@ -426,7 +426,7 @@ namespace TabFisc.Mobile.Activities
             }
         }
 
-        void sx()
+        void AbreTelaDeAbertura()
         {
             this.AbreActivityParaEsquerda<TelaDeAberturaAplicacao>();
         }
