@@ -266,7 +266,7 @@ namespace TabFisc.Mobile.Activities
                     lstRIVs.Adapter = listaDeRIVs;
                     // Each row gets 140 px of height. For example, 3 RIVs give a minimum height of
                     // 420.
-                    int height = (((BaseAdapter)listaDeRIVs).Count + 0) * 140;
+                    int height = listaDeRIVs.Count * 140;
                     tbRIVs.SetMinimumHeight(height);
                     
                 }
