@@ -106,7 +106,7 @@ namespace TabFisc.Mobile.Activities
             // The return type is set to "RIV" before the ART search opens, so that screen knows
             // where to send its result.
             txtART.LongClick += (s, e) => {
-                alteraPequisaART("RIV");
+                alteraPesquisaART("RIV");
                 Intent pesquisar = new Intent(this, typeof(ARTPesquisa));
                 pesquisar.PutExtra("rf_id", idRFManda);
                 this.AbreActivityParaEsquerda<ARTPesquisa>(pesquisar);
@@ -175,7 +175,7 @@ namespace TabFisc.Mobile.Activities
             }
         }
 
-        private void alteraPequisaART(string retornaTipoART)
+        private void alteraPesquisaART(string retornaTipoART)
         {
             using (Database bdSQLite = new Database())
             {
@@ -211,7 +211,7 @@ namespace TabFisc.Mobile.Activities
                 }
                 // The return type is reset on every load so a later ART search does not return
                 // here by mistake.
-                alteraPequisaART("");
+                alteraPesquisaART("");
             }
         }
 
