@@ -64,7 +64,7 @@ namespace TabFisc.Mobile.Services
                 dtData = dtData.ToUniversalTime();
                 // The date is taken to UTC, formatted as ISO text and parsed back; a row is
                 // skipped only when that parse fails.
-                if (DateTime.TryParse(string.Concat(String.Format("{0:yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'}", dtData) ?? ""), out dtData2))
+                if (DateTime.TryParse(String.Format("{0:yyyy'-'MM'-'dd'T'HH':'mm':'ss'.'fff'Z'}", dtData), out dtData2))
                 {
                     string atividadeTecnica = "";
 
@@ -93,7 +93,7 @@ namespace TabFisc.Mobile.Services
                         PROFISSIONAL = lstARTs[i].Sai_NomeProf,
                         EMPRESA = lstARTs[i].Sai_NomeEmp,
                         CONTRATANTE = lstARTs[i].Sai_NomeCtr,
-                        DATA_PAGTO = Convert.ToDateTime(lstARTs[i].Sai_DataRegistro),
+                        DATA_PAGTO = lstARTs[i].Sai_DataRegistro,
                         PROPRIETARIO = (lstARTs[i].Sai_NomeProp ?? "").RemoveAcentuação(),
                         OBRA_ENDERECO = (lstARTs[i].Sai_EndObra ?? "").RemoveAcentuação(),
                         OBRA_ENDERECO_NUMERO = Convert.ToString(lstARTs[i].Sai_NroObra),
