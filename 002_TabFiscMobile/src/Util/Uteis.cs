@@ -167,13 +167,13 @@ namespace TabFisc.Mobile.Util
         {
             if (txt.Text != "")
             {
-                var Datalow = txt.Text.Split('/');
+                var partesData = txt.Text.Split('/');
                 // The text needs exactly three slash-separated parts. It is rebuilt with a
                 // midnight time before IsDate, so a value like "31/12/2020" is checked as
                 // "31/12/2020 12:00:00 AM".
-                if (Datalow.Length == 3)
+                if (partesData.Length == 3)
                 {
-                    if (!(Datalow[0] + "/" + Datalow[1] + "/" + Datalow[2] + " 12:00:00 AM").IsDate())
+                    if (!(partesData[0] + "/" + partesData[1] + "/" + partesData[2] + " 12:00:00 AM").IsDate())
                     {
                         txt.Error = "Data inválida";
                         if (lstErros != null)
