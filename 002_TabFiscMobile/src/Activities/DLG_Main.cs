@@ -80,14 +80,14 @@ namespace TabFisc.Mobile.Activities
             // This spec is replaced at the later NewTabSpec call, so only the FotosAnexos tab is
             // added to the pager. The RFObraProp description is still what OnTabChanged receives
             // on start.
-            TabHost.TabSpec spec = tabHost.NewTabSpec(enTabsDlg_.RFObraProp.GetDescription());
+            TabHost.TabSpec spec = tabHost.NewTabSpec(enTabsDlgMain.RFObraProp.GetDescription());
             var dlg_id = Intent.GetStringExtra("dlg_id");
             var obraData = new Intent(this, typeof(TabFisc.Mobile.Fragments.FotosDlg));
 
             obraData.PutExtra("dlg_id", dlg_id);
             obraData.PutExtra("caller", "listaRF");
 
-            spec = tabHost.NewTabSpec(enTabsDlg_.FotosAnexos.GetDescription());
+            spec = tabHost.NewTabSpec(enTabsDlgMain.FotosAnexos.GetDescription());
             spec.SetIndicator(LayoutInflater.Inflate(Resource.Layout.TabIndicator, null));
             tabsAdapter.AddTab(spec, Java.Lang.Class.FromType(typeof(FotosDlg)), null);
 
@@ -95,7 +95,7 @@ namespace TabFisc.Mobile.Activities
 
             // Sets the pager to the page numbered by RFObraProp's enum value and builds the bar
             // actions for the first time.
-            this.OnTabChanged(enTabsDlg_.RFObraProp.GetDescription());
+            this.OnTabChanged(enTabsDlgMain.RFObraProp.GetDescription());
         }
 
         /// <summary>
@@ -211,7 +211,7 @@ namespace TabFisc.Mobile.Activities
 
         public void OnTabChanged(string tabId)
         {
-            enTabsDlg_ tab = tabId.GetEnumValueFromDescription<enTabsDlg_>();
+            enTabsDlgMain tab = tabId.GetEnumValueFromDescription<enTabsDlgMain>();
             viewPager.CurrentItem = tab.ToInt();
             // All actions are cleared on every tab change, so re-adding the photo action never
             // duplicates it.
@@ -226,7 +226,7 @@ namespace TabFisc.Mobile.Activities
             this.EscondeTeclado();
 
             // Each menu action goes to the fragment of the current page, cast to DlgBase.
-            if (item.ItemId == enMenuItemDlg_.SalvarRF.ToInt())
+            if (item.ItemId == enMenuItemDlgMain.SalvarRF.ToInt())
             {
                 if (viewPager.CurrentItem == 0)
                     fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
@@ -236,27 +236,27 @@ namespace TabFisc.Mobile.Activities
                 ((DlgBase)fragment).Save();
             }
 
-            if (item.ItemId == enMenuItemDlg_.ValidarRF.ToInt())
+            if (item.ItemId == enMenuItemDlgMain.ValidarRF.ToInt())
             {
                 fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
 
                 ((DlgBase)fragment).Validate();
             }
 
-            if (item.ItemId == enMenuItemDlg_.TirarFoto.ToInt())
+            if (item.ItemId == enMenuItemDlgMain.TirarFoto.ToInt())
             {
                 fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
 
                 ((DlgBase)fragment).TirarFoto();
             }
-            if (item.ItemId == enMenuItemDlg_.TirarFoto2.ToInt())
+            if (item.ItemId == enMenuItemDlgMain.TirarFoto2.ToInt())
             {
                 fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
 
                 ((DlgBase)fragment).TirarFoto2();
             }
 
-            if (item.ItemId == enMenuItemDlg_.RetornaAnexos.ToInt())
+            if (item.ItemId == enMenuItemDlgMain.RetornaAnexos.ToInt())
             {
                 fragment = SupportFragmentManager.FindFragmentByTag(GetFragmentName(viewPager));
 

@@ -22,7 +22,7 @@ namespace TabFisc.Mobile.Activities
     /// Tab titles for the dialog form. The values are explicit, so FotosAnexos stays 4 even with no
     /// members between.
     /// </summary>
-    internal enum enTabsDlg_
+    internal enum enTabsDlgMain
     {
         [EnumDescription("Diligência - Fotos ")]
         RFObraProp = 0,
@@ -34,7 +34,7 @@ namespace TabFisc.Mobile.Activities
     /// <summary>
     /// Menu item ids. The values are fixed so each id stays the same if the members are reordered.
     /// </summary>
-    internal enum enMenuItemDlg_
+    internal enum enMenuItemDlgMain
     {
         SalvarRF = 0,
         ValidarRF = 1,
