@@ -1,4 +1,4 @@
-// SOAP client proxy of the wsbuscaART web service (refreshes one ART); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the wsbuscaART web service (refreshes one ART).
 namespace TabFisc.Mobile.InfoFiscSyncWSArtAtualiza
 {
     using System;

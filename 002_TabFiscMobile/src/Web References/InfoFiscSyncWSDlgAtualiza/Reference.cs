@@ -1,4 +1,4 @@
-// SOAP client proxy of the importaDlg web service (diligences of an inspector); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the importaDlg web service (diligences of an inspector).
 namespace TabFisc.Mobile.InfoFiscSyncWSDlgAtualiza
 {
     using System;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the WSEventoDiligencia web service (diligence event types); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the WSEventoDiligencia web service (diligence event types).
 namespace TabFisc.Mobile.InfoFiscSyncWSEventoDiligencia
 {
     using System;

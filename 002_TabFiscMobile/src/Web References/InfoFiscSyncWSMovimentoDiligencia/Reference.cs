@@ -1,4 +1,4 @@
-// SOAP client proxy of the Diligencia_InfFisc web service (sends a diligence movement); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the Diligencia_InfFisc web service (sends a diligence movement).
 namespace TabFisc.Mobile.InfoFiscSyncWSMovimentoDiligencia
 {
     using System;

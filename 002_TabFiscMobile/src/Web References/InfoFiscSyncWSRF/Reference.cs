@@ -1,4 +1,4 @@
-// SOAP client proxy of the Relatorio_InfFisc_Riv web service (sends an inspection report); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the Relatorio_InfFisc_Riv web service (sends an inspection report).
 namespace TabFisc.Mobile.InfoFiscSyncWSRF
 {
     using System;

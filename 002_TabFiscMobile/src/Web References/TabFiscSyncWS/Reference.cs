@@ -1,4 +1,4 @@
-// SOAP client proxy of the tabfisc_mobile web service (constructed only, no operation called); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the tabfisc_mobile web service (constructed only, no operation called).
 namespace TabFisc.Mobile.TabFiscSyncWS
 {
     using System;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListaAcoesEspeciais web service (special actions); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListaAcoesEspeciais web service (special actions).
 namespace TabFisc.Mobile.TabFiscSyncWSAcoesEspeciais
 {
     using System;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the ArtCidade web service (ART counts per city, for the offline ART sync); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ArtCidade web service (ART counts per city, for the offline ART sync).
 namespace TabFisc.Mobile.TabFiscSyncWSArtConta
 {
     using System;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the importaart web service (one page of ARTs, for the offline ART sync); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the importaart web service (one page of ARTs, for the offline ART sync).
 namespace TabFisc.Mobile.TabFiscSyncWSArtImporta
 {
     using System;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the WsAtividade web service (activities); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the WsAtividade web service (activities).
 namespace TabFisc.Mobile.TabFiscSyncWSAtividade
 {
     using System.Web.Services;

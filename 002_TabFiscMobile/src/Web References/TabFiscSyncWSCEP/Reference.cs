@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarCepsDoRS web service (CEPs of a state, by page); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarCepsDoRS web service (CEPs of a state, by page).
 namespace TabFisc.Mobile.TabFiscSyncWSCEP
 {
     using System.Web.Services;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the WsConstatacao web service (findings texts); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the WsConstatacao web service (findings texts).
 namespace TabFisc.Mobile.TabFiscSyncWSConstatacao
 {
     using System.Web.Services;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the ConsultaCep web service (one CEP); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ConsultaCep web service (one CEP).
 namespace TabFisc.Mobile.TabFiscSyncWSConsultaCEP
 {
     using System.Web.Services;

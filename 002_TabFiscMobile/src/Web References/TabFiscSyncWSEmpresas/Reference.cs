@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListaEmpresas web service (companies, by page); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListaEmpresas web service (companies, by page).
 namespace TabFisc.Mobile.TabFiscSyncWSEmpresas
 {
     using System;

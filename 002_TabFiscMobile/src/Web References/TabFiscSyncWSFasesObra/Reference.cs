@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarFasesDaObra web service (phases of a work); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarFasesDaObra web service (phases of a work).
 namespace TabFisc.Mobile.TabFiscSyncWSFasesObra
 {
     using System.Web.Services;

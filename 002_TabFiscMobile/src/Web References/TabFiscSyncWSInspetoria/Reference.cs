@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarInspetorias web service (inspection offices); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarInspetorias web service (inspection offices).
 namespace TabFisc.Mobile.TabFiscSyncWSInspetoria
 {
     using System.Web.Services;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the NroRel_InfFisc web service (block of report numbers); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the NroRel_InfFisc web service (block of report numbers).
 namespace TabFisc.Mobile.TabFiscSyncWSNumeracao
 {
     using System.Web.Services;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListaProfissionais web service (professionals, by page); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListaProfissionais web service (professionals, by page).
 namespace TabFisc.Mobile.TabFiscSyncWSProfissionais
 {
     using System;

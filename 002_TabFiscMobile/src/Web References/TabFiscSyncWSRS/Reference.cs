@@ -1,4 +1,4 @@
-// SOAP client proxy of the CarregaFiscal web service (active inspectors); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the CarregaFiscal web service (active inspectors).
 namespace TabFisc.Mobile.TabFiscSyncWSRS
 {
     using System.Web.Services;

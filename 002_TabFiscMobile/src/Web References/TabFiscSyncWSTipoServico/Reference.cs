@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarTipoDeServico web service (infraction types); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarTipoDeServico web service (infraction types).
 namespace TabFisc.Mobile.TabFiscSyncWSTipoServico
 {
     using System.Web.Services;

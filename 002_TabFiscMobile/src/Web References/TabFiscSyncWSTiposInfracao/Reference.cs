@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarTiposDeInfracaoTablet web service (service types); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarTiposDeInfracaoTablet web service (service types).
 namespace TabFisc.Mobile.TabFiscSyncWSTiposInfracao
 {
     using System.Web.Services;

@@ -1,4 +1,4 @@
-// SOAP client proxy of the ListarTiposDeObra web service (types of work); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the ListarTiposDeObra web service (types of work).
 namespace TabFisc.Mobile.TabFiscSyncWSTiposObra
 {
     using System.Web.Services;

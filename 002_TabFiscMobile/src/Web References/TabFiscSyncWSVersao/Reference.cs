@@ -1,4 +1,4 @@
-// SOAP client proxy of the VerInfFisc_Versao web service (newest app version); shaped like a generated Reference.cs, members the app uses only.
+// SOAP client proxy of the VerInfFisc_Versao web service (newest app version).
 namespace TabFisc.Mobile.TabFiscSyncWSVersao
 {
     using System.Web.Services;
