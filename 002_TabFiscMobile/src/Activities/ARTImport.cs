@@ -288,7 +288,7 @@ namespace TabFisc.Mobile.Activities
                 
                 // The main record is matched on number, sequence and contracting-party sequence
                 // together. Only the first match is used.
-                var listaServicos = db.Table<Art>().Where(x => x.NUMERO_ART == numART && x.SEQUENCIA == seqART && x.SEQ_CONTRATANTE == seqCTR).Select(a =>
+                var artPrincipal = db.Table<Art>().Where(x => x.NUMERO_ART == numART && x.SEQUENCIA == seqART && x.SEQ_CONTRATANTE == seqCTR).Select(a =>
                 new DadosArtDTO
                 {
                     NUMERO_ART = a.NUMERO_ART,
@@ -305,7 +305,7 @@ namespace TabFisc.Mobile.Activities
 
                 // When no local record matches, the user is told and the dialog is closed here.
                 // The worker then closes it again afterwards.
-                if(listaServicos == null)
+                if(artPrincipal == null)
                 {
                     RunOnUiThread(() =>
                     {
