@@ -288,7 +288,7 @@ namespace TabFisc.Mobile.Activities
                 
                 // The main record is matched on number, sequence and contracting-party sequence
                 // together. Only the first match is used.
-                var listaServicos = db.Table<Art>().Where(x => x.NUMERO_ART == numART && x.SEQUENCIA == seqART && x.SEQ_CONTRATANTE == seqCTR).Select(a =>
+                var artPrincipal = db.Table<Art>().Where(x => x.NUMERO_ART == numART && x.SEQUENCIA == seqART && x.SEQ_CONTRATANTE == seqCTR).Select(a =>
                 new DadosArtDTO
                 {
                     NUMERO_ART = a.NUMERO_ART,
@@ -298,14 +298,14 @@ namespace TabFisc.Mobile.Activities
                     DATA_PAGTO = a.DATA_PAGTO,
                     PROPRIETARIO = a.PROPRIETARIO,
                     OBRA_ENDERECO = a.OBRA_ENDERECO,
-                    OBRA_ENDERECO_NUMERO = Convert.ToString(a.OBRA_ENDERECO_NUMERO),
+                    OBRA_ENDERECO_NUMERO = a.OBRA_ENDERECO_NUMERO,
                     OBRA_BAIRRO = a.OBRA_BAIRRO,
                     OBRA_CIDADE = a.OBRA_CIDADE
                 }).FirstOrDefault();
 
                 // When no local record matches, the user is told and the dialog is closed here.
                 // The worker then closes it again afterwards.
-                if(listaServicos == null)
+                if(artPrincipal == null)
                 {
                     RunOnUiThread(() =>
                     {

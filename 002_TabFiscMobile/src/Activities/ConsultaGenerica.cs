@@ -93,7 +93,7 @@ namespace TabFisc.Mobile.Activities
         }
         private void BindObjects()
         {
-            this.AddHomeAction(new System.Action(() => CancelaPesquisa()) , Resource.Drawable.icone_arrow_back, true);
+            this.AddHomeAction(() => CancelaPesquisa(), Resource.Drawable.icone_arrow_back, true);
             LegacyBar.Title = TipoConsulta.GetDescription();
             lblInfo.Text = Info;
             // Info may be empty, in which case the label is hidden.
@@ -136,14 +136,14 @@ namespace TabFisc.Mobile.Activities
                             lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.RazaoSocial.Contains(criterio)).Take(500).OrderBy(x => x.RazaoSocial).ToList());
                             if (lstEmp.Count < 1)
                             {
-                                int criterio3;
+                                int idEmpresa;
                                 // The company name is searched first. Only when it finds nothing
                                 // is the text, with spaces removed, tried as a numeric Id and then
                                 // as part of the CNPJ. Non-numeric text goes straight to the CNPJ
                                 // search.
-                                if (int.TryParse(txtCriterio.Text.Replace(" ", ""), out criterio3))
+                                if (int.TryParse(txtCriterio.Text.Replace(" ", ""), out idEmpresa))
                                 {
-                                    lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.Id == criterio3).Take(500).OrderBy(x => x.RazaoSocial).ToList());
+                                    lstEmp = new ConsultaEmpresaAdapter(this, db.Table<Empresa>().Where(x => x.Id == idEmpresa).Take(500).OrderBy(x => x.RazaoSocial).ToList());
                                     if (lstEmp.Count < 1)
                                     {
                                         // The CNPJ search uses the wildcard criterion, so "12 345"
@@ -355,7 +355,7 @@ namespace TabFisc.Mobile.Activities
                 // 80010000. Otherwise the report's CEP stays unset.
                 if (empresa.Cep.ToString().Length == 8)
                 {
-                    rf.CepProprietario = Convert.ToInt32(empresa.Cep);
+                    rf.CepProprietario = empresa.Cep;
                 }
                 // The report is inserted before the numbering row is updated with its Id, so that
                 // Id is available for the link.

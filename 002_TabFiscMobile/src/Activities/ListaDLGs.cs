@@ -94,7 +94,7 @@ namespace TabFisc.Mobile.Activities
             listaSituacaoDLG[(int)enSituacaoDLG.DlgExecucao] = "Em Execução";
             listaSituacaoDLG[(int)enSituacaoDLG.DlgEnviada] = "Enviadas";
 
-            UtilMobileBind.BindArraySpinner(ddlSituacaoDLG, (Activity)this, listaSituacaoDLG, "--Selecione--");
+            UtilMobileBind.BindArraySpinner(ddlSituacaoDLG, this, listaSituacaoDLG, "--Selecione--");
         }
         private void ddlSituacaoDLG_ItemSelected(object sender, AdapterView.ItemSelectedEventArgs e)
         {
@@ -145,7 +145,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         using (Database context = new Database())
                         {
-                            DateTime datta = DateTime.Today.Date;
+                            DateTime hoje = DateTime.Today.Date;
 
                             // ExecuteScalar returns the Id of the first matching row, or 0 when no
                             // row matches. Any open or sent request gives a non-zero value, so
@@ -169,7 +169,7 @@ namespace TabFisc.Mobile.Activities
                                             // transmission time. For example, sent 31 days before
                                             // today gives 31 and is pruned, while 30 days gives 30
                                             // and is kept.
-                                            quant = (datta - Transmicao).Days;
+                                            quant = (hoje - Transmicao).Days;
                                         }
                                         // The query above only loaded open or sent rows, so a null
                                         // transmission date here means the request is open (FunExe
@@ -223,7 +223,7 @@ namespace TabFisc.Mobile.Activities
                                 for (int i = 0; i <= diligencia.Count() - 1; i++)
                                 {
                                     rf.Diligencia = diligencia[i].Sai_DlgCod;
-                                    rf.DataSolicitacao = Convert.ToDateTime(diligencia[i].Sai_DtaSol);
+                                    rf.DataSolicitacao = diligencia[i].Sai_DtaSol;
                                     rf.NomeOrigem = (diligencia[i].Sai_Nme??"").RemoveAcentuação();
                                     rf.LogradouroOrigem = (diligencia[i].Sai_End??"").RemoveAcentuação();
                                     rf.NumeroOrigem = Convert.ToString(diligencia[i].Sai_EndNro);
@@ -254,7 +254,7 @@ namespace TabFisc.Mobile.Activities
                                             
                                             mov.Diligencia = diligencia[i].Sai_DlgCod;
                                             mov.DataMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovDta;
-                                            mov.Evento = (int)diligencia[i].Sai_Mov[z].DlgSai_MovEve;
+                                            mov.Evento = diligencia[i].Sai_Mov[z].DlgSai_MovEve;
                                             mov.ObsMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovObs;
                                             mov.DataTransmicao = DateTime.MaxValue;
                                             db.Insert(mov);
@@ -296,7 +296,7 @@ namespace TabFisc.Mobile.Activities
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                     mov.DataMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovDta;
-                                                    mov.Evento = (int)diligencia[i].Sai_Mov[x].DlgSai_MovEve;
+                                                    mov.Evento = diligencia[i].Sai_Mov[x].DlgSai_MovEve;
                                                     mov.ObsMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovObs;
                                                     mov.DataTransmicao = DateTime.MaxValue;
                                                     db.Insert(mov);
@@ -308,7 +308,7 @@ namespace TabFisc.Mobile.Activities
                                                 {
                                                     mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                     mov.DataMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovDta;
-                                                    mov.Evento = (int)diligencia[i].Sai_Mov[x].DlgSai_MovEve;
+                                                    mov.Evento = diligencia[i].Sai_Mov[x].DlgSai_MovEve;
                                                     mov.ObsMovimento = diligencia[i].Sai_Mov[x].DlgSai_MovObs;
                                                     mov.DataTransmicao = DateTime.MaxValue;
                                                     db.Insert(mov);
@@ -329,7 +329,7 @@ namespace TabFisc.Mobile.Activities
                                             {
                                                 mov.Diligencia = diligencia[i].Sai_DlgCod;
                                                 mov.DataMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovDta;
-                                                mov.Evento = (int)diligencia[i].Sai_Mov[z].DlgSai_MovEve;
+                                                mov.Evento = diligencia[i].Sai_Mov[z].DlgSai_MovEve;
                                                 mov.ObsMovimento = diligencia[i].Sai_Mov[z].DlgSai_MovObs;
                                                 mov.DataTransmicao = DateTime.MaxValue;
                                                 db.Insert(mov);
@@ -344,11 +344,11 @@ namespace TabFisc.Mobile.Activities
                         });
                         }
                         
-                        DlgParametrosDTO dlgPesqusia = new DlgParametrosDTO();
-                        dlgPesqusia.DiligenciaSol = "Diligencia";
-                        dlgPesqusia.CidadeSol = null;
-                        dlgPesqusia.DataSol = "";
-                        dlgPesqusia.NumeroSol = null;
+                        DlgParametrosDTO dlgPesquisa = new DlgParametrosDTO();
+                        dlgPesquisa.DiligenciaSol = "Diligencia";
+                        dlgPesquisa.CidadeSol = null;
+                        dlgPesquisa.DataSol = "";
+                        dlgPesquisa.NumeroSol = null;
 
                         this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso));
                     }
@@ -384,7 +384,7 @@ namespace TabFisc.Mobile.Activities
             using (Database context = new Database())
             {
                 // Either a mobile data or a WiFi connection is enough to attempt the sync.
-                if (NetworkUtil.Conexao3GAtiva((Context)this) || NetworkUtil.ConexaoWiFiAtiva((Context)this))
+                if (NetworkUtil.Conexao3GAtiva(this) || NetworkUtil.ConexaoWiFiAtiva(this))
                 {
                     conexao = 1;
                 }

@@ -119,7 +119,7 @@ namespace TabFisc.Mobile.Activities
                             // transmission time; with today at the 31st, one sent on the 1st (30
                             // days) is kept and one sent the day before is removed.
                             DateTime DataAtual = DateTime.Today.Date;
-                            DateTime nuDataDoSistema;
+                            DateTime dataTransmissao;
                             using (var dbContext1 = new Database())
                             {
                                 // Only dispatches with a transmission date are candidates, so
@@ -127,8 +127,8 @@ namespace TabFisc.Mobile.Activities
                                 listaDeDLGs = new ListaDLGsAdapter(this, dbContext1.Table<DlgRfTablet>().Where(p => p.DataTransmicao != null).OrderBy(p => p.Id).ToList());
                                 for (int x = 0; x < listaDeDLGs.Count; x++)
                                 {
-                                    nuDataDoSistema = listaDeDLGs[x].DataTransmicao.Value;
-                                    if ((DataAtual - nuDataDoSistema).Days > 30)
+                                    dataTransmissao = listaDeDLGs[x].DataTransmicao.Value;
+                                    if ((DataAtual - dataTransmissao).Days > 30)
                                     {
                                         // Movements are removed before the dispatch itself so none
                                         // is left pointing at a deleted dispatch.
@@ -257,7 +257,7 @@ namespace TabFisc.Mobile.Activities
                     marcado = true;
                     // Checkbox labels show "/" where file names hold "_"; the replacement turns
                     // the label back into the file name, e.g. "123/2020-1" becomes "123_2020-1".
-                    importaRF(@tmpCtrl.Text.Replace("/", "_"));
+                    importaRF(tmpCtrl.Text.Replace("/", "_"));
                 }
             }
 
@@ -276,7 +276,7 @@ namespace TabFisc.Mobile.Activities
 
             if (file.Exists()) {
                 using (var dbContext = new Database()) {
-                    string path = @file.ToString();
+                    string path = file.ToString();
                     XmlTextReader textReader = new XmlTextReader(path);
                     // Resolvers are cleared on both the reader and the document so no external
                     // entity or DTD is fetched while loading a backup.
@@ -297,7 +297,7 @@ namespace TabFisc.Mobile.Activities
                         Rf.DataFiscalizacao = UtilText.ValorDateOuNulo(linha.Attributes[2].Value);
                         // An empty attribute becomes 0; any other text that is not an integer
                         // throws a FormatException that is not caught here.
-                        Rf.AcaoEspecial = Convert.ToInt32(linha.Attributes[3].Value != "" ? Convert.ToInt32(linha.Attributes[3].Value) : 0);
+                        Rf.AcaoEspecial = linha.Attributes[3].Value != "" ? Convert.ToInt32(linha.Attributes[3].Value) : 0;
                         Rf.Latitute = linha.Attributes[4].Value != "" ? linha.Attributes[4].Value : null;
                         Rf.Longitude = linha.Attributes[5].Value != "" ? linha.Attributes[5].Value : null;
                         Rf.AccuracyGPS = linha.Attributes[6].Value != "" ? linha.Attributes[6].Value : null;
@@ -308,15 +308,15 @@ namespace TabFisc.Mobile.Activities
                         Rf.BairroObra = linha.Attributes[11].Value != "" ? linha.Attributes[11].Value : null;
                         // Only the exact text "Fisica" maps to Fisica; every other value,
                         // including an empty one, becomes Juridica.
-                        Rf.TipoObra = linha.Attributes[12].Value == "Fisica" ? (TabFisc.Mobile.Core.Domain.Rf.enTipoObra?) TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Fisica : (TabFisc.Mobile.Core.Domain.Rf.enTipoObra?) TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Juridica;
+                        Rf.TipoObra = linha.Attributes[12].Value == "Fisica" ? TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Fisica : TabFisc.Mobile.Core.Domain.Rf.enTipoObra.Juridica;
                         Rf.CnpjCpfObra = linha.Attributes[13].Value != "" ? linha.Attributes[13].Value : null;
-                        Rf.CepDaObra = Convert.ToInt32(linha.Attributes[14].Value != "" ? Convert.ToInt32(linha.Attributes[14].Value) : 0);
+                        Rf.CepDaObra = linha.Attributes[14].Value != "" ? Convert.ToInt32(linha.Attributes[14].Value) : 0;
                         Rf.CidadeObra = linha.Attributes[15].Value != "" ? linha.Attributes[15].Value : null;
                         Rf.QuadraObra = linha.Attributes[16].Value != "" ? linha.Attributes[16].Value : null;
                         Rf.Proprietario = linha.Attributes[17].Value != "" ? linha.Attributes[17].Value : null;
-                        Rf.TipoProprietario = linha.Attributes[18].Value == "Fisica" ? (TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario?)TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Fisica : (TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario?)TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Juridica;
+                        Rf.TipoProprietario = linha.Attributes[18].Value == "Fisica" ? TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Fisica : TabFisc.Mobile.Core.Domain.Rf.enTipoProprietario.Juridica;
                         Rf.CnpjCpfProprietario = linha.Attributes[19].Value != "" ? linha.Attributes[19].Value : null;
-                        Rf.CepProprietario = Convert.ToInt32(linha.Attributes[20].Value != "" ? Convert.ToInt32(linha.Attributes[20].Value) : 0);
+                        Rf.CepProprietario = linha.Attributes[20].Value != "" ? Convert.ToInt32(linha.Attributes[20].Value) : 0;
                         Rf.LogradouroProprietario = linha.Attributes[21].Value != "" ? linha.Attributes[21].Value : null;
                         Rf.NumeroLogradouroProprietario = linha.Attributes[22].Value != "" ? linha.Attributes[22].Value : null;
                         Rf.ComplementoProprietario = linha.Attributes[23].Value != "" ? linha.Attributes[23].Value : null;
@@ -340,7 +340,7 @@ namespace TabFisc.Mobile.Activities
                         Rf.NumeroDoAlvara = linha.Attributes[39].Value != "" ? linha.Attributes[39].Value : null;
                         Rf.DataDoAlvara = UtilText.ValorDateOuNulo(linha.Attributes[40].Value);
                         Rf.DiarioDeObraPresente = linha.Attributes[41].Value == "True" ? true : false;
-                        Rf.Camara = Convert.ToInt32(linha.Attributes[42].Value != "" ? Convert.ToInt32(linha.Attributes[42].Value) : 0);
+                        Rf.Camara = linha.Attributes[42].Value != "" ? Convert.ToInt32(linha.Attributes[42].Value) : 0;
 
                         Rf.NumeroDoCSV = linha.Attributes[43].Value != "" ? linha.Attributes[43].Value : null;
                         Rf.IndicacaoFiscal = linha.Attributes[44].Value != "" ? linha.Attributes[44].Value : null;
@@ -391,42 +391,42 @@ namespace TabFisc.Mobile.Activities
             _diretorioBk = new Java.IO.File(Android.OS.Environment.GetExternalStoragePublicDirectory(@"Android/.hidden Telmetro").ToString());
             // ListFiles returns null when the directory does not exist or cannot be read; the list
             // then stays empty.
-            var taskInfo = _diretorioBk.ListFiles();
-            if (taskInfo != null)
+            var arquivos = _diretorioBk.ListFiles();
+            if (arquivos != null)
             {
-                var _items = new string[taskInfo.Length];
+                var _items = new string[arquivos.Length];
                 for (int i = 0; i < _items.Length; i++)
                 {
                     // Only XML files whose names contain at least one '-' are listed as restorable
                     // reports.
-                    if ((taskInfo[i].Name.EndsWith("xml") || taskInfo[i].Name.EndsWith("XML")))
-                        if (taskInfo[i].Name.Split('-').Count() > 1)
+                    if ((arquivos[i].Name.EndsWith("xml") || arquivos[i].Name.EndsWith("XML")))
+                        if (arquivos[i].Name.Split('-').Count() > 1)
                         {
                             // Inverse of the mapping used on restore: "_" in the file name is
                             // shown as "/".
-                            string TextoLista = taskInfo[i].Name.Replace("_", "/");
+                            string TextoLista = arquivos[i].Name.Replace("_", "/");
                             // Only the lowercase ".xml" extension is stripped; a ".XML" file keeps
                             // its extension in the label and so would not be found on restore.
                             TextoLista = TextoLista.Replace(".xml", "");
-                            var rivUi = new CheckBox(this);
-                            rivUi.SetMinWidth(350);
-                            rivUi.SetMinHeight(50);
-                            rivUi.SetPadding(30, 15, 0, 15);
+                            var chkRF = new CheckBox(this);
+                            chkRF.SetMinWidth(350);
+                            chkRF.SetMinHeight(50);
+                            chkRF.SetPadding(30, 15, 0, 15);
                             // The checkbox id is the index into the directory listing, so ids are
                             // not contiguous when other files are skipped.
-                            rivUi.Id = i;
-                            rivUi.Text = TextoLista;
-                            rivUi.SetTextColor(Color.DarkGray);
-                            rivUi.LayoutParameters = new ViewGroup.LayoutParams(
+                            chkRF.Id = i;
+                            chkRF.Text = TextoLista;
+                            chkRF.SetTextColor(Color.DarkGray);
+                            chkRF.LayoutParameters = new ViewGroup.LayoutParams(
                             ViewGroup.LayoutParams.WrapContent,
                             ViewGroup.LayoutParams.WrapContent);
-                            LinearLayoutRestaurar.AddView(rivUi);
+                            LinearLayoutRestaurar.AddView(chkRF);
                         }
                 }
             }
         }
 
-        void sx()
+        void AbreTelaDeAbertura()
         {
             this.AbreActivityParaEsquerda<TelaDeAberturaAplicacao>();
         }
