@@ -179,7 +179,7 @@ namespace TabFisc.Mobile.Fragments
                         // A value of 1 means the lookup was for the site executor. Anything else,
                         // including 0 as set by the owner long-click handlers, fills the owner
                         // fields.
-                        if (pesquicaOBTELIO == Convert.ToInt16(1)) // Profissional OBRA
+                        if (pesquicaOBTELIO == 1) // Profissional OBRA
                         {
                             string CepObrax = "";
 
@@ -233,7 +233,7 @@ namespace TabFisc.Mobile.Fragments
                         prof = db.Table<Profissional>().Where(x => x.Id == id).First();
 
                         //Pesquisa feito em obra
-                        if (pesquicaOBTELIO == Convert.ToInt16(1))
+                        if (pesquicaOBTELIO == 1)
                         {
                             txtExecutanteObra.Text = prof.Nome;
                             lblExecutanteStatus.Text =
@@ -296,11 +296,11 @@ namespace TabFisc.Mobile.Fragments
                     using (var db = new Database())
                     {
                         var cidade = db.Table<CidadesPR>().Where(x => x.Id == id).First();
-                        if (pesquisaCidade == Convert.ToInt16(1))
+                        if (pesquisaCidade == 1)
                         {
                             txtCidadeProp.Text = id + "-" + cidade.Cidade;
                         }
-                        else if (pesquisaCidade == Convert.ToInt16(2))
+                        else if (pesquisaCidade == 2)
                         {
                             txtCidadeObra.Text = id + "-" + cidade.Cidade;
                         }

@@ -122,7 +122,7 @@ namespace TabFisc.Mobile.Fragments
                     // First() throws if the chosen id is no longer in the local table.
                     var reg = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == id).First();
 
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(1))
+                    if (pesquicaOBTELIO == 1)
                     {
                         txtRegistroObra.Text = reg.Id + "";
                         txtCpfCnpjObra.Text = reg.CNPJ;
@@ -146,7 +146,7 @@ namespace TabFisc.Mobile.Fragments
                         txtCpfCnpjObra_FocusChange(null, null);
                     }
 
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(2))
+                    if (pesquicaOBTELIO == 2)
                     {
                         txtRel_CtrReg_2.Text = reg.Id + "";
                         txtRel_CpfExe_2.Text = reg.CNPJ;
@@ -154,7 +154,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_2_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(3))
+                    if (pesquicaOBTELIO == 3)
                     {
                         txtRel_CtrReg_3.Text = reg.Id + "";
                         txtRel_CpfExe_3.Text = reg.CNPJ;
@@ -162,7 +162,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_3_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(4))
+                    if (pesquicaOBTELIO == 4)
                     {
                         txtRel_CtrReg_4.Text = reg.Id + "";
                         txtRel_CpfExe_4.Text = reg.CNPJ;
@@ -170,7 +170,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_4_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(5))
+                    if (pesquicaOBTELIO == 5)
                     {
                         txtRel_CtrReg_5.Text = reg.Id + "";
                         txtRel_CpfExe_5.Text = reg.CNPJ;
@@ -189,7 +189,7 @@ namespace TabFisc.Mobile.Fragments
                     var reg = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Id == id).First();
 
 
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(1))
+                    if (pesquicaOBTELIO == 1)
                     {
                         txtExecutanteObra.Text = reg.Nome;
                         lblExecutanteStatus.Text = "Status " + ((Profissional.enSituacao)reg.Situacao).GetDescriptionOrNull();
@@ -210,7 +210,7 @@ namespace TabFisc.Mobile.Fragments
                         // slots keep their value until the next long-click sets it again.
                         pesquicaOBTELIO = 0;
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(2))
+                    if (pesquicaOBTELIO == 2)
                     {
                         txtRel_CtrReg_2.Text = reg.Carteira;
                         txtRel_CpfExe_2.Text = reg.CPF;
@@ -218,7 +218,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_2_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(3))
+                    if (pesquicaOBTELIO == 3)
                     {
                         txtRel_CtrReg_3.Text = reg.Carteira;
                         txtRel_CpfExe_3.Text = reg.CPF;
@@ -227,7 +227,7 @@ namespace TabFisc.Mobile.Fragments
                         txtRel_CpfExe_3_FocusChange(null, null);
 
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(4))
+                    if (pesquicaOBTELIO == 4)
                     {
                         txtRel_CtrReg_4.Text = reg.Carteira;
                         txtRel_CpfExe_4.Text = reg.CPF;
@@ -235,7 +235,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_4_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == System.Convert.ToInt16(5))
+                    if (pesquicaOBTELIO == 5)
                     {
                         txtRel_CtrReg_5.Text = reg.Carteira;
                         txtRel_CpfExe_5.Text = reg.CPF;
@@ -256,7 +256,7 @@ namespace TabFisc.Mobile.Fragments
 
                     // Value 2 marks the site city search, set by the city row and the city search
                     // icon.
-                    if (pesquisaCidade == System.Convert.ToInt16(2))
+                    if (pesquisaCidade == 2)
                     {
                         txtCidadeObra.Text = id + "-" + reg.Cidade;
                     }

@@ -95,27 +95,27 @@ namespace TabFisc.Mobile.Fragments
 
                     // TipoServico 0 matches no slot, so a result arriving after the reset below
                     // changes nothing on screen but still reaches Salvar.
-                    if (TipoServico == Convert.ToInt16(1))
+                    if (TipoServico == 1)
                     {
                         txtInfringencia1.Text = idCriterio + "-" +  criterio.Descricao;
                         Infringencia1 = idCriterio;
                     }
-                    if (TipoServico == Convert.ToInt16(2))
+                    if (TipoServico == 2)
                     {                        
                         txtInfringencia2.Text = idCriterio + "-" + criterio.Descricao;
                         Infringencia2 = idCriterio;
                     }
-                    if (TipoServico == Convert.ToInt16(3))
+                    if (TipoServico == 3)
                     {                        
                         txtInfringencia3.Text = idCriterio + "-" + criterio.Descricao;
                         Infringencia3 = idCriterio;
                     }
-                    if (TipoServico == Convert.ToInt16(4))
+                    if (TipoServico == 4)
                     {                        
                         txtInfringencia4.Text = idCriterio + "-" + criterio.Descricao;
                         Infringencia4 = idCriterio;
                     }
-                    if (TipoServico == Convert.ToInt16(5))
+                    if (TipoServico == 5)
                     {                        
                         txtInfringencia5.Text = idCriterio + "-" + criterio.Descricao;
                         Infringencia5 = idCriterio;
@@ -137,11 +137,11 @@ namespace TabFisc.Mobile.Fragments
                       // Only the second observations icon sets 17 before opening this lookup, so
                       // that is the path that appends the description. The first icon sets 16
                       // without opening any lookup.
-                      if (Constatacao == Convert.ToInt16(16))
+                      if (Constatacao == 16)
                      {
                                txtConstatacaoRF.Text = "ERRO";
                       }
-                      if (Constatacao == Convert.ToInt16(17))
+                      if (Constatacao == 17)
                       {
                                 txtConstatacaoRF.Text =txtConstatacaoRF.Text + " " + criterio.Descricao;
                       }
