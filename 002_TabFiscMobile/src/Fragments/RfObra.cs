@@ -87,7 +87,7 @@ namespace TabFisc.Mobile.Fragments
         public int? CodigoEmpresa { get; set; }
         public int? Depto { get; set; }
 
-        public int pesquicaOBTELIO = 0;
+        public int pesquisaExecutante = 0;
         public int pesquisaCidade = 0;
 
         public static RfObraAux rfobraPage;
@@ -97,7 +97,7 @@ namespace TabFisc.Mobile.Fragments
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            pesquicaOBTELIO = 0;
+            pesquisaExecutante = 0;
             pesquisaCidade = 0;
 
             view = inflater.Inflate(Resource.Layout.Rf1Aba1, container, false);
@@ -154,7 +154,7 @@ namespace TabFisc.Mobile.Fragments
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
             // The request code is the enTipoDeConsulta value of the lookup that was opened.
-            // pesquicaOBTELIO and pesquisaCidade record which block of fields the result belongs to.
+            // pesquisaExecutante and pesquisaCidade record which block of fields the result belongs to.
             var tipo = (enTipoDeConsulta)requestCode;
 
             //Checa se o botão cancelar não foi acionado.
@@ -179,7 +179,7 @@ namespace TabFisc.Mobile.Fragments
                         // A value of 1 means the lookup was for the site executor. Anything else,
                         // including 0 as set by the owner long-click handlers, fills the owner
                         // fields.
-                        if (pesquicaOBTELIO == 1) // Profissional OBRA
+                        if (pesquisaExecutante == 1) // Profissional OBRA
                         {
                             string CepObrax = "";
 
@@ -233,7 +233,7 @@ namespace TabFisc.Mobile.Fragments
                         prof = db.Table<Profissional>().Where(x => x.Id == id).First();
 
                         //Pesquisa feito em obra
-                        if (pesquicaOBTELIO == 1)
+                        if (pesquisaExecutante == 1)
                         {
                             txtExecutanteObra.Text = prof.Nome;
                             lblExecutanteStatus.Text =
@@ -253,7 +253,7 @@ namespace TabFisc.Mobile.Fragments
                                 }
                             }
                             optPFObra.Checked = true;
-                            pesquicaOBTELIO = 0;
+                            pesquisaExecutante = 0;
                         }
                         else //Pesquisa é feito em PROPRIETARIO
                         {
@@ -389,7 +389,7 @@ namespace TabFisc.Mobile.Fragments
 
             txtProprietario.LongClick += (s, e) =>
             {
-                pesquicaOBTELIO = 0;
+                pesquisaExecutante = 0;
 
                 if (optPJProp.Checked)
                 {
@@ -400,7 +400,7 @@ namespace TabFisc.Mobile.Fragments
 
             txtCpfCnpjProp.LongClick += (s, e) =>
             {
-                pesquicaOBTELIO = 0;
+                pesquisaExecutante = 0;
 
                 if (optPJProp.Checked)
                 {

@@ -66,7 +66,7 @@ namespace TabFisc.Mobile.Fragments
         private TextView txtCidadeObra;
         private ImageView imgPesquisaCidadeObra;
         private TableRow tableRowCidadeObra;
-        public int pesquicaOBTELIO;
+        public int pesquisaExecutante;
         public int pesquisaCidade;
         public static RfObra rfobraauxPage;
 
@@ -79,7 +79,7 @@ namespace TabFisc.Mobile.Fragments
         public int? Depto { get; set; }
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            pesquicaOBTELIO = 0;
+            pesquisaExecutante = 0;
             pesquisaCidade = 0;
             view = inflater.Inflate(Resource.Layout.RfObraAux, container, false);
 
@@ -94,7 +94,7 @@ namespace TabFisc.Mobile.Fragments
 
         /// <summary>
         /// Receives results of the search screens. requestCode is the enTipoDeConsulta value passed
-        /// to AbrePesquisaPadrao; pesquicaOBTELIO (1 = main party, 2..5 = extra parties) and
+        /// to AbrePesquisaPadrao; pesquisaExecutante (1 = main party, 2..5 = extra parties) and
         /// pesquisaCidade tell which fields receive the choice.
         /// </summary>
         public override void OnActivityResult(int requestCode, int resultCode, Android.Content.Intent data)
@@ -122,7 +122,7 @@ namespace TabFisc.Mobile.Fragments
                     // First() throws if the chosen id is no longer in the local table.
                     var reg = db.Table<TabFisc.Mobile.Core.Domain.Empresa>().Where(x => x.Id == id).First();
 
-                    if (pesquicaOBTELIO == 1)
+                    if (pesquisaExecutante == 1)
                     {
                         txtRegistroObra.Text = reg.Id + "";
                         txtCpfCnpjObra.Text = reg.CNPJ;
@@ -146,7 +146,7 @@ namespace TabFisc.Mobile.Fragments
                         txtCpfCnpjObra_FocusChange(null, null);
                     }
 
-                    if (pesquicaOBTELIO == 2)
+                    if (pesquisaExecutante == 2)
                     {
                         txtRel_CtrReg_2.Text = reg.Id + "";
                         txtRel_CpfExe_2.Text = reg.CNPJ;
@@ -154,7 +154,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_2_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == 3)
+                    if (pesquisaExecutante == 3)
                     {
                         txtRel_CtrReg_3.Text = reg.Id + "";
                         txtRel_CpfExe_3.Text = reg.CNPJ;
@@ -162,7 +162,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_3_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == 4)
+                    if (pesquisaExecutante == 4)
                     {
                         txtRel_CtrReg_4.Text = reg.Id + "";
                         txtRel_CpfExe_4.Text = reg.CNPJ;
@@ -170,7 +170,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_4_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == 5)
+                    if (pesquisaExecutante == 5)
                     {
                         txtRel_CtrReg_5.Text = reg.Id + "";
                         txtRel_CpfExe_5.Text = reg.CNPJ;
@@ -189,7 +189,7 @@ namespace TabFisc.Mobile.Fragments
                     var reg = db.Table<TabFisc.Mobile.Core.Domain.Profissional>().Where(x => x.Id == id).First();
 
 
-                    if (pesquicaOBTELIO == 1)
+                    if (pesquisaExecutante == 1)
                     {
                         txtExecutanteObra.Text = reg.Nome;
                         lblExecutanteStatus.Text = "Status " + ((Profissional.enSituacao)reg.Situacao).GetDescriptionOrNull();
@@ -206,11 +206,11 @@ namespace TabFisc.Mobile.Fragments
 
                         txtCpfCnpjObra_FocusChange(null, null);
                         optPFObra.Checked = true;
-                        // Only the main-party professional branch resets pesquicaOBTELIO, so other
+                        // Only the main-party professional branch resets pesquisaExecutante, so other
                         // slots keep their value until the next long-click sets it again.
-                        pesquicaOBTELIO = 0;
+                        pesquisaExecutante = 0;
                     }
-                    if (pesquicaOBTELIO == 2)
+                    if (pesquisaExecutante == 2)
                     {
                         txtRel_CtrReg_2.Text = reg.Carteira;
                         txtRel_CpfExe_2.Text = reg.CPF;
@@ -218,7 +218,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_2_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == 3)
+                    if (pesquisaExecutante == 3)
                     {
                         txtRel_CtrReg_3.Text = reg.Carteira;
                         txtRel_CpfExe_3.Text = reg.CPF;
@@ -227,7 +227,7 @@ namespace TabFisc.Mobile.Fragments
                         txtRel_CpfExe_3_FocusChange(null, null);
 
                     }
-                    if (pesquicaOBTELIO == 4)
+                    if (pesquisaExecutante == 4)
                     {
                         txtRel_CtrReg_4.Text = reg.Carteira;
                         txtRel_CpfExe_4.Text = reg.CPF;
@@ -235,7 +235,7 @@ namespace TabFisc.Mobile.Fragments
 
                         txtRel_CpfExe_4_FocusChange(null, null);
                     }
-                    if (pesquicaOBTELIO == 5)
+                    if (pesquisaExecutante == 5)
                     {
                         txtRel_CtrReg_5.Text = reg.Carteira;
                         txtRel_CpfExe_5.Text = reg.CPF;
@@ -345,7 +345,7 @@ namespace TabFisc.Mobile.Fragments
             // OnActivityResult where to put the result.
             txtRel_CtrReg_2.LongClick += delegate
             {
-                pesquicaOBTELIO = 2;
+                pesquisaExecutante = 2;
                 if (optCpjExe_2.Checked)
                     Uteis.AbrePesquisaPadrao(this, TabFisc.Mobile.Util.enTipoDeConsulta.Empresa, "");
                 else
@@ -353,7 +353,7 @@ namespace TabFisc.Mobile.Fragments
             };
             txtRel_CtrReg_3.LongClick += delegate
             {
-                pesquicaOBTELIO = 3;
+                pesquisaExecutante = 3;
                 if (optCpjExe_3.Checked)
                     Uteis.AbrePesquisaPadrao(this, TabFisc.Mobile.Util.enTipoDeConsulta.Empresa, "");
                 else
@@ -361,7 +361,7 @@ namespace TabFisc.Mobile.Fragments
             };
             txtRel_CtrReg_4.LongClick += delegate
             {
-                pesquicaOBTELIO = 4;
+                pesquisaExecutante = 4;
                 if (optCpjExe_4.Checked)
                     Uteis.AbrePesquisaPadrao(this, TabFisc.Mobile.Util.enTipoDeConsulta.Empresa, "");
                 else
@@ -369,7 +369,7 @@ namespace TabFisc.Mobile.Fragments
             };
             txtRel_CtrReg_5.LongClick += delegate
             {
-                pesquicaOBTELIO = 5;
+                pesquisaExecutante = 5;
                 if (optCpjExe_5.Checked)
                     Uteis.AbrePesquisaPadrao(this, TabFisc.Mobile.Util.enTipoDeConsulta.Empresa, "");
                 else
@@ -377,7 +377,7 @@ namespace TabFisc.Mobile.Fragments
             };
             txtRegistroObra.LongClick += delegate
             {
-                pesquicaOBTELIO = 1;
+                pesquisaExecutante = 1;
                 if (optPJObra.Checked)
                     Uteis.AbrePesquisaPadrao(this, TabFisc.Mobile.Util.enTipoDeConsulta.Empresa, "");
                 else
