@@ -90,7 +90,7 @@ namespace TabFisc.Mobile.Fragments
         public int pesquisaExecutante = 0;
         public int pesquisaCidade = 0;
 
-        public static RfObraAux rfobraPage;
+        public static RfObraAux rfObraAuxPage;
 
         public string[] NomePropPage;
         public string txtoptObra;
@@ -103,7 +103,7 @@ namespace TabFisc.Mobile.Fragments
             view = inflater.Inflate(Resource.Layout.Rf1Aba1, container, false);
             BindControls(view);
             BindObjects(view);
-            RfObraAux.rfobraauxPage = this;
+            RfObraAux.rfObraPage = this;
 
             CarregaRF();
 

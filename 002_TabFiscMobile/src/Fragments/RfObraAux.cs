@@ -68,7 +68,7 @@ namespace TabFisc.Mobile.Fragments
         private TableRow tableRowCidadeObra;
         public int pesquisaExecutante;
         public int pesquisaCidade;
-        public static RfObra rfobraauxPage;
+        public static RfObra rfObraPage;
 
         IList<Bindable> lstNucleos = new List<Bindable>();
         IList<Bindable> lstDeptos = new List<Bindable>();
@@ -86,7 +86,7 @@ namespace TabFisc.Mobile.Fragments
             BindControls(view);
             BindObjects(view);
 
-            RfObra.rfobraPage = this;
+            RfObra.rfObraAuxPage = this;
             CarregaRF();
 
             return view;
@@ -467,27 +467,27 @@ namespace TabFisc.Mobile.Fragments
           
         }
         /// <summary>
-        /// Copies the inspected person's data from rfobraauxPage after CarregaProp. NomePropPage is
+        /// Copies the inspected person's data from rfObraPage after CarregaProp. NomePropPage is
         /// read by position 0..9: name, postal code, street, city, neighbourhood, number,
         /// complement, tax ID, registration, type ("F" or "J"). Any other type leaves the radio
         /// buttons unchanged.
         /// </summary>
         private void CopiaEnderecoProp()
         {
-            rfobraauxPage.CarregaProp();
+            rfObraPage.CarregaProp();
 
-            txtExecutanteObra.Text = rfobraauxPage.NomePropPage[0];
-            txtCepObra.Text = rfobraauxPage.NomePropPage[1];
+            txtExecutanteObra.Text = rfObraPage.NomePropPage[0];
+            txtCepObra.Text = rfObraPage.NomePropPage[1];
 
-            txtRuaObra.Text = rfobraauxPage.NomePropPage[2];
-            txtCidadeObra.Text = rfobraauxPage.NomePropPage[3];
-            txtBairroObra.Text = rfobraauxPage.NomePropPage[4];
-            txtNumeroObra.Text = rfobraauxPage.NomePropPage[5];
-            txtComplementoObra.Text = rfobraauxPage.NomePropPage[6];
-            txtCpfCnpjObra.Text = rfobraauxPage.NomePropPage[7];
-            txtRegistroObra.Text = rfobraauxPage.NomePropPage[8];
+            txtRuaObra.Text = rfObraPage.NomePropPage[2];
+            txtCidadeObra.Text = rfObraPage.NomePropPage[3];
+            txtBairroObra.Text = rfObraPage.NomePropPage[4];
+            txtNumeroObra.Text = rfObraPage.NomePropPage[5];
+            txtComplementoObra.Text = rfObraPage.NomePropPage[6];
+            txtCpfCnpjObra.Text = rfObraPage.NomePropPage[7];
+            txtRegistroObra.Text = rfObraPage.NomePropPage[8];
 
-            var itemTipoPJPF = rfobraauxPage.NomePropPage[9];
+            var itemTipoPJPF = rfObraPage.NomePropPage[9];
 
             if (itemTipoPJPF == "F")
             {
