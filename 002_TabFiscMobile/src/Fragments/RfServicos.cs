@@ -75,7 +75,7 @@ namespace TabFisc.Mobile.Fragments
         {
             var tipoDeConsulta = (enTipoDeConsulta)requestCode;
 
-            if (resultCode == 0)
+            if (resultCode == Result.Canceled)
             {
                 return;
             }
@@ -307,8 +307,7 @@ namespace TabFisc.Mobile.Fragments
         {
             using (var db = new TabFisc.Mobile.Core.Infra.Database())
             {
-                var result = db.Query<TipoDeServico>(TipoDeServico.ServicosDeEdificacao_SQL).ToArray(); ;
-                return result;
+                return db.Query<TipoDeServico>(TipoDeServico.ServicosDeEdificacao_SQL).ToArray();
             }
         }
 
