@@ -847,7 +847,7 @@ namespace TabFisc.Mobile.Fragments
             string mensagem = "";
 
             // Id 0 is the "--Selecione--" placeholder added by BindObjects.
-            if (Convert.ToInt16(((Bindable)ddlAcaoEspecial.SelectedItem.Cast<Bindable>()).Id) == 0)
+            if (Convert.ToInt16(ddlAcaoEspecial.SelectedItem.Cast<Bindable>().Id) == 0)
             {
                 mensagem = "Seleciona uma Ação Especial";
             }
