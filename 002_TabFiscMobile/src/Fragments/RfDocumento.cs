@@ -213,7 +213,7 @@ namespace TabFisc.Mobile.Fragments
                 {
                     // A CTR sequence is only taken when the ART came from an online search.
                     SequenciaCTR = data.GetShortExtra("seq_ctr", -1);
-                    ((Activity)Activity).RunOnUiThread(() => {
+                    Activity.RunOnUiThread(() => {
                         ImportaARTViaWebService();
                         CarregaDadosARTOffline();
                     });
@@ -232,7 +232,7 @@ namespace TabFisc.Mobile.Fragments
         private void ImportaARTViaWebService()
         {
             ProgressDialog prgDlg = null;
-            ((Activity) Activity).RunOnUiThread(
+            Activity.RunOnUiThread(
                 () => {prgDlg = ProgressDialog.Show(Activity, "Aguarde", "Importando ART...", true);});
 
             try
@@ -241,11 +241,11 @@ namespace TabFisc.Mobile.Fragments
                 {
                     (from x in db.Table<Fiscal>() where x.Id_fiscal == AppControl.Fiscal.Value select x).First();
                 }
-                ((Activity)Activity).RunOnUiThread(() => prgDlg.Dismiss());
+                Activity.RunOnUiThread(() => prgDlg.Dismiss());
             }
             catch (System.Web.Services.Protocols.SoapException erro)
             {
-                ((Activity)Activity).RunOnUiThread(() => {
+                Activity.RunOnUiThread(() => {
                     prgDlg.Dismiss();
                     this.Activity.PopUp(erro.Actor ?? erro.Message);
                 });
@@ -253,7 +253,7 @@ namespace TabFisc.Mobile.Fragments
             }
             catch (Exception erro)
             {
-                ((Activity)Activity).RunOnUiThread(() => {
+                Activity.RunOnUiThread(() => {
                     prgDlg.Dismiss();
                     this.Activity.PopUp("q isso: " + erro.Message);
                 });
@@ -841,7 +841,7 @@ namespace TabFisc.Mobile.Fragments
             // sets TipoArrolado. BindObjects calls it again once Activity exists.
             if (Activity != null && _tipoArrolado != null)
             {
-                    ((Activity)Activity).RunOnUiThread(() =>
+                    Activity.RunOnUiThread(() =>
                     {
                         string[] strTiposArrolado = Resources.GetStringArray(Resource.Array.RfTipoArrolado);
                         // The enum codes start at 1 and the string array starts at 0. For example,
