@@ -68,7 +68,7 @@ namespace TabFisc.Mobile.Adapters
             View view = convertView;
             // A new row is inflated on every call, so the Click handler added below is attached to
             // a fresh checkbox each time and handlers do not pile up on a reused view.
-            view = ((Android.App.Activity)context).LayoutInflater.Inflate(Resource.Layout.Tela_Grid_One_Row_Checkbox, null);
+            view = context.LayoutInflater.Inflate(Resource.Layout.Tela_Grid_One_Row_Checkbox, null);
 
             UtilMobileColor.DefineCorAlternada(view, position, Color.LightGray, 40);
 
