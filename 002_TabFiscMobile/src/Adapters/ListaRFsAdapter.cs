@@ -171,7 +171,7 @@ namespace TabFisc.Mobile.Adapters
             {
                 // Keeps the text before the first comma, so an accuracy of "12,5" is shown as
                 // "12m".
-                var accGps = item.AccuracyGPS.Split(char.Parse(","))[0];
+                var accGps = item.AccuracyGPS.Split(',')[0];
                 // Text colour and size are set in both branches so a recycled row does not keep
                 // the style of the previous item.
                 view.FindViewById<TextView>(Resource.Id.tvGps).SetTextColor(context.Resources.GetColor(Resource.Color.verdeRemoanaTexto));
