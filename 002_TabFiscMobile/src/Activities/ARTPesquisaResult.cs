@@ -221,7 +221,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         // First throws when nothing is selected. The action text is only visible
                         // while at least one ART is selected.
-                        var listARTsSec = artsAdapter.ARTsSecuncadarias();
+                        var listARTsSec = artsAdapter.ARTsSecundarias();
                         string tmpART = listARTsSec.First().ART;
 
                         if (retornaTipoART == "RIV")
@@ -259,7 +259,7 @@ namespace TabFisc.Mobile.Activities
                     return;
                 }
 
-                var listARTsSec = artsAdapter.ARTsSecuncadarias();
+                var listARTsSec = artsAdapter.ARTsSecundarias();
                 string nomeProfissional = listARTsSec.First().PROFISSIONAL;
                 // Here the professional is matched by exact name, unlike the partial LIKE searches
                 // elsewhere. With no match, the carteira stays empty and the name from the ART is
@@ -324,7 +324,7 @@ namespace TabFisc.Mobile.Activities
 
         private void novoRf()
         {
-            var listARTsSec = artsAdapter.ARTsSecuncadarias();
+            var listARTsSec = artsAdapter.ARTsSecundarias();
 
             using (var db = new Database())
             {
@@ -477,7 +477,7 @@ namespace TabFisc.Mobile.Activities
 
         private void RfExistente()
         {
-            var listARTsSec = artsAdapter.ARTsSecuncadarias();
+            var listARTsSec = artsAdapter.ARTsSecundarias();
 
             using (var db = new Database())
             {
@@ -861,13 +861,13 @@ namespace TabFisc.Mobile.Activities
 
         void ToogleARTsSecundarias()
         {
-            var artsSec = artsAdapter.ARTsSecuncadarias();
+            var artsSec = artsAdapter.ARTsSecundarias();
             var counter = artsSec.Count();
 
             // With exactly one selection, that ART becomes the primary shown in the summary. With
             // more, the primary stays as it was.
             if (counter == 1)
-                txtARTPrimaria.Text = artsAdapter.ARTsSecuncadarias().First().ART;
+                txtARTPrimaria.Text = artsAdapter.ARTsSecundarias().First().ART;
 
             // The button is animated only when its visibility actually changes: in when the first
             // ART is selected, out when the last one is cleared.

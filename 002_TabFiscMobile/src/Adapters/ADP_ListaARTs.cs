@@ -52,7 +52,7 @@ namespace TabFisc.Mobile.Adapters
 
         /// <summary>
         /// Flips the secondary flag on the record itself, so the tick survives scrolling and is
-        /// read back by ARTsSecuncadarias.
+        /// read back by ARTsSecundarias.
         /// </summary>
         public void ChangeARTSecundaria(int position)
         {
@@ -71,7 +71,7 @@ namespace TabFisc.Mobile.Adapters
         /// Returns the ticked records ordered by record number, independent of the current display
         /// order.
         /// </summary>
-        public IList<IArtResult> ARTsSecuncadarias()
+        public IList<IArtResult> ARTsSecundarias()
         {
             return items.Where(x => x.ART_SECUNDARIA).OrderBy(x=> x.ART).ToList();
         }
