@@ -201,8 +201,8 @@ namespace TabFisc.Mobile.Fragments
                             // Expects the "id - description" form written by BindObjects. The part
                             // before the first '-' is trimmed and used as the key of the row to
                             // delete.
-                            var aaa = txtinf1.Text.Split('-');
-                            string idInf = aaa[0];
+                            var partes = txtinf1.Text.Split('-');
+                            string idInf = partes[0];
                             idInf = idInf.Trim();
 
                             db.RunInTransaction(() =>
@@ -248,7 +248,7 @@ namespace TabFisc.Mobile.Fragments
                 // Both arrays hold 21 slots, one per text field below. Slots with no row stay at
                 // their default, so the matching field shows no text.
                 int[] idInfracao = new int[21];
-                string[] inFrAcAo = new string[21];
+                string[] infracao = new string[21];
                 // Walks the report's rows in ascending id order. Each pass asks for the first id
                 // greater than the previous one, so with ids 4, 9 and 15 the passes yield 4, then
                 // 9, then 15. The row count from the query above sets how many passes run.
@@ -267,30 +267,30 @@ namespace TabFisc.Mobile.Fragments
                     desc = db.ExecuteScalar<string>("SELECT Descricao FROM TipoDeServico WHERE id = (SELECT TipoInfracao FROM IrregularidadeTablet WHERE id = ?)", idInfracao[i]);
                     // Builds the "id - description" text that the long-press delete later splits
                     // on '-' to get the id back.
-                    inFrAcAo[i] = idInfracao[i] + " - " + desc;
+                    infracao[i] = idInfracao[i] + " - " + desc;
                 }
 
-                txtinf1.Text = inFrAcAo[0];
-                txtinf2.Text = inFrAcAo[1];
-                txtinf3.Text = inFrAcAo[2];
-                txtinf4.Text = inFrAcAo[3];
-                txtinf5.Text = inFrAcAo[4];
-                txtinf6.Text = inFrAcAo[5];
-                txtinf7.Text = inFrAcAo[6];
-                txtinf8.Text = inFrAcAo[7];
-                txtinf9.Text = inFrAcAo[8];
-                txtinf10.Text = inFrAcAo[9];
-                txtinf11.Text = inFrAcAo[10];
-                txtinf12.Text = inFrAcAo[11];
-                txtinf13.Text = inFrAcAo[12];
-                txtinf14.Text = inFrAcAo[13];
-                txtinf15.Text = inFrAcAo[14];
-                txtinf16.Text = inFrAcAo[15];
-                txtinf17.Text = inFrAcAo[16];
-                txtinf18.Text = inFrAcAo[17];
-                txtinf19.Text = inFrAcAo[18];
-                txtinf20.Text = inFrAcAo[19];
-                txtinf21.Text = inFrAcAo[20];
+                txtinf1.Text = infracao[0];
+                txtinf2.Text = infracao[1];
+                txtinf3.Text = infracao[2];
+                txtinf4.Text = infracao[3];
+                txtinf5.Text = infracao[4];
+                txtinf6.Text = infracao[5];
+                txtinf7.Text = infracao[6];
+                txtinf8.Text = infracao[7];
+                txtinf9.Text = infracao[8];
+                txtinf10.Text = infracao[9];
+                txtinf11.Text = infracao[10];
+                txtinf12.Text = infracao[11];
+                txtinf13.Text = infracao[12];
+                txtinf14.Text = infracao[13];
+                txtinf15.Text = infracao[14];
+                txtinf16.Text = infracao[15];
+                txtinf17.Text = infracao[16];
+                txtinf18.Text = infracao[17];
+                txtinf19.Text = infracao[18];
+                txtinf20.Text = infracao[19];
+                txtinf21.Text = infracao[20];
             }
 
 
