@@ -102,9 +102,9 @@ namespace TabFisc.Mobile.Fragments
             {
                 // The report id also lives in the activity intent so it outlives the fragment;
                 // zero is treated as not set.
-                var dlgid = Activity.Intent.GetIntExtra("rf_id", 0);
-                if (dlgid != 0)
-                    _rfId = dlgid;
+                var rfId = Activity.Intent.GetIntExtra("rf_id", 0);
+                if (rfId != 0)
+                    _rfId = rfId;
                 return _rfId;
             }
             //Intercepta o set da propriedade
