@@ -350,8 +350,7 @@ namespace TabFisc.Mobile.Fragments
             // processed.
             _legenda = "";
 
-            var msgPadrao = _legenda;
-            AbreCamera(msgPadrao);
+            AbreCamera(_legenda);
         }
 
         public override void TirarFoto2()
@@ -477,12 +476,9 @@ namespace TabFisc.Mobile.Fragments
         {
             string chars = "abcdefghijklmnopqrstuvwxyz0123456789";
             Random random = new Random();
-            var resultado =
-                new string(Enumerable.Repeat(chars, tamanho)
+            return new string(Enumerable.Repeat(chars, tamanho)
                     .Select(s => s[random.Next(s.Length)])
                     .ToArray());
-
-            return resultado;
         }
 
         public override void OnActivityResult(int requestCode, Result resultCode, Intent data)

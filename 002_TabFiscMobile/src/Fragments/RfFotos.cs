@@ -423,9 +423,8 @@ namespace TabFisc.Mobile.Fragments
         {
             string _chars_ = "abcdefghijklmnopqrstuvwxyz0123456789";
             Random random = new Random();
-            string str = new string((from s in Enumerable.Repeat(_chars_, tamanho)
-                                     select s[random.Next(s.Length)]).ToArray());
-            return str;
+            return new string((from s in Enumerable.Repeat(_chars_, tamanho)
+                               select s[random.Next(s.Length)]).ToArray());
         }
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
