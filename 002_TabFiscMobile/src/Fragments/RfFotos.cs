@@ -421,9 +421,9 @@ namespace TabFisc.Mobile.Fragments
         /// </summary>
         public static string geraAlfa(int tamanho)
         {
-            string _chars_ = "abcdefghijklmnopqrstuvwxyz0123456789";
+            string chars = "abcdefghijklmnopqrstuvwxyz0123456789";
             Random random = new Random();
-            return new string((from s in Enumerable.Repeat(_chars_, tamanho)
+            return new string((from s in Enumerable.Repeat(chars, tamanho)
                                select s[random.Next(s.Length)]).ToArray());
         }
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
