@@ -87,23 +87,23 @@ namespace TabFisc.Mobile.Fragments
         public int? CodigoEmpresa { get; set; }
         public int? Depto { get; set; }
 
-        public int pesquicaOBTELIO = 0;
+        public int pesquisaExecutante = 0;
         public int pesquisaCidade = 0;
 
-        public static RfObraAux rfobraPage;
+        public static RfObraAux rfObraAuxPage;
 
         public string[] NomePropPage;
         public string txtoptObra;
 
         public override View OnCreateView(LayoutInflater inflater, ViewGroup container, Bundle savedInstanceState)
         {
-            pesquicaOBTELIO = 0;
+            pesquisaExecutante = 0;
             pesquisaCidade = 0;
 
             view = inflater.Inflate(Resource.Layout.Rf1Aba1, container, false);
             BindControls(view);
             BindObjects(view);
-            RfObraAux.rfobraauxPage = this;
+            RfObraAux.rfObraPage = this;
 
             CarregaRF();
 
@@ -154,7 +154,7 @@ namespace TabFisc.Mobile.Fragments
         public override void OnActivityResult(int requestCode, int resultCode, Intent data)
         {
             // The request code is the enTipoDeConsulta value of the lookup that was opened.
-            // pesquicaOBTELIO and pesquisaCidade record which block of fields the result belongs to.
+            // pesquisaExecutante and pesquisaCidade record which block of fields the result belongs to.
             var tipo = (enTipoDeConsulta)requestCode;
 
             //Checa se o botão cancelar não foi acionado.
@@ -179,7 +179,7 @@ namespace TabFisc.Mobile.Fragments
                         // A value of 1 means the lookup was for the site executor. Anything else,
                         // including 0 as set by the owner long-click handlers, fills the owner
                         // fields.
-                        if (pesquicaOBTELIO == Convert.ToInt16(1)) // Profissional OBRA
+                        if (pesquisaExecutante == 1) // Profissional OBRA
                         {
                             string CepObrax = "";
 
@@ -233,7 +233,7 @@ namespace TabFisc.Mobile.Fragments
                         prof = db.Table<Profissional>().Where(x => x.Id == id).First();
 
                         //Pesquisa feito em obra
-                        if (pesquicaOBTELIO == Convert.ToInt16(1))
+                        if (pesquisaExecutante == 1)
                         {
                             txtExecutanteObra.Text = prof.Nome;
                             lblExecutanteStatus.Text =
@@ -253,7 +253,7 @@ namespace TabFisc.Mobile.Fragments
                                 }
                             }
                             optPFObra.Checked = true;
-                            pesquicaOBTELIO = 0;
+                            pesquisaExecutante = 0;
                         }
                         else //Pesquisa é feito em PROPRIETARIO
                         {
@@ -296,11 +296,11 @@ namespace TabFisc.Mobile.Fragments
                     using (var db = new Database())
                     {
                         var cidade = db.Table<CidadesPR>().Where(x => x.Id == id).First();
-                        if (pesquisaCidade == Convert.ToInt16(1))
+                        if (pesquisaCidade == 1)
                         {
                             txtCidadeProp.Text = id + "-" + cidade.Cidade;
                         }
-                        else if (pesquisaCidade == Convert.ToInt16(2))
+                        else if (pesquisaCidade == 2)
                         {
                             txtCidadeObra.Text = id + "-" + cidade.Cidade;
                         }
@@ -389,7 +389,7 @@ namespace TabFisc.Mobile.Fragments
 
             txtProprietario.LongClick += (s, e) =>
             {
-                pesquicaOBTELIO = 0;
+                pesquisaExecutante = 0;
 
                 if (optPJProp.Checked)
                 {
@@ -400,7 +400,7 @@ namespace TabFisc.Mobile.Fragments
 
             txtCpfCnpjProp.LongClick += (s, e) =>
             {
-                pesquicaOBTELIO = 0;
+                pesquisaExecutante = 0;
 
                 if (optPJProp.Checked)
                 {
@@ -847,7 +847,7 @@ namespace TabFisc.Mobile.Fragments
             string mensagem = "";
 
             // Id 0 is the "--Selecione--" placeholder added by BindObjects.
-            if (Convert.ToInt16(((Bindable)ddlAcaoEspecial.SelectedItem.Cast<Bindable>()).Id) == 0)
+            if (Convert.ToInt16(ddlAcaoEspecial.SelectedItem.Cast<Bindable>().Id) == 0)
             {
                 mensagem = "Seleciona uma Ação Especial";
             }
