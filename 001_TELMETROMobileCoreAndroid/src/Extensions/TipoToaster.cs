@@ -6,11 +6,6 @@ namespace TELMETRO.Mobile.Core.Android.Extensions
 	public enum TipoToaster
 	{
 		Information = 1,
-		Exclamation = 2,
-
-		// Outros nomes usados pelas telas
-		Informacao = Information, Informativo = Information, Sucesso = Information, Success = Information, success = Information,
-		Normal = Information, Light = Information, LONGA = Information,
-		Alerta = Exclamation, Erro = Exclamation, Error = Exclamation, Warning = Exclamation, Aviso = Exclamation, AVISO = Exclamation, CURTA = Exclamation
+		Exclamation = 2
 	}
 }

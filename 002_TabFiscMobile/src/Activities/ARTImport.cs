@@ -216,7 +216,7 @@ namespace TabFisc.Mobile.Activities
                 // dialog or worker starts when none is left.
                 if (new ConfiguracaoService(db).NumeracoesDeRFsDisponiveis() == 0)
                 {
-                    this.Toaster("Não existe nenhuma numeração de RF disponível!", TipoToaster.LONGA);
+                    this.Toaster("Não existe nenhuma numeração de RF disponível!", TipoToaster.Information);
                     return;
                 }
             }
@@ -225,7 +225,7 @@ namespace TabFisc.Mobile.Activities
             // to 19h.
             if (!new RfTablet().HorarioLiberadoParaFinalizar())
             {
-                this.Toaster("Só é possível criar RF's entre 7h e 19h", TipoToaster.LONGA);
+                this.Toaster("Só é possível criar RF's entre 7h e 19h", TipoToaster.Information);
                 return;
             }
 
@@ -309,7 +309,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     RunOnUiThread(() =>
                     {
-                        this.Toaster("ART Principal não encontrada", TipoToaster.LONGA);
+                        this.Toaster("ART Principal não encontrada", TipoToaster.Information);
                         prgDlg.Dismiss();
                     });
                 }
@@ -345,12 +345,12 @@ namespace TabFisc.Mobile.Activities
             }
             catch (System.Web.Services.Protocols.SoapException erro)
             {
-                RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.CURTA));
+                RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Exclamation));
                 LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
             }
             catch (Exception erro)
             {
-                RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.CURTA));
+                RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.Exclamation));
             }
         }
         

@@ -525,7 +525,7 @@ namespace TabFisc.Mobile.Activities
         {
             if (txtDataInicio.Text == "")
             {
-                this.Toaster("Informe uma Data de Início", TipoToaster.Informacao);
+                this.Toaster("Informe uma Data de Início", TipoToaster.Information);
                 return false;
             }
 
@@ -535,7 +535,7 @@ namespace TabFisc.Mobile.Activities
             DateTime dtFim = DateTime.Parse(txtDataFim.Text);
             if (dtIni > dtFim)
             {
-                this.Toaster("Data de Início maior que data fim", TipoToaster.Informacao);
+                this.Toaster("Data de Início maior que data fim", TipoToaster.Information);
                 return false;
             }
 
@@ -553,7 +553,7 @@ namespace TabFisc.Mobile.Activities
             var totaldias = (dtF - dtI).Days;
             if (totaldias > 366)
             {
-                this.Toaster("Online: O intervalo entre datas não pode ser maior que 1 ano.", TipoToaster.Informacao);
+                this.Toaster("Online: O intervalo entre datas não pode ser maior que 1 ano.", TipoToaster.Information);
                 return false;
             }
 
@@ -561,19 +561,19 @@ namespace TabFisc.Mobile.Activities
 
             if (txtProprietario.Text.Trim().StartsWith("%"))
             {
-                this.Toaster("Online: Não é possível filtrar o proprietário utilizando o caracter coringa no início do critério" , TipoToaster.Informacao);
+                this.Toaster("Online: Não é possível filtrar o proprietário utilizando o caracter coringa no início do critério" , TipoToaster.Information);
                 return false;
             }
 
             if (txtAutoCompleteCidade.Text.Trim() == "" && txtEnderecoObra.Text.Trim().StartsWith("%"))
             {
-                this.Toaster("Online: O endereço só pode conter o caracter coringa no início do critério se for informada a cidade", TipoToaster.Informacao);
+                this.Toaster("Online: O endereço só pode conter o caracter coringa no início do critério se for informada a cidade", TipoToaster.Information);
                 return false;
             }
 
             if (txtAutoCompleteCidade.Text.Trim().StartsWith("%"))
             {
-                this.Toaster("Online: Não é possível filtrar a cidade utilizando o caracter coringa no início do critério", TipoToaster.Informacao);
+                this.Toaster("Online: Não é possível filtrar a cidade utilizando o caracter coringa no início do critério", TipoToaster.Information);
                 return false;
             }
 
@@ -581,7 +581,7 @@ namespace TabFisc.Mobile.Activities
             if (txtProprietario.Text.Trim() != "" && txtProprietario.Text.Length < 5)
             {
                 this.Toaster("Online: Proprietário deve conter no mínimo 5 caracteres",
-                    TipoToaster.Informacao);
+                    TipoToaster.Information);
                 return false;
             }
 
@@ -590,7 +590,7 @@ namespace TabFisc.Mobile.Activities
                 if (txtAutoCompleteCidade.Text.Trim() == "")
                 {
                     this.Toaster("Online: Ao informar o endereço/bairro é obrigatório informar a cidade",
-                        TipoToaster.Informacao);
+                        TipoToaster.Information);
                     return false;
                 }
             }
@@ -609,7 +609,7 @@ namespace TabFisc.Mobile.Activities
                 if ((dtF - dtI).Days > 93)
                 {
                     this.Toaster("Online: Ao informar somente a cidade o período máximo de pesquisa é de 3 meses",
-                        TipoToaster.Informacao);
+                        TipoToaster.Information);
                     return false;
                 }
             }
@@ -622,7 +622,7 @@ namespace TabFisc.Mobile.Activities
             {
                 this.Toaster(
                     "Online: Critério de pesquisa insuficiente. Ao não informar a cidade é obrigatório informar profissional ou empresa ou contratante",
-                    TipoToaster.Informacao);
+                    TipoToaster.Information);
                 return false;
             }
 

@@ -179,12 +179,12 @@ namespace TabFisc.Mobile.Activities
             }
             catch (SoapException erro)
             {
-                RunOnUiThread(() => UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro));
+                RunOnUiThread(() => UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Exclamation));
                 LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
             }
             catch (Exception erro)
             {
-                RunOnUiThread(() => UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro));
+                RunOnUiThread(() => UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation));
             }
         }
 
@@ -193,7 +193,7 @@ namespace TabFisc.Mobile.Activities
             // Creating or attaching is blocked outside permitted hours before any dialog appears.
             if (!new RfTablet().HorarioLiberadoParaFinalizar())
             {
-                UtilActivity.Toaster(this, "Usuário sem permissão para a criação relatórios fora do horário de expediente.", TipoToaster.Alerta);
+                UtilActivity.Toaster(this, "Usuário sem permissão para a criação relatórios fora do horário de expediente.", TipoToaster.Exclamation);
                 return;
             }
 
@@ -469,7 +469,7 @@ namespace TabFisc.Mobile.Activities
                 }
                 else
                 {
-                    UtilActivity.Toaster(this, "Nenhuma numeração disponível. Processo não gravado", TipoToaster.Erro);
+                    UtilActivity.Toaster(this, "Nenhuma numeração disponível. Processo não gravado", TipoToaster.Exclamation);
                     return;
                 }
             }
@@ -690,7 +690,7 @@ namespace TabFisc.Mobile.Activities
                             {
                                 RunOnUiThread(() =>
                                 {
-                                    UtilActivity.Toaster(this, "ART consta como Cadastrada(não paga)", TipoToaster.Alerta);
+                                    UtilActivity.Toaster(this, "ART consta como Cadastrada(não paga)", TipoToaster.Exclamation);
                                     this.Finish();
                                 });
                                 return;
@@ -700,18 +700,18 @@ namespace TabFisc.Mobile.Activities
                         {
                             RunOnUiThread(() =>
                             {
-                                UtilActivity.Toaster(this, "Nenhuma ART encontrada!!!", TipoToaster.Alerta);
+                                UtilActivity.Toaster(this, "Nenhuma ART encontrada!!!", TipoToaster.Exclamation);
                                 this.Finish();
                             });
                         }
                     }
                     catch (SoapException erro)
                     {
-                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro));
+                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Exclamation));
                     }
                     catch (Exception erro)
                     {
-                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro));
+                        RunOnUiThread(() => UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation));
                     }
                     finally
                     {
@@ -721,7 +721,7 @@ namespace TabFisc.Mobile.Activities
             }
             else
             {
-                UtilActivity.Toaster(this, "Nenhuma ART encontrada", TipoToaster.Alerta);
+                UtilActivity.Toaster(this, "Nenhuma ART encontrada", TipoToaster.Exclamation);
                 this.Finish();
             }
         }
@@ -766,7 +766,7 @@ namespace TabFisc.Mobile.Activities
                         artsAdapter.ChangeARTSecundaria(pos);
                         artsAdapter.NotifyDataSetChanged();
                         ToggleARTsSecundarias();
-                        UtilActivity.Toaster(this, "Selecione apenas 1 ART", TipoToaster.Alerta);
+                        UtilActivity.Toaster(this, "Selecione apenas 1 ART", TipoToaster.Exclamation);
                         return;
                     }
 
@@ -831,7 +831,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message + "  aqui", true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message + "  aqui", true, TipoToaster.Exclamation);
                     });
                 }
                 catch (IOException erro)
@@ -840,7 +840,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
                 catch (Exception erro)
@@ -849,7 +849,7 @@ namespace TabFisc.Mobile.Activities
                     {
                         if (prgDlg != null)
                             prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
             }

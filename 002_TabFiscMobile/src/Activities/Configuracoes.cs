@@ -163,7 +163,7 @@ namespace TabFisc.Mobile.Activities
                 }
                 else
                 {
-                    this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Alerta);
+                    this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Exclamation);
                 }
                 
             };
@@ -282,7 +282,7 @@ namespace TabFisc.Mobile.Activities
                         RunOnUiThread(() =>
                         {
                             prgDlg.Dismiss();
-                            this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+                            this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Exclamation);
                         });
                     }
                     catch (Exception erro)
@@ -290,7 +290,7 @@ namespace TabFisc.Mobile.Activities
                         RunOnUiThread(() =>
                         {
                             prgDlg.Dismiss();
-                            this.PopUp(erro.Message, true, TipoToaster.Erro);
+                            this.PopUp(erro.Message, true, TipoToaster.Exclamation);
                         });
                     }
                 });                
@@ -469,11 +469,11 @@ namespace TabFisc.Mobile.Activities
 
 						if (retorno != "")
 						{
-							this.Toaster(retorno, TipoToaster.Erro);
+							this.Toaster(retorno, TipoToaster.Exclamation);
 						}
 						else
 						{
-							this.Toaster("Sua identificação foi realizada com sucesso!", TipoToaster.Erro);
+							this.Toaster("Sua identificação foi realizada com sucesso!", TipoToaster.Exclamation);
 							AppControl.Fiscal = idFiscal;
 							ddlFiscais.Enabled = false;
 							cmdAutenticar.Text = "Desconectar";
@@ -481,7 +481,7 @@ namespace TabFisc.Mobile.Activities
 	                }
 					else
 					{
-						this.Toaster("Selecione um fiscal!", TipoToaster.Erro);
+						this.Toaster("Selecione um fiscal!", TipoToaster.Exclamation);
 					}
 				}
 				this.EscondeTeclado();
@@ -491,7 +491,7 @@ namespace TabFisc.Mobile.Activities
 				using (var db = new Database())
 				{
 					new ConfiguracaoService(db).DesconectarFiscal();
-					this.Toaster("Usuário desconectado", TipoToaster.Erro);
+					this.Toaster("Usuário desconectado", TipoToaster.Exclamation);
 					
 					AppControl.Fiscal = null;
 					ddlFiscais.SetSelection(0);
@@ -512,7 +512,7 @@ namespace TabFisc.Mobile.Activities
 			string valor = "";
 			if(AppControl.Fiscal == null)
 			{
-				this.Toaster("Só é possível restaurar backup após se identificar", TipoToaster.Alerta);
+				this.Toaster("Só é possível restaurar backup após se identificar", TipoToaster.Exclamation);
 			}
 			else{
 				UtilActivity.SolicitaInformacao(this, "Acesso Restrito", "Informe senha de Administrador:", valor, (senha) =>
@@ -538,13 +538,13 @@ namespace TabFisc.Mobile.Activities
 		public void cmdSincronizar_Click (object sender, EventArgs args)
 		{
 			if (AppControl.Fiscal == null) {
-                this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 				return;
 			}
 			if(NetworkUtil.Conexao3GAtiva(this) || NetworkUtil.ConexaoWiFiAtiva(this)){
 				if ((!chkFiscais.Checked) && (!chkTipoObraServ.Checked) && (!chkProf.Checked) &&
 				    (!chkEmpresaComRegistro.Checked) && (!chkCepRS.Checked) && (!chkCepSC.Checked)) {
-					this.Toaster("Nenhum item selecionado para sincronização", TipoToaster.Erro);
+					this.Toaster("Nenhum item selecionado para sincronização", TipoToaster.Exclamation);
 					return;
 				}			
 					
@@ -557,7 +557,7 @@ namespace TabFisc.Mobile.Activities
 					});
 				}
 			else {
-                this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Alerta);
+                this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Exclamation);
             }
 		}
 
@@ -570,7 +570,7 @@ namespace TabFisc.Mobile.Activities
 			ProgressDialog prgDlg = null;
 			
 			if (AppControl.Fiscal == null) {
-                this.Toaster("Só é possível baixar numeração após se identificar", TipoToaster.Alerta);
+                this.Toaster("Só é possível baixar numeração após se identificar", TipoToaster.Exclamation);
 				return;
 			}
 			
@@ -623,7 +623,7 @@ namespace TabFisc.Mobile.Activities
 						{
 							cmdBaixarNumeracao.Enabled = true;
 							prgDlg.Dismiss();
-							this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+							this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Exclamation);
 						});
 					}
 					catch (Exception erro)
@@ -632,13 +632,13 @@ namespace TabFisc.Mobile.Activities
 						{
 							cmdBaixarNumeracao.Enabled = true;
 							prgDlg.Dismiss();
-							this.PopUp(erro.Message, true, TipoToaster.Erro);
+							this.PopUp(erro.Message, true, TipoToaster.Exclamation);
 						});
 					}
 				});
 			}
 			else {
-                this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Alerta);
+                this.Toaster("Você precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Exclamation);
             }
 		}
 		#endregion
@@ -718,7 +718,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
                 catch (Exception erro)
@@ -726,7 +726,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        this.PopUp(erro.Message, true, TipoToaster.Erro);
+                        this.PopUp(erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
 			});
@@ -789,7 +789,7 @@ namespace TabFisc.Mobile.Activities
 					{
 						if(AppControl.Fiscal == null)
 						{
-                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 							return;
 						}
 						using(var db = new Database())
@@ -835,7 +835,7 @@ namespace TabFisc.Mobile.Activities
 					{
 						if(AppControl.Fiscal == null)
 						{
-                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 							return;
 						}
 						
@@ -895,7 +895,7 @@ namespace TabFisc.Mobile.Activities
 					{
 						if(AppControl.Fiscal == null)
 						{
-                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 							return;
 						}
 
@@ -955,7 +955,7 @@ namespace TabFisc.Mobile.Activities
 					{
 						if(AppControl.Fiscal == null)
 						{
-                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 							return;
 						}
 
@@ -1020,7 +1020,7 @@ namespace TabFisc.Mobile.Activities
 					{
 						if(AppControl.Fiscal == null)
 						{
-                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                               this.Toaster("Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
 							return;
 						}
 
@@ -1119,7 +1119,7 @@ namespace TabFisc.Mobile.Activities
                     {
 						cmdSync.Enabled = true;
                         prgDlg.Dismiss();
-                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
                 catch (Exception erro)
@@ -1128,7 +1128,7 @@ namespace TabFisc.Mobile.Activities
                     {
 						cmdSync.Enabled = true;
                         prgDlg.Dismiss();
-						this.PopUp(erro.Message, true, TipoToaster.Erro);
+						this.PopUp(erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
 			});
@@ -1167,7 +1167,7 @@ namespace TabFisc.Mobile.Activities
                             }
                         } else {
                             if (obj == 1)
-                                this.Toaster("Seu InfoFisc está atualizado, versão " + pInfo.VersionName, TipoToaster.Erro);
+                                this.Toaster("Seu InfoFisc está atualizado, versão " + pInfo.VersionName, TipoToaster.Exclamation);
                         }
                     });
                 }
@@ -1176,7 +1176,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Erro);
+                        this.PopUp((erro.Actor != null) ? erro.Actor : erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
                 catch (Exception erro)
@@ -1184,7 +1184,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        this.PopUp(erro.Message, true, TipoToaster.Erro);
+                        this.PopUp(erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
             });

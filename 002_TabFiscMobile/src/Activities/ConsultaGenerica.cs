@@ -118,7 +118,7 @@ namespace TabFisc.Mobile.Activities
             // local database.
             if (txtCriterio.Text.Trim().Length < 3)
             {
-                this.Toaster("Digite no mínimo 3 caracteres", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Erro);
+                this.Toaster("Digite no mínimo 3 caracteres", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
                 return;
             }
             string msgResult;
@@ -265,7 +265,7 @@ namespace TabFisc.Mobile.Activities
             }
             else
             {
-                this.Toaster("Nenhum resultado encontrado para '" + txtCriterio.Text + "'", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Erro);
+                this.Toaster("Nenhum resultado encontrado para '" + txtCriterio.Text + "'", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
             }
         }
         private void lstResultado_ItemClick(object sender, Android.Widget.AdapterView.ItemClickEventArgs e)
@@ -281,7 +281,7 @@ namespace TabFisc.Mobile.Activities
                     // confirmation dialog, so the user is not asked first.
                     if (!new RfTablet().HorarioLiberadoParaFinalizar())
                     {
-                        this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Alerta);
+                        this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
                         return;
                     }
                     // The position is captured now and used after confirmation. The adapter is
@@ -294,7 +294,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     if (!new RfTablet().HorarioLiberadoParaFinalizar())
                     {
-                        this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Alerta);
+                        this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
                         return;
                     }
                     this.MensagemDeConfirmacao("Atenção", "Deseja criar Novo RF a partir do Profissional selecionado?", () => NovaRFProfissional(e.Position), null);
@@ -333,7 +333,7 @@ namespace TabFisc.Mobile.Activities
                 var numeracao = db.Table<NumeracaoRfTablet>().Where(x => x.IdRfTablet == null).OrderBy(x => x.NumeroProcesso).FirstOrDefault();
                 if (numeracao == null)
                 {
-                    this.Toaster("Impossível criar RF. Nenhuma numeração disponivel!", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Erro);
+                    this.Toaster("Impossível criar RF. Nenhuma numeração disponivel!", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
                     return;
                 }
                 var empresa = lstEmp[posicao];
@@ -377,7 +377,7 @@ namespace TabFisc.Mobile.Activities
                 var numeracao = db.Table<NumeracaoRfTablet>().Where(x => x.IdRfTablet == null).OrderBy(x => x.NumeroProcesso).FirstOrDefault();
                 if (numeracao == null)
                 {
-                    this.Toaster("Impossível criar RF. Nenhuma numeração disponível!", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Erro);
+                    this.Toaster("Impossível criar RF. Nenhuma numeração disponível!", TELMETRO.Mobile.Core.Android.Extensions.TipoToaster.Exclamation);
                     return;
                 }
                 var profissional = lstProf[posicao];

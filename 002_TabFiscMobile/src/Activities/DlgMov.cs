@@ -86,7 +86,7 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
             // The office-hours check runs first, so outside hours no database query is made.
             if (!new DlgTabletMov().HorarioLiberadoParaFinalizar())
             {
-                this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TipoToaster.Alerta);
+                this.Toaster("Usuário sem permissão para criação de relatórios fora do horário de expediente.", TipoToaster.Exclamation);
                 return;
             }
 
@@ -100,7 +100,7 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
                 // transmitted. Unset dates stored as MinValue compare below '1901-01-01'.
                 if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgRfTablet WHERE (FunExe = 0 or FunExe is null or DataTransmicao > '1901-01-01') and Diligencia=?", numDlg) != 0)
                 {
-                    this.Toaster("Diligência não está em EXECUÇÃO. Não é possível inserir movimento.", TipoToaster.Alerta);
+                    this.Toaster("Diligência não está em EXECUÇÃO. Não é possível inserir movimento.", TipoToaster.Exclamation);
                     return;
                 }
 
@@ -108,7 +108,7 @@ ScreenOrientation = ScreenOrientation.Portrait, NoHistory = true)]
                 // be added.
                 if (database.ExecuteScalar<int>("SELECT count(*) FROM DlgTabletMov WHERE Evento in (4, 6, 25) and Diligencia=?", numDlg) != 0)
                 {
-                    this.Toaster("Diligência já possui EVENTO de fechamento. Não é possível inserir movimento.", TipoToaster.Alerta);
+                    this.Toaster("Diligência já possui EVENTO de fechamento. Não é possível inserir movimento.", TipoToaster.Exclamation);
                     return;
                 }
             }

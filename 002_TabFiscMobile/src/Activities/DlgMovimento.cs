@@ -173,7 +173,7 @@ namespace TabFisc.Mobile.Activities
         {
             // Coordinates come only from the location listener. The button only explains that they
             // cannot be corrected by hand.
-            this.PopUp("Não é permitido fazer correção de coordenadas geográficas. Inclua movimento no endereço da Diligência.", false, TipoToaster.Warning);
+            this.PopUp("Não é permitido fazer correção de coordenadas geográficas. Inclua movimento no endereço da Diligência.", false, TipoToaster.Exclamation);
         }
 
         public void OnLocationChanged(Android.Locations.Location location)
@@ -419,7 +419,7 @@ namespace TabFisc.Mobile.Activities
                 #region VALIDA EVENTO
                 if (rf.Evento == 0)
                 {
-                    this.PopUp("ERRO: Escolha um Evento para o movimento.", false, TipoToaster.Warning);
+                    this.PopUp("ERRO: Escolha um Evento para o movimento.", false, TipoToaster.Exclamation);
                     return;
                 }
 
@@ -427,7 +427,7 @@ namespace TabFisc.Mobile.Activities
                 // is still selected.
                 if (rf.Evento == 36 && rf.Supervisor == 0)
                 {
-                    this.PopUp("ERRO: Para este Evento é necessário informar o Supervisor.", false, TipoToaster.Warning);
+                    this.PopUp("ERRO: Para este Evento é necessário informar o Supervisor.", false, TipoToaster.Exclamation);
                     return;
                 }
 
@@ -439,7 +439,7 @@ namespace TabFisc.Mobile.Activities
 
                 if (rf.Evento == 19 && rf.RelNro == 0)
                 {
-                    this.PopUp("ERRO: Para este Evento é necessário informar o Relatório.", false, TipoToaster.Warning);
+                    this.PopUp("ERRO: Para este Evento é necessário informar o Relatório.", false, TipoToaster.Exclamation);
                     return;
                 }
 
@@ -454,7 +454,7 @@ namespace TabFisc.Mobile.Activities
                 // Event 30 cannot be saved without a TRDP number.
                 if (rf.Evento == 30 && rf.Trdp == 0)
                 {
-                    this.PopUp("ERRO: Para este Evento é necessário informar a TRDP.", false, TipoToaster.Warning);
+                    this.PopUp("ERRO: Para este Evento é necessário informar a TRDP.", false, TipoToaster.Exclamation);
                     return;
                 }
 
@@ -559,7 +559,7 @@ namespace TabFisc.Mobile.Activities
                 {
                     // The message appears only when DlgMovId is set and obj is not 2.
                     if (DlgMovId != null && obj != 2)
-                        this.PopUp(string.Format("Diligência alterada com sucesso", Dlg.Diligencia), false, TipoToaster.Success);
+                        this.PopUp(string.Format("Diligência alterada com sucesso", Dlg.Diligencia), false, TipoToaster.Information);
                 });
             }
         }

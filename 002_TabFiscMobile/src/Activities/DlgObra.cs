@@ -176,7 +176,7 @@ namespace TabFisc.Mobile.Activities
             }
             else
             {
-                UtilActivity.Toaster(Activity, "Voce precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Light);
+                UtilActivity.Toaster(Activity, "Voce precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Information);
             }
         }
         void cmdDlgMov_Click(object senders, EventArgs args)
@@ -459,7 +459,7 @@ namespace TabFisc.Mobile.Activities
                 // Existing records are not subject to this rule.
                 if (rf.DataSolicitacao == null && (!rf.HorarioLiberadoParaFinalizar()))
                 {
-                    UtilActivity.PopUp(Activity, "Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", exibeAteClique: false, tipo: TipoToaster.Light);
+                    UtilActivity.PopUp(Activity, "Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", exibeAteClique: false, tipo: TipoToaster.Information);
                     return;
                 }
 
@@ -481,7 +481,7 @@ namespace TabFisc.Mobile.Activities
                     db.Update(rf);
                     if (DlgId.HasValue == true && obj != 2)
                     {
-                        UtilActivity.PopUp(Activity, string.Format("Diligência alterada com sucesso", rf.Diligencia), exibeAteClique: false, tipo: TipoToaster.Success);
+                        UtilActivity.PopUp(Activity, string.Format("Diligência alterada com sucesso", rf.Diligencia), exibeAteClique: false, tipo: TipoToaster.Information);
                     }
                 });
             }
@@ -926,7 +926,7 @@ namespace TabFisc.Mobile.Activities
                             {
                                 var stat = w.Status;
 
-                                UtilActivity.Toaster(Activity, "Falha na conexão. Tente novamente daqui alguns minutos (" + stat + ").", TipoToaster.Light);
+                                UtilActivity.Toaster(Activity, "Falha na conexão. Tente novamente daqui alguns minutos (" + stat + ").", TipoToaster.Information);
                                 return;
                             }
                         }
@@ -979,7 +979,7 @@ namespace TabFisc.Mobile.Activities
                             }
 
 
-                            UtilActivity.Toaster(Activity, "Movimento(s) da Diligência enviado(s) com sucesso.", TipoToaster.Light);
+                            UtilActivity.Toaster(Activity, "Movimento(s) da Diligência enviado(s) com sucesso.", TipoToaster.Information);
 
                         }
                         else if (retorno == 1)

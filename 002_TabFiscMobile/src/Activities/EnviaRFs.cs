@@ -193,7 +193,7 @@ namespace TabFisc.Mobile.Activities
             if (NetworkUtil.Conexao3GAtiva(this) || NetworkUtil.ConexaoWiFiAtiva(this))
                 this.MensagemDeConfirmacao("Envio de RF's", "Confirma envio dos RF's selecionados?", () => { EnviarRF(); });
             else
-                this.Toaster("Voce precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Alerta);
+                this.Toaster("Voce precisa estar conectado via WiFi ou 3G/4G! ", TipoToaster.Exclamation);
         }
 
         private void EnviaAnexos(ProgressDialog dialogo, String processo, IEnumerable<AnexoTablet> anexos)
@@ -943,7 +943,7 @@ namespace TabFisc.Mobile.Activities
                                     // The report stays unsent and is listed as an error; the
                                     // remaining reports are still sent.
                                     anexosStatus = 5;
-                                    this.Toaster("Erro  " + msgRetorno, TipoToaster.Alerta);
+                                    this.Toaster("Erro  " + msgRetorno, TipoToaster.Exclamation);
                                 }
                             }
 
@@ -988,7 +988,7 @@ namespace TabFisc.Mobile.Activities
                         catch (Exception erro)
                         {
                             LogMobileControl.GerarLog(erro, "enviar_RF", erro.Message);
-                            this.Toaster("Erro  RF " + item.NumeroProcesso + ": " + erro.Message, TipoToaster.Alerta);
+                            this.Toaster("Erro  RF " + item.NumeroProcesso + ": " + erro.Message, TipoToaster.Exclamation);
                         }
                         listaDeTestes.AddRange(listaTeste);
                     }
@@ -1038,7 +1038,7 @@ namespace TabFisc.Mobile.Activities
                 catch (WebException erro)
                 {
                     var vareDeTeste = erro.Status;
-                    this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + vareDeTeste + ").", TipoToaster.Alerta);
+                    this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + vareDeTeste + ").", TipoToaster.Exclamation);
                     return;
                 }
                 catch (System.Web.Services.Protocols.SoapException erro)

@@ -198,7 +198,7 @@ namespace TabFisc.Mobile.Activities
                         // that follows.
                         this.RunOnUiThread(() =>
                         {
-                            this.PopUp(erro.Message, true, TipoToaster.Erro);
+                            this.PopUp(erro.Message, true, TipoToaster.Exclamation);
                         });
                     }
 
@@ -207,7 +207,7 @@ namespace TabFisc.Mobile.Activities
                     // first element whose code is the "DLG-Empty" marker.
                     if (diligencia == null || diligencia.First().Sai_DlgCod == "DLG-Empty")
                     {
-                        this.RunOnUiThread(() => this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Alerta));
+                        this.RunOnUiThread(() => this.Toaster("Nenhuma nova Diligência encontrada", TipoToaster.Exclamation));
                     }
                     else
                     {
@@ -350,7 +350,7 @@ namespace TabFisc.Mobile.Activities
                         dlgPesquisa.DataSol = "";
                         dlgPesquisa.NumeroSol = null;
 
-                        this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Sucesso));
+                        this.RunOnUiThread(() => this.Toaster("Diligências carregas com Sucesso", TipoToaster.Information));
                     }
                 }
                 catch (System.Net.WebException err)
@@ -359,19 +359,19 @@ namespace TabFisc.Mobile.Activities
                     // failure is visible to the user.
                     System.Net.WebExceptionStatus status = err.Status;
 
-                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Alerta));
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Tente novamente daqui alguns minutos (" + status + ").", TipoToaster.Exclamation));
                 }
                 catch (TimeoutException err)
                 {
-                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Alerta));
+                    this.RunOnUiThread(() => this.Toaster("Falha na conexão. Procedimento foi encerrado. Tente novamente daqui alguns minutos. " + err, TipoToaster.Exclamation));
                 }
                 catch (System.Web.Services.Protocols.SoapException erro)
                 {
-                    this.RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Erro));
+                    this.RunOnUiThread(() => this.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Exclamation));
                 }
                 catch (Exception erro)
                 {
-                    this.RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.Erro));
+                    this.RunOnUiThread(() => this.PopUp(erro.Message, true, TipoToaster.Exclamation));
                 }
             }
         }
@@ -390,7 +390,7 @@ namespace TabFisc.Mobile.Activities
                 }
                 else
                 {
-                    this.Toaster("Voce precisa estar conectado via WiFi ou 3G/4G para atualizar Diligências.", TipoToaster.Alerta);
+                    this.Toaster("Voce precisa estar conectado via WiFi ou 3G/4G para atualizar Diligências.", TipoToaster.Exclamation);
                     // A value of 2 makes atualizaDLG skip the web service. The list then shows
                     // only what is already stored locally.
                     conexao = 2;

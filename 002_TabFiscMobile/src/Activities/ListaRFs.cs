@@ -236,7 +236,7 @@ namespace TabFisc.Mobile.Activities
             // The working-hours check runs before any database access, on a blank RfTablet.
             if (!rf.HorarioLiberadoParaFinalizar())
             {
-                UtilActivity.Toaster(this, "Usuário sem permissão para criação de relatórios fora do horário de expediente.", TipoToaster.Alerta);
+                UtilActivity.Toaster(this, "Usuário sem permissão para criação de relatórios fora do horário de expediente.", TipoToaster.Exclamation);
                 return;
             }
 
@@ -288,7 +288,7 @@ namespace TabFisc.Mobile.Activities
                             db.Delete<Core.Domain.RfTablet>(IdRF);
                         });
 
-                        this.Toaster("RF removido", TipoToaster.Informativo);
+                        this.Toaster("RF removido", TipoToaster.Information);
 
                         // Rebinding refreshes both the spinner counts and the list after the
                         // delete.

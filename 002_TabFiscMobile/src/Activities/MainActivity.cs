@@ -163,7 +163,7 @@ namespace TabFisc.Mobile.Activities
 
             if (AppControl.Fiscal == null)
             {
-                UtilActivity.Toaster(this, "Só é possível sincronizar os dados após se identificar", TipoToaster.Alerta);
+                UtilActivity.Toaster(this, "Só é possível sincronizar os dados após se identificar", TipoToaster.Exclamation);
                 return;
             }
 
@@ -250,7 +250,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Exclamation);
                     });
                     LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
                 }
@@ -259,7 +259,7 @@ namespace TabFisc.Mobile.Activities
                     RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation);
                     });
                 }
             });
@@ -433,7 +433,7 @@ namespace TabFisc.Mobile.Activities
                                 RunOnUiThread(
                                     () =>
                                     {
-                                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro);
+                                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Exclamation);
                                    });
                                 LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
                             }
@@ -442,7 +442,7 @@ namespace TabFisc.Mobile.Activities
                                 RunOnUiThread(
                                     () =>
                                     {
-                                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation);
                                     });
                             }
                         });
@@ -502,7 +502,7 @@ namespace TabFisc.Mobile.Activities
                 RunOnUiThread(
                     () =>
                     {
-                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Actor ?? erro.Message, true, TipoToaster.Exclamation);
                     });
                 // Only SOAP errors are logged; other exceptions are shown but not logged.
                 LogMobileControl.GerarLog(erro, "art_sync", erro.Message);
@@ -512,7 +512,7 @@ namespace TabFisc.Mobile.Activities
                 RunOnUiThread(
                     () =>
                     {
-                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Erro);
+                        UtilActivity.PopUp(this, erro.Message, true, TipoToaster.Exclamation);
                     });
             }
         }

@@ -572,7 +572,7 @@ namespace TabFisc.Mobile.Activities
                         {
                             // Already attached: the user is told, and the responsible name is
                             // still resolved.
-                            this.Toaster("ART " + numeroART + " já esta anexadas ao Relatório", TipoToaster.Erro);
+                            this.Toaster("ART " + numeroART + " já esta anexadas ao Relatório", TipoToaster.Exclamation);
                             preencheProf(responsavel, responsavelNome, e);
                         }
                     }

@@ -80,7 +80,7 @@ namespace TabFisc.Mobile.Fragments
         {
             if (!RfId.HasValue)
             {
-                Activity.Toaster("Só é possível validar depois de informar algum campo!", TipoToaster.Aviso);
+                Activity.Toaster("Só é possível validar depois de informar algum campo!", TipoToaster.Exclamation);
                 return null;
             }
             using (var db = new Database())
@@ -90,7 +90,7 @@ namespace TabFisc.Mobile.Fragments
                 var repo = new Repositorio<DlgRfTablet>(db);
                 repo.Get(RfId.Value);
             }
-            Activity.Toaster("Campos validados!", TipoToaster.Sucesso);
+            Activity.Toaster("Campos validados!", TipoToaster.Information);
             return null;
         }
 

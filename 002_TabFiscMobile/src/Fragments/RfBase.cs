@@ -82,7 +82,7 @@ namespace TabFisc.Mobile.Fragments
         {
             if (this.RfId == null)
             {
-                Activity.Toaster("Só é possível validar depois de informar algum campo!", TipoToaster.Normal);
+                Activity.Toaster("Só é possível validar depois de informar algum campo!", TipoToaster.Information);
                 // Returns null both here and when validation passes, so callers cannot tell those
                 // cases apart by the result alone.
                 return null;
@@ -101,7 +101,7 @@ namespace TabFisc.Mobile.Fragments
                 }
             }
 
-            Activity.Toaster("Campos validados!", TipoToaster.Sucesso);
+            Activity.Toaster("Campos validados!", TipoToaster.Information);
             return null;
         }
     }

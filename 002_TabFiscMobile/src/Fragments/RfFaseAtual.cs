@@ -171,7 +171,7 @@ namespace TabFisc.Mobile.Fragments
                 // inside working hours.
                 if (rf.DataFiscalizacao == null && !rf.HorarioLiberadoParaFinalizar())
                 {
-                    Activity.PopUp("Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", false, TipoToaster.Erro);
+                    Activity.PopUp("Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", false, TipoToaster.Exclamation);
                     return;
                 }
 
@@ -193,7 +193,7 @@ namespace TabFisc.Mobile.Fragments
             }
 
             if (obj != 2)
-                Activity.PopUp("RF alterado com sucesso", false, TipoToaster.Sucesso);
+                Activity.PopUp("RF alterado com sucesso", false, TipoToaster.Information);
         }
     }
 }

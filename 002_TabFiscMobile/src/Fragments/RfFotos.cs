@@ -309,7 +309,7 @@ namespace TabFisc.Mobile.Fragments
 
 			if (!CameraDisponivel())
             {
-                Activity.Toaster("Câmera não disponível.", TipoToaster.Error);
+                Activity.Toaster("Câmera não disponível.", TipoToaster.Exclamation);
                 return;
             }else{
                 CriaDiretorioRF();

@@ -371,7 +371,7 @@ namespace TabFisc.Mobile.Fragments
             if (mensagens.Count > 0)
             {
                 Activity.EscondeTeclado();
-                Activity.Toaster(mensagens, TipoToaster.AVISO);
+                Activity.Toaster(mensagens, TipoToaster.Exclamation);
                 return;
             }
 

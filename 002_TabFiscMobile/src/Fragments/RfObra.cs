@@ -1022,7 +1022,7 @@ namespace TabFisc.Mobile.Fragments
                         // capture. Any other value (Save passes 0) shows the success toast.
                         if (obj != 2)
                         {
-                            UtilActivity.PopUp(Activity, string.Format("RF alterado com sucesso", rf.Id), false, TipoToaster.success);
+                            UtilActivity.PopUp(Activity, string.Format("RF alterado com sucesso", rf.Id), false, TipoToaster.Information);
                         }
                     }
 
@@ -1226,7 +1226,7 @@ namespace TabFisc.Mobile.Fragments
                     Activity.RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, true, TipoToaster.success);
+                        UtilActivity.PopUp(Activity, erro.Actor ?? erro.Message, true, TipoToaster.Information);
 
                     });
                 }
@@ -1235,7 +1235,7 @@ namespace TabFisc.Mobile.Fragments
                     Activity.RunOnUiThread(() =>
                     {
                         prgDlg.Dismiss();
-                        UtilActivity.PopUp(Activity, erro.Message, true, TipoToaster.success);
+                        UtilActivity.PopUp(Activity, erro.Message, true, TipoToaster.Information);
 
                     });
                 }

@@ -1020,7 +1020,7 @@ namespace TabFisc.Mobile.Fragments
 
             if (erro != "")
             {
-                Activity.PopUp(erro, false, TipoToaster.Erro);
+                Activity.PopUp(erro, false, TipoToaster.Exclamation);
             }
             else
                 Save2(0);
@@ -1052,7 +1052,7 @@ namespace TabFisc.Mobile.Fragments
                 // otherwise nothing is written and an error is shown, including on every silent
                 // autosave.
                 if (rf.DataFiscalizacao == null && !rf.HorarioLiberadoParaFinalizar())
-                    Activity.PopUp("Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", false, TipoToaster.Erro);
+                    Activity.PopUp("Usuário sem permissão para a criação e/ou envio de relatórios fora do horário de expediente.", false, TipoToaster.Exclamation);
                 else
                 {
                     rf.Executante = txtExecutanteObra.Text;
@@ -1096,7 +1096,7 @@ namespace TabFisc.Mobile.Fragments
                         // before the transaction commits.
                         if (obj != 2)
                         {
-                            Activity.PopUp($"RF alterado com sucesso", false, TipoToaster.Sucesso);
+                            Activity.PopUp($"RF alterado com sucesso", false, TipoToaster.Information);
                         }
                     });
                 }
@@ -1257,7 +1257,7 @@ namespace TabFisc.Mobile.Fragments
                    {
                        prgDlg.Dismiss();
                        // Errors from the lookup are shown with the success toaster style.
-                       Activity.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Sucesso);
+                       Activity.PopUp(erro.Actor ?? erro.Message, true, TipoToaster.Information);
                    });
                }
                catch (Exception erro)
@@ -1265,7 +1265,7 @@ namespace TabFisc.Mobile.Fragments
                    Activity.RunOnUiThread(() =>
                    {
                        prgDlg.Dismiss();
-                       Activity.PopUp(erro.Message, true, TipoToaster.Sucesso);
+                       Activity.PopUp(erro.Message, true, TipoToaster.Information);
                    });
                }
            });
