@@ -491,16 +491,16 @@ namespace TabFisc.Mobile.Activities
         {
         }
 
-        private IEnumerable<Bindable> MudaOrdemListaTiposDeFiscalizazaoPda(IList<Bindable> lst)
+        private IEnumerable<Bindable> MudaOrdemListaTiposDeFiscalizacaoPda(IList<Bindable> lst)
         {
             // The item with Id 6 is moved to the front. If there is none, null is returned instead
             // of the list.
-            var queyForaDeOrdemPorEnquanto = lst.FirstOrDefault(x => x.Id == 6);
-            if (queyForaDeOrdemPorEnquanto == null)
+            var itemTrue = lst.FirstOrDefault(x => x.Id == 6);
+            if (itemTrue == null)
                 return null;
 
-            lst.Remove(queyForaDeOrdemPorEnquanto);
-            lst.Insert(0, queyForaDeOrdemPorEnquanto);
+            lst.Remove(itemTrue);
+            lst.Insert(0, itemTrue);
 
             return lst;
         }

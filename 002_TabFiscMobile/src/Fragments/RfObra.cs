@@ -1041,7 +1041,7 @@ namespace TabFisc.Mobile.Fragments
         /// Moves the item with Id 6 to the front of the list, changing the list in place. Returns
         /// null when there is no such item.
         /// </summary>
-        private IEnumerable<Bindable> MudaOrdemListaTiposDeFiscalizazaoPda(IList<Bindable> lst)
+        private IEnumerable<Bindable> MudaOrdemListaTiposDeFiscalizacaoPda(IList<Bindable> lst)
         {
             var itemTrue = lst.FirstOrDefault(x => x.Id == 6);
             if (itemTrue == null)
