@@ -89,9 +89,9 @@ namespace TabFisc.Mobile.Fragments
 
         void grdFotos_ItemClick(object sender, AdapterView.ItemClickEventArgs e)
         {
-            // tipoAcao 2 means the grid is showing gallery images from AbreGaleria. A tap then
-            // copies the image into the report instead of opening it.
-            if (tipoAcao == 2)
+            // tipoAcao PEGA_GALERIA means the grid is showing gallery images from AbreGaleria. A tap
+            // then copies the image into the report instead of opening it.
+            if (tipoAcao == PEGA_GALERIA)
             {
                 CriaDiretorioRF();
                 var filename = listaDeAnexos2[e.Position].NomeDoArquivo;
@@ -192,7 +192,7 @@ namespace TabFisc.Mobile.Fragments
                 Activity.Toaster("Imagem Anexada ao RF");
                 // The screen returns to attachment mode, so the next tap opens an attachment
                 // instead of adding another.
-                tipoAcao = 1;
+                tipoAcao = RESULT_TIRA_FOTO;
                 CarregaRF();
             }
             else
@@ -211,7 +211,7 @@ namespace TabFisc.Mobile.Fragments
         void grdFotos_ItemLongClick(object sender, AdapterView.ItemLongClickEventArgs e)
         {
             // In gallery mode the grid shows gallery images, not the attachments deleted here.
-            if (tipoAcao == 2)
+            if (tipoAcao == PEGA_GALERIA)
                 return;
 
             Activity.MensagemDeConfirmacao("Excluir Foto", "Confirma exclusão da Foto?",
@@ -259,7 +259,7 @@ namespace TabFisc.Mobile.Fragments
 
             lblInfo.Text = "Imagens Anexadas:";
             // The grid shows the attachments again, so a tap opens one instead of importing.
-            tipoAcao = 1;
+            tipoAcao = RESULT_TIRA_FOTO;
             using (var db = new Database())
             {
                 var repo = new Repositorio<RfTablet>(db);
@@ -334,9 +334,9 @@ namespace TabFisc.Mobile.Fragments
 
         private void AbreGaleria(string msgPadrao)
         {
-            // Setting tipoAcao to 2 makes the next grid tap import the image instead of viewing
-            // it.
-            tipoAcao = 2;
+            // Setting tipoAcao to PEGA_GALERIA makes the next grid tap import the image instead of
+            // viewing it.
+            tipoAcao = PEGA_GALERIA;
             lblInfo.Text = "Voltar para imagens anexadas, clique aqui";
             using (var db = new Database())
             {
@@ -379,7 +379,7 @@ namespace TabFisc.Mobile.Fragments
                 {
                     lblInfo.Text = "Galeria vazia, voltar para imagens anexadas";
                     // The grid still shows the attachments.
-                    tipoAcao = 1;
+                    tipoAcao = RESULT_TIRA_FOTO;
                 }
             }
         }
