@@ -361,7 +361,7 @@ namespace TabFisc.Mobile.Fragments
             cmdGps.Click += cmdGps_Click;
 
             txtCpfCnpjProp.FocusChange += txtCpfCnpjProp_FocusChange;
-            // This handler is attached in addition to the FocusChange handler at 398, so leaving
+            // This handler is attached in addition to the FocusChange handler that saves, so leaving
             // the field runs the postcode lookup and then a save.
             txtCepProp.FocusChange += (s, e) => txtCepProp_FocusChange(null, null, 1);
             
